@@ -1,0 +1,11 @@
+using System;
+
+namespace CydaLin.Cherry.Service.Async
+{
+    public class CancelEventArgs : EventArgs
+    {
+        public CancelEventArgs()
+        {
+        }
+    }
+}

@@ -1,0 +1,26 @@
+namespace CydaLin.Cherry.Service.Settings
+{
+    /// <summary>
+    /// Numbers follow declaration order from None = 0, so reordering or inserting entries changes
+    /// every later value.
+    /// </summary>
+    public enum ThirdPartyBindType
+    {
+        None,
+        SinaWeibo,
+        TencentWeibo,
+        CydaLin,
+        WeiXinFriend,
+        RenRen,
+        WeiXin,
+        HuaBan,
+        DouBanBroadcast,
+        YouDaoNote,
+        YinXiang,
+        Instapaper,
+        Pocket,
+        Email,
+        GoogleReader,
+        Evernote
+    }
+}
