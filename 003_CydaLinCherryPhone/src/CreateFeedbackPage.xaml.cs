@@ -7,7 +7,6 @@ using Microsoft.Phone.Shell;
 using CydaLin.Cherry.Controls;
 using CydaLin.Cherry.Phone.Core;
 using CydaLin.Cherry.Phone.Helper;
-using CydaLin.Cherry.Service.Models.ViewModels;
 using CydaLin.Cherry.Framework.Phone;
 namespace CydaLin.Cherry.Phone
 {

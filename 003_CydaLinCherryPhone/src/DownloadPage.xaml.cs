@@ -4,10 +4,8 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
-using CydaLin.Cherry.Service.Common;
 using CydaLin.Cherry.Service.Models;
 using CydaLin.Cherry.Phone.Core;
-using CydaLin.Cherry.Service.Models.ViewModels;
 namespace CydaLin.Cherry.Phone
 {
     public partial class DownloadPage : PhoneApplicationPage

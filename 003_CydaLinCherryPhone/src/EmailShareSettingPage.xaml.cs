@@ -64,7 +64,7 @@ namespace CydaLin.Cherry.Phone
                     var emailAddress = txtDefaultEmail.Text;
                     // Saves only a valid address; otherwise the reason from TextUtils is shown and
                     // nothing is stored.
-                    if (TextUtils.IsValidEmail(emailAddress, out invalidReason))
+                    if (TextUtils.IsValidEmail(emailAddress, ref invalidReason))
                     {
                         App.Settings.InitializeSocial(emailAddress);
                         ToastPrompt.Show("保存成功", null);

@@ -1,11 +1,9 @@
 using System;
 using System.ComponentModel;
 using CydaLin.Cherry.Service.Models;
-using CydaLin.Cherry.Service.Models.ViewModels;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
 using System.Windows;
-using CydaLin.Cherry.Framework.Models;
 using CydaLin.Cherry.Framework.Phone;
 using CydaLin.Cherry.Phone.Core;
 namespace CydaLin.Cherry.Phone

@@ -1,7 +1,6 @@
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
 using CydaLin.Cherry.Service.Models;
-using CydaLin.Cherry.Service.Models.ViewModels;
 using System.Windows.Controls;
 using CydaLin.Cherry.Phone.Core;
 using CydaLin.Cherry.Phone.Controls;

@@ -3,7 +3,6 @@ using System.Windows;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
 using CydaLin.Cherry.Service.Models;
-using CydaLin.Cherry.Service.Models.ViewModels;
 using System.Windows.Media;
 using CydaLin.Cherry.Phone.Core;
 namespace CydaLin.Cherry.Phone

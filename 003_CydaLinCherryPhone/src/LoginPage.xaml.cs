@@ -222,19 +222,19 @@ namespace CydaLin.Cherry.Phone
         private void btnSinaLogin_Click(object sender, RoutedEventArgs e)
         {
             StatisticsContext.LogEvent(StatisticsContext.EventOtherOnUserLogin);
-            NavigationService.Navigate(new Uri("/OpenAccountLogin.xaml?IsLogin=1&AuthorizeType=" + OpenAPI.Common.AuthorizeType.WeiBo, UriKind.Relative));
+            NavigationService.Navigate(new Uri("/OpenAccountLogin.xaml?IsLogin=1&AuthorizeType=" + OpenAPI.Common.AuthorizeType.SinaWeibo, UriKind.Relative));
         }
 
         private void btnTencentLogin_Click(object sender, RoutedEventArgs e)
         {
             StatisticsContext.LogEvent(StatisticsContext.EventOtherOnUserLogin);
-            NavigationService.Navigate(new Uri("/OpenAccountLogin.xaml?IsLogin=1&AuthorizeType=" + OpenAPI.Common.AuthorizeType.QQ, UriKind.Relative));
+            NavigationService.Navigate(new Uri("/OpenAccountLogin.xaml?IsLogin=1&AuthorizeType=" + OpenAPI.Common.AuthorizeType.TencentWeibo, UriKind.Relative));
         }
 
         private void btnRenrenLogin_Click(object sender, RoutedEventArgs e)
         {
             StatisticsContext.LogEvent(StatisticsContext.EventOtherOnUserLogin);
-            NavigationService.Navigate(new Uri("/OpenAccountLogin.xaml?IsLogin=1&AuthorizeType=" + OpenAPI.Common.AuthorizeType.RenRen, UriKind.Relative));
+            NavigationService.Navigate(new Uri("/OpenAccountLogin.xaml?IsLogin=1&AuthorizeType=" + OpenAPI.Common.AuthorizeType.Renren, UriKind.Relative));
         }
 
         #region appBar

@@ -8,14 +8,10 @@ using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
 using CydaLin.Cherry.Phone.Core;
 using CydaLin.Cherry.Service.Caching;
-using CydaLin.Cherry.Service.Constant;
 using CydaLin.Cherry.Service.HttpTasks;
 using CydaLin.Cherry.Service.Models;
-using CydaLin.Cherry.Service.Exceptions;
 using CydaLin.Cherry.Framework.Phone;
-using CydaLin.Cherry.Core;
 using CydaLin.Cherry.Service;
-using CydaLin.Cherry.OpenAPI.Library;
 using CydaLin.Cherry.OpenAPI;
 
 namespace CydaLin.Cherry.Phone
@@ -44,7 +40,7 @@ namespace CydaLin.Cherry.Phone
         {
             // For the light skin, the background grey is 255 minus Luminance on each channel; for
             // example, Luminance 40 gives RGB(215,215,215). This assumes 0 to 255.
-            if (App.Settings.Basic.Skin == (int)SkinType.Light)
+            if (App.Settings.Basic.Skin == (int)Framework.Enums.SkinType.White)
             {
                 (Application.Current as App).RootFrame.Background = new SolidColorBrush(Color.FromArgb(255, (byte)(255 - App.Settings.Basic.Luminance), (byte)(255 - App.Settings.Basic.Luminance), (byte)(255 - App.Settings.Basic.Luminance)));
             }

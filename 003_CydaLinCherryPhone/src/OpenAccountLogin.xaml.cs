@@ -95,11 +95,11 @@ namespace CydaLin.Cherry.Phone
                 AuthorizeBase authorize = null;
                 switch (authorizeType)
                 {
-                    case AuthorizeType.Tencent:
+                    case AuthorizeType.TencentWeibo:
                         lblTitle.Text = "绑定腾讯微博";
                         authorize = new TencentAuthorize();
                         break;
-                    case AuthorizeType.Sina:
+                    case AuthorizeType.SinaWeibo:
                         lblTitle.Text = "绑定新浪微博";
                         authorize = new SinaAuthorize();
                         break;
@@ -115,11 +115,11 @@ namespace CydaLin.Cherry.Phone
                         lblTitle.Text = "绑定Evernote International";
                         authorize = new EvernoteAuthorize();
                         break;
-                    case AuthorizeType.Youdao:
+                    case AuthorizeType.YouDaoNote:
                         lblTitle.Text = "绑定有道云笔记";
                         authorize = new YouDaoAuthorize();
                         break;
-                    case AuthorizeType.Doubanadio:
+                    case AuthorizeType.DouBanBroadcast:
                         lblTitle.Text = "绑定豆瓣广播";
                         authorize = new DouBanAuthorize();
                         break;
@@ -131,7 +131,7 @@ namespace CydaLin.Cherry.Phone
                         gr.IsHtmlGetToken = true;
                         authorize = gr;
                         break;
-                    case AuthorizeType.InstaPaper:
+                    case AuthorizeType.Instapaper:
                         // The three services below set isPwdAuthorize and use the
                         // username/password control with a Submit button instead of the web
                         // control.
@@ -207,15 +207,15 @@ namespace CydaLin.Cherry.Phone
             {   //授权成功
                 // Only these three microblog services become channels or can sign the user in; the
                 // others just store a token in settings.
-                if (authorizeType == AuthorizeType.Renren || authorizeType == AuthorizeType.Sina || authorizeType == AuthorizeType.Tencent)
+                if (authorizeType == AuthorizeType.Renren || authorizeType == AuthorizeType.SinaWeibo || authorizeType == AuthorizeType.TencentWeibo)
                 {
                     string showMsg = string.Empty;
                     // Renren is only the starting value; each branch below overwrites it.
                     Service.Models.SectionType sectionType = Service.Models.SectionType.Renren;
                     string access_token = string.Empty, secret = string.Empty;
-                    if (authorizeType == AuthorizeType.Tencent)
+                    if (authorizeType == AuthorizeType.TencentWeibo)
                     {
-                        sectionType = Service.Models.SectionType.Tencent;
+                        sectionType = Service.Models.SectionType.TecentWeibo;
                         OpenAPI.TencentAccessToken tencentToken = e.Token as TencentAccessToken;
                         access_token = tencentToken.OauthToken;
                         // Tencent is the only one that supplies a token secret; for the others
@@ -223,9 +223,9 @@ namespace CydaLin.Cherry.Phone
                         secret = tencentToken.OauthTokenSecret;
                         showMsg = "腾讯微博";
                     }
-                    else if (authorizeType == AuthorizeType.Sina)
+                    else if (authorizeType == AuthorizeType.SinaWeibo)
                     {
-                        sectionType = Service.Models.SectionType.Sina;
+                        sectionType = Service.Models.SectionType.SinaWeibo;
                         access_token = e.Token.Access_Token;
                         showMsg = "新浪微博";
                     }
@@ -259,14 +259,14 @@ namespace CydaLin.Cherry.Phone
                     App.Settings.InitializeSocial(ThirdPartyBindType.Evernote, e.Token.Access_Token);
                     BindComplete("授权成功");
                 }
-                else if (authorizeType == AuthorizeType.Doubanadio) //豆瓣广播
+                else if (authorizeType == AuthorizeType.DouBanBroadcast) //豆瓣广播
                 {
-                    App.Settings.InitializeSocial(ThirdPartyBindType.DouBanAdio, e.Token.Access_Token);
+                    App.Settings.InitializeSocial(ThirdPartyBindType.DouBanBroadcast, e.Token.Access_Token);
                     BindComplete("授权成功");
                 }
-                else if (authorizeType == AuthorizeType.Youdao)//有道云笔记
+                else if (authorizeType == AuthorizeType.YouDaoNote)//有道云笔记
                 {
-                    App.Settings.InitializeSocial(ThirdPartyBindType.YouDao, e.Token.Access_Token);
+                    App.Settings.InitializeSocial(ThirdPartyBindType.YouDaoNote, e.Token.Access_Token);
                     BindComplete("授权成功");
                 }
                 else if (authorizeType == AuthorizeType.GoogleReader)
@@ -278,7 +278,7 @@ namespace CydaLin.Cherry.Phone
             else
             {
                 string action = string.Empty;
-                if (e.Status == AuthorizeStatus.Fail)
+                if (e.Status == AuthorizeStatus.Others)
                 {
                     action = "授权失败";
                 }

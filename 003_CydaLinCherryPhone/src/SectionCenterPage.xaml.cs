@@ -71,7 +71,7 @@ namespace CydaLin.Cherry.Phone
         /// </summary>
         private void btnSearch_Click(object sender, RoutedEventArgs e)
         {
-            NavigationService.Navigate(new Uri("/SearchSectionPage.xaml", UriKind.Relative));
+            NavigationService.Navigate(new Uri("/SectionSearchPage.xaml", UriKind.Relative));
         }
 
         #region 添加自定义订阅源

@@ -124,15 +124,15 @@ namespace CydaLin.Cherry.Phone
         /// </summary>
         private void contentView_PreLoadData(object sender, PreLoadDataEventArgs e)
         {
-            // Each Next snap lowers CurrentPageIndex and each Previous snap raises it, but only
-            // when the view model allows scrolling in the opposite direction. ScrollCompleted then
+            // Each Previous snap lowers CurrentPageIndex and each Next snap raises it, but only
+            // when the view model allows scrolling in that direction. ScrollCompleted then
             // reloads the centre item from the new index.
             Dispatcher.BeginInvoke(() =>
             {
                 switch (e.snap)
                 {
-                    case Snapping.Next:
-                    case Snapping.NextDirect:
+                    case Snapping.Previous:
+                    case Snapping.PreviousDirect:
                         {
                             if (ViewModelLocator.Instance.SectionImageVM.CanScrolling(Snapping.Previous))
                             {
@@ -140,8 +140,8 @@ namespace CydaLin.Cherry.Phone
                             }
                             return;
                         }
-                    case Snapping.Previous:
-                    case Snapping.PreviousDirect:
+                    case Snapping.Next:
+                    case Snapping.NextDirect:
                         {
                             if (ViewModelLocator.Instance.SectionImageVM.CanScrolling(Snapping.Next))
                             {

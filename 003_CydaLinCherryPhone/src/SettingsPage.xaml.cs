@@ -217,7 +217,7 @@ namespace CydaLin.Cherry.Phone
 
                 // Opens the bind page for the local account only when logged off, and for others
                 // when unbound; Renren always opens it, bound or not.
-                if (((item.AccountType == ThirdPartyBindType.Local) && !App.Settings.IsLoggedOn) || ((item.AccountType != ThirdPartyBindType.Local) && (!item.IsBind() || item.AccountType == ThirdPartyBindType.Renren)))
+                if (((item.AccountType == ThirdPartyBindType.CydaLin) && !App.Settings.IsLoggedOn) || ((item.AccountType != ThirdPartyBindType.CydaLin) && (!item.IsBind() || item.AccountType == ThirdPartyBindType.RenRen)))
                 {
                     string pagePath = App.Settings.GetBindUrl(item.AccountType);
                     this.NavigationService.Navigate(new Uri(pagePath, UriKind.Relative));

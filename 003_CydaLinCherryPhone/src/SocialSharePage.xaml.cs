@@ -7,7 +7,6 @@ using Microsoft.Phone.Shell;
 using System.Windows.Media;
 using CydaLin.Cherry.Framework.Phone;
 using CydaLin.Cherry.Framework.Messages;
-using CydaLin.Cherry.Framework.Log;
 
 namespace CydaLin.Cherry.Phone
 {

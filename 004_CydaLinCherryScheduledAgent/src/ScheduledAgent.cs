@@ -10,6 +10,9 @@ using System.Net;
 using Microsoft.Phone.Info;
 using System.ServiceModel.Web;
 using System.Collections.ObjectModel;
+using CydaLin.Cherry.Framework.Phone;
+using CydaLin.Cherry.Framework.Utils;
+using CydaLin.Cherry.Service.Models;
 
 namespace CydaLin.Cherry.ScheduledAgent
 {
@@ -102,6 +105,7 @@ namespace CydaLin.Cherry.ScheduledAgent
             // Reset on each run; the last callback compares responseCount against this to call
             // NotifyComplete once.
             updateCount = shellTiles.Count;
+            responseCount = 0;
             foreach (Models.UpdateTile tile in shellTiles)
             {
                 LoadNewMessage(tile);
@@ -127,11 +131,11 @@ namespace CydaLin.Cherry.ScheduledAgent
                     string SectionID = sectionTypeAndSectionID.Substring(index + 1, sectionTypeAndSectionID.Length - index-1);
                     updateTile.Add(new Models.UpdateTile { SectionID = SectionID, SectionType = SectionType, Tile = tile });
                 }
-                else if (nav.StartsWith("/TopicDetailPage.xaml"))
+                else if (nav.StartsWith("/TopicDetailsPage.xaml"))
                 {
                     // Only the first '=' matters, so the ID is the value of the first query
                     // parameter.
-                    string SectionID = nav.Split('=')[1];
+                    string SectionID = nav.Split('&')[0].Split('=')[1];
                     // Topic tiles are always requested with section type "32".
                     updateTile.Add(new Models.UpdateTile { SectionID = SectionID, SectionType = "32", Tile = tile });
                 }

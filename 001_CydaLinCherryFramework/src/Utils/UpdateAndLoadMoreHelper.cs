@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Microsoft.Phone.Controls;
 using System.Windows.Input;
-using CydaLin.Cherry.Framework.Utils.Extension;
 using System.Windows.Media.Animation;
 
 namespace CydaLin.Cherry.Framework.Utils

@@ -10,13 +10,8 @@ using System.IO.IsolatedStorage;
 using System.Windows.Media.Imaging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using CydaLin.Cherry.Service.Account;
-using CydaLin.Cherry.Service.Http;
 using CydaLin.Cherry.Service.Models;
-using CydaLin.Cherry.Service.Plurk;
-using CydaLin.Cherry.Service.Services;
 using CydaLin.Cherry.Service.Settings;
-using CydaLin.Cherry.Service.Weibo;
 using CydaLin.Cherry.Framework;
 using CydaLin.Cherry.Framework.Utils;
 using CydaLin.Cherry.Framework.Phone;
@@ -24,7 +19,6 @@ using CydaLin.Cherry.Phone.Helper;
 using CydaLin.Cherry.Controls;
 using Microsoft.Phone.Tasks;
 using System.Windows.Documents;
-using CydaLin.Cherry.Service.Bookmark;
 
 namespace CydaLin.Cherry.Phone.Controls
 {
@@ -45,15 +39,90 @@ namespace CydaLin.Cherry.Phone.Controls
         private MenuItem menuItemUnBind;
 
         private Border borderImage;
-        private Image imageAvatar;
+        private System.Windows.Controls.Image imageAvatar;
         private Line line;
 
         private Grid Root;
-        private Image imageBindItem;
+        private System.Windows.Controls.Image imageBindItem;
         private TextBlock lblBindTitle;
         private TextBlock lblBindState;
 
         #endregion
+
+        public AccountManagerItem()
+        {
+            Loaded += AccountManagerItem_Loaded;
+            Unloaded += AccountManagerItem_Unloaded;
+        }
+
+        /// <summary>
+        /// 构造视图：头像或绑定图标，标题和绑定状态，底部分隔线
+        /// </summary>
+        protected override void BuildUI()
+        {
+            Root = new Grid()
+            {
+                Width = 432,
+                Margin = new Thickness(0, 12, 0, 12)
+            };
+            Root.ColumnDefinitions.Add(new ColumnDefinition() { Width = GridLength.Auto });
+            Root.ColumnDefinitions.Add(new ColumnDefinition());
+
+            borderImage = new Border()
+            {
+                Width = 64,
+                Height = 64,
+                Margin = new Thickness(0, 0, 12, 0)
+            };
+            imageAvatar = new System.Windows.Controls.Image()
+            {
+                Width = 64,
+                Height = 64
+            };
+            borderImage.Child = imageAvatar;
+            imageBindItem = new System.Windows.Controls.Image()
+            {
+                Width = 64,
+                Height = 64,
+                Margin = new Thickness(0, 0, 12, 0)
+            };
+
+            StackPanel spText = new StackPanel()
+            {
+                VerticalAlignment = VerticalAlignment.Center
+            };
+            lblBindTitle = new TextBlock()
+            {
+                FontSize = (double)Application.Current.Resources["CherryExtraNormalFontSize"],
+                Foreground = Application.Current.Resources["CherryMiddleBlackBrush"] as SolidColorBrush
+            };
+            lblBindState = new TextBlock()
+            {
+                FontSize = (double)Application.Current.Resources["CherrySmallFontSize"]
+            };
+            spText.Children.Add(lblBindTitle);
+            spText.Children.Add(lblBindState);
+            Grid.SetColumn(spText, 1);
+
+            line = new Line()
+            {
+                X1 = 0,
+                X2 = 432,
+                Stroke = Application.Current.Resources["CherryExtraLightGrayBrush"] as SolidColorBrush,
+                StrokeThickness = 1,
+                VerticalAlignment = VerticalAlignment.Bottom,
+                Margin = new Thickness(0, 0, 0, -12)
+            };
+            Grid.SetColumnSpan(line, 2);
+
+            Root.Children.Add(borderImage);
+            Root.Children.Add(imageBindItem);
+            Root.Children.Add(spText);
+            Root.Children.Add(line);
+
+            InitialzieContextMenu();
+            Content = Root;
+        }
 
         /// <summary>
         /// Empty finalizer; it releases nothing.
@@ -77,7 +146,7 @@ namespace CydaLin.Cherry.Phone.Controls
         {
             // Bookmark and StatusChange entries never get the long-press menu, even when bound;
             // they are changed by tapping, as their bind texts say.
-            if (isBinded && (Data.AccountType != ThirdPartyBindType.Bookmark) && (Data.AccountType != ThirdPartyBindType.StatusChange))
+            if (isBinded && (Data.AccountType != ThirdPartyBindType.Bookmark) && (Data.AccountType != ThirdPartyBindType.CydaLin))
             {
                 SetupMenuCommand();
             }
@@ -130,14 +199,14 @@ namespace CydaLin.Cherry.Phone.Controls
         /// <returns></returns>
         private bool IsSocialSectionType(ref string sectionType)
         {
-            if (Data.AccountType == ThirdPartyBindType.StatusChange)
+            if (Data.AccountType == ThirdPartyBindType.CydaLin)
             {                
                 // StatusChange maps to the numeric value of SectionType.Status as text, which
                 // matches the string SectionType carried by the other bind items.
-                sectionType = ((int)SectionType.Status).ToString();
+                sectionType = ((int)SectionType.CydaLinDoings).ToString();
                 return true;
             }
-            else if (Data.AccountType == ThirdPartyBindType.Weibo)
+            else if (Data.AccountType == ThirdPartyBindType.SinaWeibo)
             {
                 // These casts assume the AccountType value matches the runtime class of Data; a
                 // mismatch gives null and a NullReferenceException.
@@ -149,7 +218,7 @@ namespace CydaLin.Cherry.Phone.Controls
                 sectionType = (Data as TencentBindItem).SectionType;
                 return true;
             }
-            else if (Data.AccountType == ThirdPartyBindType.Renren)
+            else if (Data.AccountType == ThirdPartyBindType.RenRen)
             {
                 sectionType = (Data as RenrenBindItem).SectionType;
                 return true;
@@ -190,7 +259,7 @@ namespace CydaLin.Cherry.Phone.Controls
 
             // StatusChange is the app's own login, so unbinding clears App.Settings.Account and
             // resets the sections instead of calling ClearBind.
-            if (Data.AccountType == ThirdPartyBindType.StatusChange)
+            if (Data.AccountType == ThirdPartyBindType.CydaLin)
             {
                 //自身特殊化处理
                 App.Settings.Account = null;
@@ -213,7 +282,7 @@ namespace CydaLin.Cherry.Phone.Controls
 
             // StatusChange shows a round avatar from the logged-in account; all other types show a
             // fixed relative icon from Data.ImageUrl.
-            if (Data.AccountType == ThirdPartyBindType.StatusChange)
+            if (Data.AccountType == ThirdPartyBindType.CydaLin)
             {
                 //自身圆形头像
                 this.borderImage.Visibility = Visibility.Visible;
@@ -275,7 +344,7 @@ namespace CydaLin.Cherry.Phone.Controls
             {
                 return "点击修改";
             }
-            else if (Data.AccountType == ThirdPartyBindType.StatusChange)
+            else if (Data.AccountType == ThirdPartyBindType.CydaLin)
             {
                 // The logged-in account shows no hint text; it has no unbind action here.
                 return "";
@@ -292,7 +361,7 @@ namespace CydaLin.Cherry.Phone.Controls
             {
                 return "点击设置";
             }
-            else if (Data.AccountType == ThirdPartyBindType.StatusChange)
+            else if (Data.AccountType == ThirdPartyBindType.CydaLin)
             {
                 return "点击登录";
             }

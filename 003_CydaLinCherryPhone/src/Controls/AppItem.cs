@@ -8,13 +8,8 @@ using CydaLin.Cherry.Controls;
 using CydaLin.Cherry.Framework.Phone;
 using CydaLin.Cherry.Phone.Controls;
 using CydaLin.Cherry.Phone.Helper;
-using CydaLin.Cherry.Service.Account;
-using CydaLin.Cherry.Service.Http;
 using CydaLin.Cherry.Service.Models;
-using CydaLin.Cherry.Service.Plurk;
-using CydaLin.Cherry.Service.Services;
 using CydaLin.Cherry.Service.Settings;
-using CydaLin.Cherry.Service.Weibo;
 using CydaLin.Cherry.Framework.Utils;
 using System.Windows.Media.Imaging;
 
@@ -28,7 +23,7 @@ namespace CydaLin.Cherry.Phone.Controls
         #region UI
 
         private Grid Root;
-        private Image imageAvatar;
+        private System.Windows.Controls.Image imageAvatar;
         private TextBlock lblAppName;
         private TextBlock lblDescription;
         private Line line;
@@ -52,7 +47,7 @@ namespace CydaLin.Cherry.Phone.Controls
             Root.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(0, GridUnitType.Auto) });
             Root.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
 
-            imageAvatar = new Image()
+            imageAvatar = new System.Windows.Controls.Image()
             {
                 Width = 62,
                 Height = 62,

@@ -10,7 +10,6 @@ using CydaLin.Cherry.Framework.Phone;
 using CydaLin.Cherry.Phone.Controls;
 using CydaLin.Cherry.Phone.Helper;
 using CydaLin.Cherry.Service.Models;
-using CydaLin.Cherry.ViewModels;
 
 namespace CydaLin.Cherry.Phone.Controls
 {
@@ -29,8 +28,8 @@ namespace CydaLin.Cherry.Phone.Controls
         #region UI
 
         protected Canvas Root;
-        protected Image imageTip;
-        protected Image imageSection;
+        protected System.Windows.Controls.Image imageTip;
+        protected System.Windows.Controls.Image imageSection;
         protected TextBlock lblSectionTitle;
 
         /// <summary>
@@ -74,7 +73,7 @@ namespace CydaLin.Cherry.Phone.Controls
             CherryTiltEffect.SetIsTiltEnabled(canvas, true);
             canvas.Tap += new EventHandler<GestureEventArgs>(canvasContent_Tap);
 
-            imageSection = new Image()
+            imageSection = new System.Windows.Controls.Image()
             {
                 Width = 72,
                 Height = 72,
@@ -85,7 +84,7 @@ namespace CydaLin.Cherry.Phone.Controls
             // The white skin adds a divider image; other skins dim the section icon instead.
             if (App.Settings.IsWhiteSkin())
             {
-                imageTip = new Image()
+                imageTip = new System.Windows.Controls.Image()
                 {
                     Width = 480,
                     HorizontalAlignment = HorizontalAlignment.Center,

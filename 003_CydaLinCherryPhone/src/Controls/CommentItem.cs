@@ -5,10 +5,7 @@ using System.Windows.Media;
 using CydaLin.Cherry.Phone.Controls;
 using CydaLin.Cherry.Framework.Phone;
 using CydaLin.Cherry.Service.Models;
-using CydaLin.Cherry.ViewModels;
 using CydaLin.Cherry.Phone.Helper;
-using CydaLin.Cherry.Service.Plurk;
-using CydaLin.Cherry.Service.Weibo;
 using System.Windows.Media.Imaging;
 using Microsoft.Phone.Shell;
 using System.Windows.Controls.Primitives;
@@ -25,12 +22,12 @@ namespace CydaLin.Cherry.Phone.Controls
         private Grid Root;
 
         private StackPanel spRefresh;
-        private Image imageRefreshArrow;
+        private System.Windows.Controls.Image imageRefreshArrow;
         private TextBlock lblRefreshTip;
         
         private Grid gridComment;
         private Border borderAvatar;
-        private Image imageAvatar;
+        private System.Windows.Controls.Image imageAvatar;
         private TextBlock lblName;
         private TextBlock lblTime;       
         private TextBlock lblContent;
@@ -121,7 +118,7 @@ namespace CydaLin.Cherry.Phone.Controls
                 Margin = new Thickness(0,-45,0,10)
             };
 
-            imageRefreshArrow = new Image()
+            imageRefreshArrow = new System.Windows.Controls.Image()
             {
                 Width = 36,
                 Height = 36,
@@ -141,6 +138,64 @@ namespace CydaLin.Cherry.Phone.Controls
             sp.Children.Add(lblRefreshTip);
 
             return sp;
+        }
+
+        /// <summary>
+        /// Avatar on the left; name and time on the first line, the wrapping comment below.
+        /// </summary>
+        public Grid BuildContent()
+        {
+            Grid grid = new Grid()
+            {
+                Margin = new Thickness(0, 0, 0, 24)
+            };
+            grid.ColumnDefinitions.Add(new ColumnDefinition() { Width = GridLength.Auto });
+            grid.ColumnDefinitions.Add(new ColumnDefinition());
+
+            borderAvatar = new Border()
+            {
+                Width = 48,
+                Height = 48,
+                VerticalAlignment = VerticalAlignment.Top,
+                Margin = new Thickness(0, 0, 12, 0)
+            };
+            imageAvatar = new System.Windows.Controls.Image()
+            {
+                Width = 48,
+                Height = 48
+            };
+            borderAvatar.Child = imageAvatar;
+
+            StackPanel spText = new StackPanel();
+            Grid gridHeader = new Grid();
+            lblName = new TextBlock()
+            {
+                FontSize = (double)Application.Current.Resources["CherrySmallFontSize"],
+                Foreground = Application.Current.Resources["CherryLightBlueBrush"] as SolidColorBrush,
+                HorizontalAlignment = HorizontalAlignment.Left
+            };
+            lblTime = new TextBlock()
+            {
+                FontSize = (double)Application.Current.Resources["CherrySmallFontSize"],
+                Foreground = Application.Current.Resources["CherryDarkGrayBrush"] as SolidColorBrush,
+                HorizontalAlignment = HorizontalAlignment.Right
+            };
+            gridHeader.Children.Add(lblName);
+            gridHeader.Children.Add(lblTime);
+            lblContent = new TextBlock()
+            {
+                FontSize = (double)Application.Current.Resources["CherryNormalFontSize"],
+                Foreground = Application.Current.Resources["CherryStatusContentBrush"] as SolidColorBrush,
+                TextWrapping = TextWrapping.Wrap,
+                Margin = new Thickness(0, 6, 0, 0)
+            };
+            spText.Children.Add(gridHeader);
+            spText.Children.Add(lblContent);
+
+            Grid.SetColumn(spText, 1);
+            grid.Children.Add(borderAvatar);
+            grid.Children.Add(spText);
+            return grid;
         }
 
         #endregion

@@ -41,6 +41,11 @@ namespace CydaLin.Cherry.Phone.Controls
         private TextBlock lblOriginalArticleTip;
         #endregion UI Fields
 
+        public ContentItem()
+        {
+            Unloaded += item_Unloaded;
+        }
+
         protected override void BuildUI()
         {
             // The bottom margin equals the user's font size, so spacing between rows scales with
@@ -249,7 +254,7 @@ namespace CydaLin.Cherry.Phone.Controls
         {
             // Only Image rows open the full-screen viewer. The URL is encoded because it travels
             // as a query value inside another URI.
-            if (this.Data.Type == HtmlItemType.Image)
+            if (this.Data.Type == HtmlItemType.ImgLable)
             {
                 //记录事件
                 StatisticsContext.LogEvent(StatisticsContext.EventDetailsOnViewRawPhoto);
@@ -284,7 +289,7 @@ namespace CydaLin.Cherry.Phone.Controls
         /// </summary>
         protected override void LoadImages()
         {
-            if (this.Data.Type == HtmlItemType.Image)
+            if (this.Data.Type == HtmlItemType.ImgLable)
             {
                 if (this.IsVisible(borderImage) && !this.Data.IsImageLoaded)
                 {
@@ -411,7 +416,7 @@ namespace CydaLin.Cherry.Phone.Controls
 
                 #endregion 文章Footer
             }
-            else if (this.Data.Type == HtmlItemType.Image)
+            else if (this.Data.Type == HtmlItemType.ImgLable)
             {
                 #region 图片
 

@@ -7,8 +7,6 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using CydaLin.Cherry.Phone.ViewModels.MainPage;
-using CydaLin.Cherry.Framework.Service;
 using CydaLin.Cherry.Phone.Models;
 using CydaLin.Cherry.Phone.Helper;
 using System.Windows.Threading;

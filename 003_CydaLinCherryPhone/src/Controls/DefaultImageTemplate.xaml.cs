@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using CydaLin.Cherry.Service;
-using CydaLin.Cherry.Service.Context;
 using CydaLin.Cherry.Phone.Helper;
 using CydaLin.Cherry.Framework.Phone;
 

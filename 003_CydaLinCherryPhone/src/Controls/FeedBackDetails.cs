@@ -35,7 +35,7 @@ namespace CydaLin.Cherry.Phone.Controls
             };
 
             // This small dialog-tail image sits above the bordered box.
-            Image imageDot = new Image()
+            System.Windows.Controls.Image imageDot = new System.Windows.Controls.Image()
             {
                 HorizontalAlignment = HorizontalAlignment.Left,
                 Width = 13,

@@ -51,19 +51,19 @@ namespace CydaLin.Cherry.Phone.Controls
         private Grid Root;
         
         private StackPanel spRefresh;
-        private Image imageRefreshArrow;
+        private System.Windows.Controls.Image imageRefreshArrow;
         private TextBlock lblRefreshTip;
 
         private StackPanel spRootContent;
         private Border borderImage;
-        private Image imageAvatar;
+        private System.Windows.Controls.Image imageAvatar;
         private StackPanel spContent;
         private TextBlock lblTime;
         private TextBlock lblFeedbackContent;
         private TextBlock lblTips_0;
         private StackPanel spTip;
         private TextBlock lblTips;
-        private Image imageTip;
+        private System.Windows.Controls.Image imageTip;
 
 
 
@@ -116,7 +116,7 @@ namespace CydaLin.Cherry.Phone.Controls
                 Margin = new Thickness(0, -75, 0, 0),
             };
 
-            this.imageRefreshArrow = new Image()
+            this.imageRefreshArrow = new System.Windows.Controls.Image()
             {
                 Width = 36,
                 Height = 36,
@@ -138,11 +138,86 @@ namespace CydaLin.Cherry.Phone.Controls
             return spRefresh;
         }
 
+        /// <summary>
+        /// Avatar on the left; time, content and the reply tip stacked on the right.
+        /// </summary>
+        private StackPanel BuildContent()
+        {
+            StackPanel sp = new StackPanel()
+            {
+                Orientation = Orientation.Horizontal,
+                Margin = new Thickness(0, 0, 0, 24)
+            };
+
+            borderImage = new Border()
+            {
+                Width = 64,
+                Height = 64,
+                VerticalAlignment = VerticalAlignment.Top,
+                Margin = new Thickness(0, 0, 12, 0)
+            };
+            imageAvatar = new System.Windows.Controls.Image()
+            {
+                Width = 64,
+                Height = 64,
+                Stretch = Stretch.UniformToFill
+            };
+            borderImage.Child = imageAvatar;
+
+            spContent = new StackPanel()
+            {
+                Width = 356
+            };
+            lblTime = new TextBlock()
+            {
+                FontSize = (double)Application.Current.Resources["CherrySmallFontSize"],
+                Foreground = Application.Current.Resources["CherryDarkGrayBrush"] as SolidColorBrush
+            };
+            lblFeedbackContent = new TextBlock()
+            {
+                FontSize = (double)Application.Current.Resources["CherryNormalFontSize"],
+                Foreground = Application.Current.Resources["CherryStatusContentBrush"] as SolidColorBrush,
+                TextWrapping = TextWrapping.Wrap,
+                Margin = new Thickness(0, 6, 0, 6)
+            };
+            lblTips_0 = new TextBlock()
+            {
+                FontSize = (double)Application.Current.Resources["CherrySmallFontSize"],
+                Foreground = Application.Current.Resources["CherryFeedBackLightBrush"] as SolidColorBrush
+            };
+            spTip = new StackPanel()
+            {
+                Orientation = Orientation.Horizontal
+            };
+            imageTip = new System.Windows.Controls.Image()
+            {
+                Width = 24,
+                Height = 24,
+                Margin = new Thickness(0, 0, 6, 0)
+            };
+            lblTips = new TextBlock()
+            {
+                FontSize = (double)Application.Current.Resources["CherrySmallFontSize"],
+                Foreground = Application.Current.Resources["CherryFeedBackLightBrush"] as SolidColorBrush,
+                VerticalAlignment = VerticalAlignment.Center
+            };
+            spTip.Children.Add(imageTip);
+            spTip.Children.Add(lblTips);
+
+            spContent.Children.Add(lblTime);
+            spContent.Children.Add(lblFeedbackContent);
+            spContent.Children.Add(lblTips_0);
+            spContent.Children.Add(spTip);
+
+            sp.Children.Add(borderImage);
+            sp.Children.Add(spContent);
+            return sp;
+        }
+
       
 
         /// <summary>
-        /// This must run after BuildUI. It relies on the fields that BuildUI assigned, and several
-        /// of them are only declared here, not created.
+        /// This must run after BuildUI. It relies on the fields that BuildUI assigned.
         /// </summary>
         private void UpdateData(FeedbackItem feedbackItem)
         {

@@ -19,11 +19,11 @@ namespace CydaLin.Cherry.Phone.Controls
 
         #region Views
         StackPanel Root;
-        Image imageUpLine;
-        Image imageDowmLine;
-        Image imageFolder;
+        System.Windows.Controls.Image imageUpLine;
+        System.Windows.Controls.Image imageDowmLine;
+        System.Windows.Controls.Image imageFolder;
         TextBlock lblFolderTitle;
-        Image imageArrow;
+        System.Windows.Controls.Image imageArrow;
         Line line;
         #endregion
 
@@ -35,7 +35,7 @@ namespace CydaLin.Cherry.Phone.Controls
                 Orientation = Orientation.Vertical,
                 Width=480,
             };
-            CherryTiltEffect.SetIsTiltEnabled(Root, true);
+            CydaLin.Cherry.Controls.CherryTiltEffect.SetIsTiltEnabled(Root, true);
             bool isWhiteSkin = App.Settings.IsWhiteSkin();
             // Only the first item, and only in the white skin, gets a top line. Its -10 bottom
             // margin lets the folder row overlap it without adding height.
@@ -43,7 +43,7 @@ namespace CydaLin.Cherry.Phone.Controls
             {
                 if (isWhiteSkin)
                 {
-                    imageUpLine = new Image()
+                    imageUpLine = new System.Windows.Controls.Image()
                     {
                         Opacity=0.5,
                         Height=10,
@@ -60,7 +60,7 @@ namespace CydaLin.Cherry.Phone.Controls
                 Margin=new Thickness(24,0,0,0),
                 Orientation=Orientation.Horizontal,
             };
-            imageFolder = new Image()
+            imageFolder = new System.Windows.Controls.Image()
             {
                 Width=48,
                 Height=48,
@@ -74,7 +74,7 @@ namespace CydaLin.Cherry.Phone.Controls
                 VerticalAlignment=VerticalAlignment.Center,
                 Foreground=Application.Current.Resources["CherryMiddleBlackBrush"] as SolidColorBrush,
             };
-            imageArrow = new Image()
+            imageArrow = new System.Windows.Controls.Image()
             {
                 Width=24,
                 Height=24,
@@ -91,7 +91,7 @@ namespace CydaLin.Cherry.Phone.Controls
             {
                 if (Data.IsLastItem)
                 {
-                    imageDowmLine = new Image()
+                    imageDowmLine = new System.Windows.Controls.Image()
                     {
                         Height=1,
                         HorizontalAlignment=HorizontalAlignment.Center,

@@ -38,6 +38,11 @@ namespace CydaLin.Cherry.Phone.Controls
         /// </summary>
         protected bool IsScrolling { get; set; }
 
+        protected ImageContentControl()
+        {
+            Loaded += ImageContentControl_Loaded;
+        }
+
         /// <summary>
         /// 设置滚动监听
         /// </summary>

@@ -16,9 +16,9 @@ namespace CydaLin.Cherry.Phone.Controls
     {
         #region 视图
         Grid Root;
-        Image imageBg;
-        Image imageSection;
-        Image imageSelect;
+        System.Windows.Controls.Image imageBg;
+        System.Windows.Controls.Image imageSection;
+        System.Windows.Controls.Image imageSelect;
 
         TextBlock lblTitle;
         #endregion
@@ -34,14 +34,14 @@ namespace CydaLin.Cherry.Phone.Controls
             };
             // A tap anywhere on the tile toggles selection.
             Root.Tap += Root_Tap;
-            imageBg = new Image()
+            imageBg = new System.Windows.Controls.Image()
             {
                 Width = 99,
                 Height = 99,
                 HorizontalAlignment = HorizontalAlignment.Center,
                 VerticalAlignment = VerticalAlignment.Top,
             };
-            imageSection = new Image()
+            imageSection = new System.Windows.Controls.Image()
             {
                 Width = 73,
                 Height = 73,
@@ -49,7 +49,7 @@ namespace CydaLin.Cherry.Phone.Controls
                 VerticalAlignment = VerticalAlignment.Top,
                 HorizontalAlignment = HorizontalAlignment.Center,
             };
-            imageSelect = new Image()
+            imageSelect = new System.Windows.Controls.Image()
             {
                 Width = 28,
                 Height = 28,

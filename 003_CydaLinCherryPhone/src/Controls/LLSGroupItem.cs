@@ -5,7 +5,6 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using CydaLin.Cherry.Framework.Phone.Languages;
 using CydaLin.Cherry.Phone.Helper;
 using CydaLin.Cherry.Phone.Models;
 using CydaLin.Cherry.Service;
@@ -24,9 +23,9 @@ namespace CydaLin.Cherry.Phone.Controls
         #endregion
 
         #region 视图依赖属性
-        public System.Windows.Documents.Section Data
+        public SectionGroup Data
         {
-            get { return (System.Windows.Documents.Section)GetValue(DataProperty); }
+            get { return (SectionGroup)GetValue(DataProperty); }
             set { SetValue(DataProperty, value); }
         }
 
@@ -95,7 +94,7 @@ namespace CydaLin.Cherry.Phone.Controls
                 Root.Background = Application.Current.Resources["CherryLightBlueBrush"] as SolidColorBrush;
                 lblGroupName.Foreground = Application.Current.Resources["CherryWhiteBrush"] as SolidColorBrush;
 
-                CherryTiltEffect.SetIsTiltEnabled(Root, true);
+                CydaLin.Cherry.Controls.CherryTiltEffect.SetIsTiltEnabled(Root, true);
             }
                     // The group key is the letter shown on the tile.
                     lblGroupName.Text = group.Key;

@@ -7,7 +7,6 @@ using System.Windows.Media;
 using CydaLin.Cherry.Controls;
 using CydaLin.Cherry.Framework;
 using CydaLin.Cherry.Framework.Utils;
-using CydaLin.Cherry.Service.Base;
 using CydaLin.Cherry.Service.Models;
 using System.Linq;
 using Microsoft.Phone.Controls;
@@ -28,8 +27,14 @@ namespace CydaLin.Cherry.Phone.Controls
         private StackPanel Root;
 
         private Border borderSectionSmall;
-        private Image imageSectionSmall;
+        private System.Windows.Controls.Image imageSectionSmall;
         private TextBlock lblSectionTitle;
+
+        public LLSSectionItem()
+        {
+            Loaded += LLSSectionItem_Loaded;
+            Unloaded += LLSSectionItem_Unloaded;
+        }
 
         protected override void BuildUI()
         {
@@ -54,7 +59,7 @@ namespace CydaLin.Cherry.Phone.Controls
                 BorderThickness = new Thickness(1)
             };
 
-            imageSectionSmall = new Image()
+            imageSectionSmall = new System.Windows.Controls.Image()
             {
                 Width = 72,
                 Height = 72,
@@ -210,7 +215,7 @@ namespace CydaLin.Cherry.Phone.Controls
             LoadImages();
         }
 
-        private bool IsVisible(Image image)
+        private bool IsVisible(System.Windows.Controls.Image image)
         {
             // Position of the image relative to the list. It counts as visible when any part lies
             // between 0 and the page height; for example, a top of -50 with height 72 ends at 22,

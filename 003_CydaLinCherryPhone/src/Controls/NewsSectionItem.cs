@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using CydaLin.Cherry.Controls;
 using CydaLin.Cherry.Phone.Helper;
-using CydaLin.Cherry.Service.Base;
 using CydaLin.Cherry.Service.Models;
 
 namespace CydaLin.Cherry.Phone.Controls

@@ -26,12 +26,12 @@ namespace CydaLin.Cherry.Phone.Controls
         protected StackPanel Root;
 
         protected Canvas canvasContent;
-        protected Image imageTip;
-        protected Image imageSection;
+        protected System.Windows.Controls.Image imageTip;
+        protected System.Windows.Controls.Image imageSection;
 
         private Border borderTitle;
         protected TextBlock lblSectionTitle;
-        protected Image imageSectionState;
+        protected System.Windows.Controls.Image imageSectionState;
 
 
         protected override void BuildUI()
@@ -62,7 +62,7 @@ namespace CydaLin.Cherry.Phone.Controls
 
             cav.Tap += canvasContent_Tap;
 
-            imageSection = new Image()
+            imageSection = new System.Windows.Controls.Image()
             {
                 Width = 72,
                 Height = 72,
@@ -73,7 +73,7 @@ namespace CydaLin.Cherry.Phone.Controls
 
             if (App.Settings.IsWhiteSkin())
             {
-                imageTip = new Image()
+                imageTip = new System.Windows.Controls.Image()
                 {
                     Width = 432,
                     Height = 1,
@@ -112,7 +112,7 @@ namespace CydaLin.Cherry.Phone.Controls
 
             borderTitle.Child = lblSectionTitle;
 
-            imageSectionState = new Image()
+            imageSectionState = new System.Windows.Controls.Image()
             {
                 Width = 36,
                 Height = 36,
@@ -245,7 +245,7 @@ namespace CydaLin.Cherry.Phone.Controls
             bindingSectionSelectState.Mode = BindingMode.OneWay;
             bindingSectionSelectState.Converter = new IsSelectToImageConverter();
 
-            imageSectionState.SetBinding(Image.SourceProperty, bindingSectionSelectState);
+            imageSectionState.SetBinding(System.Windows.Controls.Image.SourceProperty, bindingSectionSelectState);
         }
 
         protected virtual void UpdateBg()

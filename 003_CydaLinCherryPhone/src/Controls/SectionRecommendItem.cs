@@ -47,16 +47,22 @@ namespace CydaLin.Cherry.Phone.Controls
         private StackPanel Root;
 
         private Canvas canvasContent;
-        private Image imageTip;
-        private Image imageSection;
+        private System.Windows.Controls.Image imageTip;
+        private System.Windows.Controls.Image imageSection;
         private TextBlock lblSectionTitle;
-        private Image imageSectionState;
+        private System.Windows.Controls.Image imageSectionState;
 
         private Canvas canvasHeader;
-        private Image imageNew;
-        private Image imageOld;
+        private System.Windows.Controls.Image imageNew;
+        private System.Windows.Controls.Image imageOld;
         private List<Ellipse> ellipses;
         #endregion
+
+        public SectionRecommendItem()
+        {
+            Loaded += SectionRecommendItem_Loaded;
+            Unloaded += SectionRecommendItem_Unloaded;
+        }
 
         #region 控件事件
         /// <summary>
@@ -113,14 +119,14 @@ namespace CydaLin.Cherry.Phone.Controls
 
             // imageOld is the incoming picture and fades from 0 to 1, while imageNew holds the
             // current picture and fades out; after each fade the two swap roles.
-            imageOld = new Image
+            imageOld = new System.Windows.Controls.Image
             {
                 Width = 480,
                 Height = 168,
                 Stretch = Stretch.UniformToFill
             };
 
-            imageNew = new Image
+            imageNew = new System.Windows.Controls.Image
             {
                 Width = 480,
                 Height = 168,
@@ -149,7 +155,7 @@ namespace CydaLin.Cherry.Phone.Controls
             CherryTiltEffect.SetIsTiltEnabled(canvasContent, true);
             canvasContent.Tap += new EventHandler<GestureEventArgs>(canvasContent_Tap);
 
-            imageSection = new Image
+            imageSection = new System.Windows.Controls.Image
             {
                 Width = 72,
                 Height = 72
@@ -161,7 +167,7 @@ namespace CydaLin.Cherry.Phone.Controls
             // opacity instead.
             if (App.Settings.IsWhiteSkin())
             {
-                imageTip = new Image
+                imageTip = new System.Windows.Controls.Image
                 {
                     Width = 432,
                     Height = 1,
@@ -186,7 +192,7 @@ namespace CydaLin.Cherry.Phone.Controls
             Canvas.SetLeft(lblSectionTitle, 112);
             Canvas.SetTop(lblSectionTitle, 30);
 
-            imageSectionState = new Image
+            imageSectionState = new System.Windows.Controls.Image
             {
                 Width = 36,
                 Height = 36,
@@ -574,7 +580,7 @@ namespace CydaLin.Cherry.Phone.Controls
                 Mode = BindingMode.OneWay,
                 Converter = new IsSelectToImageConverter()
             };
-            imageSectionState.SetBinding(Image.SourceProperty, binding);
+            imageSectionState.SetBinding(System.Windows.Controls.Image.SourceProperty, binding);
         }
 
 

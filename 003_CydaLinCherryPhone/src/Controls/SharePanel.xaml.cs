@@ -5,7 +5,6 @@ using System.Windows.Controls.Primitives;
 using CydaLin.Cherry.Framework.Phone;
 using CydaLin.Cherry.Service.Settings;
 using CydaLin.Cherry.Phone.Models;
-using CydaLin.Cherry.Framework.Security;
 
 namespace CydaLin.Cherry.Phone.Controls
 {
@@ -48,7 +47,7 @@ namespace CydaLin.Cherry.Phone.Controls
             // The Message type only asks the host to open its wider share options and does not
             // share anything itself. All other account types notify the host first and then share
             // directly.
-            if (selectItem.AccountType == ThirdPartyBindType.Message)
+            if (selectItem.AccountType == ThirdPartyBindType.None)
             {
                
                 OnGoShare(this, new ShareEventArgs { IsGoMoreShare = true });

@@ -19,7 +19,7 @@ namespace CydaLin.Cherry.Phone.Controls
 
 		private StackPanel spRefresh;
 
-		private Image imageRefreshArrow;
+		private System.Windows.Controls.Image imageRefreshArrow;
 
 		private TextBlock lblRefreshTip;
 
@@ -29,7 +29,7 @@ namespace CydaLin.Cherry.Phone.Controls
 
 		private StackPanel spAvatar;
 
-		private Image imageAvatar;
+		private System.Windows.Controls.Image imageAvatar;
 
 		private TextBlock lblUserName;
 
@@ -39,7 +39,7 @@ namespace CydaLin.Cherry.Phone.Controls
 
 		private TextBlock lblTitle;
 
-		private Image image;
+		private System.Windows.Controls.Image image;
 
 		private Line line;
 
@@ -83,12 +83,12 @@ namespace CydaLin.Cherry.Phone.Controls
 			// comes into view when the list is pulled past its top.
 			stackPanel3.Margin = new Thickness(0.0, -75.0, 0.0, 0.0);
 			StackPanel stackPanel4 = stackPanel3;
-			imageRefreshArrow = new Image();
+			imageRefreshArrow = new System.Windows.Controls.Image();
 			imageRefreshArrow.Width = 36.0;
 			imageRefreshArrow.Height = 36.0;
 			imageRefreshArrow.Margin = new Thickness(0.0, 0.0, 12.0, 0.0);
 			imageRefreshArrow.Source = new BitmapImage(new Uri("/Assets/Images/Generic/upA.png", UriKind.Relative));
-			Image element = imageRefreshArrow;
+			System.Windows.Controls.Image element = imageRefreshArrow;
 			lblRefreshTip = new TextBlock();
 			lblRefreshTip.FontSize = (double)Application.Current.Resources["CherryExtraNormalFontSize"];
 			lblRefreshTip.Foreground = (Application.Current.Resources["CherryRefreshPanelForground"] as SolidColorBrush);
@@ -98,6 +98,73 @@ namespace CydaLin.Cherry.Phone.Controls
 			stackPanel4.Children.Add(element);
 			stackPanel4.Children.Add(element2);
 			return stackPanel4;
+		}
+
+		/// <summary>
+		/// Same layout as the Weibo item: avatar, name and time in the header, then title, content,
+		/// picture and a dotted separator.
+		/// </summary>
+		private StackPanel BuildSPContent()
+		{
+			StackPanel stackPanel = new StackPanel();
+			stackPanel.Width = 432.0;
+			spHeader = new Grid();
+			spHeader.Margin = new Thickness(0.0, 0.0, 0.0, 12.0);
+			spHeader.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(44.0) });
+			spHeader.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(260.0) });
+			spHeader.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(128.0) });
+			spAvatar = new StackPanel();
+			spAvatar.Width = 42.0;
+			spAvatar.Height = 42.0;
+			imageAvatar = new System.Windows.Controls.Image();
+			spAvatar.Children.Add(imageAvatar);
+			lblUserName = new TextBlock();
+			lblUserName.Margin = new Thickness(12.0, 0.0, 0.0, 0.0);
+			lblUserName.VerticalAlignment = VerticalAlignment.Center;
+			lblUserName.FontSize = (double)Application.Current.Resources["CherryNormalFontSize"];
+			lblUserName.Foreground = (Application.Current.Resources["CherryMiddleBlackBrush"] as SolidColorBrush);
+			lblTime = new TextBlock();
+			lblTime.Margin = new Thickness(0.0, 0.0, 12.0, 0.0);
+			lblTime.VerticalAlignment = VerticalAlignment.Center;
+			lblTime.HorizontalAlignment = HorizontalAlignment.Right;
+			lblTime.Foreground = (Application.Current.Resources["CherryLightBlackBrush"] as SolidColorBrush);
+			lblTime.FontSize = (double)Application.Current.Resources["CherrySmallFontSize"];
+			Grid.SetColumn(spAvatar, 0);
+			Grid.SetColumn(lblUserName, 1);
+			Grid.SetColumn(lblTime, 2);
+			spHeader.Children.Add(spAvatar);
+			spHeader.Children.Add(lblUserName);
+			spHeader.Children.Add(lblTime);
+			lblTitle = new TextBlock();
+			lblTitle.TextWrapping = TextWrapping.Wrap;
+			lblTitle.FontSize = (double)Application.Current.Resources["CherryMiddleFontSize"];
+			lblTitle.Foreground = (Application.Current.Resources["CherryArticleTitleBrush"] as SolidColorBrush);
+			lblTitle.Margin = new Thickness(54.0, 0.0, 6.0, 6.0);
+			lblContent = new TextBlock();
+			lblContent.TextWrapping = TextWrapping.Wrap;
+			lblContent.FontSize = (double)Application.Current.Resources["CherryMiddleFontSize"];
+			lblContent.LineHeight = 36.0;
+			lblContent.Margin = new Thickness(54.0, 0.0, 6.0, 0.0);
+			image = new System.Windows.Controls.Image();
+			image.MaxHeight = 120.0;
+			image.MaxWidth = 120.0;
+			image.Margin = new Thickness(54.0, 12.0, 0.0, 0.0);
+			image.HorizontalAlignment = HorizontalAlignment.Left;
+			image.Stretch = Stretch.Uniform;
+			line = new Line();
+			line.Stroke = (Application.Current.Resources["CherryExtraLightGrayBrush"] as SolidColorBrush);
+			line.StrokeThickness = 2.0;
+			line.StrokeDashArray = new DoubleCollection { 2.0, 2.0 };
+			line.X1 = 0.0;
+			line.X2 = 432.0;
+			line.Width = 432.0;
+			line.Margin = new Thickness(0.0, 24.0, 0.0, 24.0);
+			stackPanel.Children.Add(spHeader);
+			stackPanel.Children.Add(lblTitle);
+			stackPanel.Children.Add(lblContent);
+			stackPanel.Children.Add(image);
+			stackPanel.Children.Add(line);
+			return stackPanel;
 		}
 
 		/// <summary>

@@ -10,10 +10,8 @@ using CydaLin.Cherry.Phone.Helper;
 using CydaLin.Cherry.Controls;
 using CydaLin.Cherry.Framework.Phone;
 using CydaLin.Cherry.Service;
-using CydaLin.Cherry.Service.Managers;
 using CydaLin.Cherry.Service.Models;
 using System.Windows.Media.Imaging;
-using CydaLin.Cherry.Phone.Languages;
 
 namespace CydaLin.Cherry.Phone.Controls
 {
@@ -28,15 +26,15 @@ namespace CydaLin.Cherry.Phone.Controls
 
         Grid Root;
         StackPanel spRefresh;
-        Image imageRefreshArrow;
+        System.Windows.Controls.Image imageRefreshArrow;
         TextBlock lblRefreshTip;
         
         Grid gridContent;
         TextBlock lblTitle;
         TextBlock lblUserName;
-        protected Image imageTopic;
+        protected System.Windows.Controls.Image imageTopic;
         Border borderImage;
-        Image imageCover;
+        System.Windows.Controls.Image imageCover;
         #endregion
 
         bool showImage;
@@ -169,7 +167,7 @@ namespace CydaLin.Cherry.Phone.Controls
             // The negative top margin lifts the panel 75 units above its row, so it shows above
             // the list while the user pulls down.
             panel.Margin = new Thickness(0, -75, 0, 0);
-            imageRefreshArrow = new Image()
+            imageRefreshArrow = new System.Windows.Controls.Image()
             {
                 Width = 36,
                 Height = 36,
@@ -236,7 +234,7 @@ namespace CydaLin.Cherry.Phone.Controls
             Grid.SetRow(lblUserName, 1);
             Grid.SetColumn(lblUserName, 0);
 
-            imageTopic = new Image()
+            imageTopic = new System.Windows.Controls.Image()
             {
                 Width = 40,
                 Height = 18,
@@ -256,7 +254,7 @@ namespace CydaLin.Cherry.Phone.Controls
                 HorizontalAlignment = HorizontalAlignment.Right,
                 VerticalAlignment = VerticalAlignment.Top,
             };
-            imageCover = new Image()
+            imageCover = new System.Windows.Controls.Image()
             {
                 VerticalAlignment= VerticalAlignment.Center,
                 HorizontalAlignment= HorizontalAlignment.Center,

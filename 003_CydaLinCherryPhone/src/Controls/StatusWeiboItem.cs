@@ -23,7 +23,7 @@ namespace CydaLin.Cherry.Phone.Controls
 
 		private StackPanel spRefresh;
 
-		private Image imageRefreshArrow;
+		private System.Windows.Controls.Image imageRefreshArrow;
 
 		private TextBlock lblRefreshTip;
 
@@ -33,7 +33,7 @@ namespace CydaLin.Cherry.Phone.Controls
 
 		private Border borderAvatar;
 
-		private Image imageAvatar;
+		private System.Windows.Controls.Image imageAvatar;
 
 		private TextBlock lblUserName;
 
@@ -45,9 +45,9 @@ namespace CydaLin.Cherry.Phone.Controls
 
 		private TextBlock lblRetweetedContent;
 
-		private Image imageRetweeted;
+		private System.Windows.Controls.Image imageRetweeted;
 
-		private Image image;
+		private System.Windows.Controls.Image image;
 
 		private Line line;
 
@@ -97,12 +97,12 @@ namespace CydaLin.Cherry.Phone.Controls
 			StackPanel stackPanel3 = stackPanel2;
 			stackPanel3.Margin = new Thickness(0.0, -75.0, 0.0, 0.0);
 			StackPanel stackPanel4 = stackPanel3;
-			imageRefreshArrow = new Image();
+			imageRefreshArrow = new System.Windows.Controls.Image();
 			imageRefreshArrow.Width = 36.0;
 			imageRefreshArrow.Height = 36.0;
 			imageRefreshArrow.Margin = new Thickness(0.0, 0.0, 12.0, 0.0);
 			imageRefreshArrow.Source = new BitmapImage(new Uri("/Assets/Images/Generic/upA.png", UriKind.Relative));
-			Image element = imageRefreshArrow;
+			System.Windows.Controls.Image element = imageRefreshArrow;
 			lblRefreshTip = new TextBlock();
 			lblRefreshTip.FontSize = (double)Application.Current.Resources["CherryExtraNormalFontSize"];
 			lblRefreshTip.Foreground = (Application.Current.Resources["CherryRefreshPanelForground"] as SolidColorBrush);
@@ -143,9 +143,9 @@ namespace CydaLin.Cherry.Phone.Controls
 			borderAvatar.BorderBrush = (Application.Current.Resources["CherryDefaultBorderBrush"] as SolidColorBrush);
 			Grid element = grid3;
 			Border element2 = borderAvatar;
-			imageAvatar = new Image();
+			imageAvatar = new System.Windows.Controls.Image();
 			borderAvatar.Child = imageAvatar;
-			Image element3 = imageAvatar;
+			System.Windows.Controls.Image element3 = imageAvatar;
 			lblUserName = new TextBlock();
 			lblUserName.Margin = new Thickness(12.0, 0.0, 0.0, 0.0);
 			lblUserName.VerticalAlignment = VerticalAlignment.Center;
@@ -183,7 +183,7 @@ namespace CydaLin.Cherry.Phone.Controls
 			lblRetweetedContent.FontSize = (double)Application.Current.Resources["CherryMiddleFontSize"];
 			lblRetweetedContent.TextWrapping = TextWrapping.Wrap;
 			lblRetweetedContent.LineHeight = 36.0;
-			imageRetweeted = new Image();
+			imageRetweeted = new System.Windows.Controls.Image();
 			imageRetweeted.MaxHeight = 120.0;
 			imageRetweeted.MaxWidth = 120.0;
 			imageRetweeted.Stretch = Stretch.Uniform;
@@ -191,7 +191,7 @@ namespace CydaLin.Cherry.Phone.Controls
 			imageRetweeted.HorizontalAlignment = HorizontalAlignment.Left;
 			spRetweeted.Children.Add(lblRetweetedContent);
 			spRetweeted.Children.Add(imageRetweeted);
-			image = new Image();
+			image = new System.Windows.Controls.Image();
 			image.MaxHeight = 120.0;
 			image.MaxWidth = 120.0;
 			image.Margin = new Thickness(54.0, 12.0, 0.0, 0.0);

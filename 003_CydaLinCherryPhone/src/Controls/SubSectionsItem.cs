@@ -42,7 +42,7 @@ namespace CydaLin.Cherry.Phone.Controls
 			// to the base tap.
 			switch (ViewModelLocator.Instance.SectionCenterVM.CurrentSubSectionType)
 			{
-			case SubSectionType.Main:
+			case SubSectionType.SocialSection:
 				// A tile that is already selected toggles through SetUserSection, and that call's
 				// result becomes the new selection state.
 				if (base.Data.IsSelect)
@@ -140,7 +140,7 @@ namespace CydaLin.Cherry.Phone.Controls
 					result = section3;
 				}
 			}
-			else if (Data.SectionType == 9.ToString() && App.Settings.IsThirdPartyBind(ThirdPartyBindType.Renren))
+			else if (Data.SectionType == 9.ToString() && App.Settings.IsThirdPartyBind(ThirdPartyBindType.RenRen))
 			{
 				Section section4 = new Section();
 				section4.Title = App.Settings.Social.Renren.BindTitle;

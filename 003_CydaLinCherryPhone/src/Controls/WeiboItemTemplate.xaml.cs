@@ -90,7 +90,7 @@ namespace CydaLin.Cherry.Phone.Controls
         /// reads that local file and gets no StoreUrl, so nothing is written back. On a miss it
         /// downloads a resized image for the content width and stores it at the same path.
         /// </summary>
-        private void LoadImage(string url, Image image)
+        private void LoadImage(string url, System.Windows.Controls.Image image)
         {
             ImageTask task = new ImageTask();
             task.State = image;
@@ -117,7 +117,7 @@ namespace CydaLin.Cherry.Phone.Controls
         /// </summary>
         void task_Complated(object sender, DLoadComplateEventArgs e)
         {
-            Image image = (sender as ImageTask).State as Image;
+            System.Windows.Controls.Image image = (sender as ImageTask).State as System.Windows.Controls.Image;
             if (image.Equals(imageStatus))
             {
                 imageStatus.Source = e.DLoadSource;
@@ -145,12 +145,12 @@ namespace CydaLin.Cherry.Phone.Controls
 
         private void image_ManipulationStarted(object sender, ManipulationStartedEventArgs e)
         {
-            (sender as Image).Opacity = 0.8;
+            (sender as System.Windows.Controls.Image).Opacity = 0.8;
         }
 
         private void image_ManipulationCompleted(object sender, ManipulationCompletedEventArgs e)
         {
-            (sender as Image).Opacity = 1;
+            (sender as System.Windows.Controls.Image).Opacity = 1;
         }
     }
 }

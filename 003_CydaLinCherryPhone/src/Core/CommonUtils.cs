@@ -112,7 +112,7 @@ namespace CydaLin.Cherry.Phone.Core
             string subject = string.Empty;
             string context = string.Empty;
 
-            if (type == ShareSourceType.ArticleWithImage)
+            if (type == ShareSourceType.StatusArticle)
             {
                 subject = "[分享]" + status.LinkContent.Title + "  ";
                 context += "标题：" + status.LinkContent.Title;
@@ -141,7 +141,7 @@ namespace CydaLin.Cherry.Phone.Core
         {
             string result = string.Empty;
             const string autoFooter = " (分享自@掌上阅读)";
-            if (type == ShareSourceType.ArticleWithImage)
+            if (type == ShareSourceType.StatusArticle)
             {
                 const string prefix = "【";
                 const string suffix = "】";

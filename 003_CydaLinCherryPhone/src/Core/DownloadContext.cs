@@ -94,12 +94,12 @@ namespace CydaLin.Cherry.Phone.Core
 		}
 
 		/// <summary>
-		/// This only acts when status is not Finished, which is also the initial value. The caller
-		/// must set another status first. Initialize must have run, because sections is used here.
+		/// This does nothing while a run is going on. Initialize must have run, because sections is
+		/// used here.
 		/// </summary>
 		public void Start()
 		{
-			if (this.status != DownloadStatus.Finished)
+			if (this.status != DownloadStatus.Runing)
 			{
 				if (this.sections.Count == 0)
 				{
@@ -148,11 +148,11 @@ namespace CydaLin.Cherry.Phone.Core
 		}
 
 		/// <summary>
-		/// Like Start, this does nothing while status is Finished.
+		/// Like Start, this does nothing while a run is going on.
 		/// </summary>
 		public void Initialize()
 		{
-			if (this.status != DownloadStatus.Finished)
+			if (this.status != DownloadStatus.Runing)
 			{
 				this.InitializeSections();
 				this.InitializeValue();

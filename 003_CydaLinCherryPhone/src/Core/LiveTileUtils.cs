@@ -5,7 +5,6 @@ using CydaLin.Cherry.Controls;
 using CydaLin.Cherry.Phone.Helper;
 using CydaLin.Cherry.ScheduledAgent.Common;
 using CydaLin.Cherry.Service.Models;
-using CydaLin.Cherry.Service.OAuth;
 
 namespace CydaLin.Cherry.Phone.Core
 {

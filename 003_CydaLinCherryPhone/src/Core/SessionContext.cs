@@ -8,9 +8,7 @@ using Microsoft.Phone.Shell;
 using CydaLin.Cherry.Framework;
 using CydaLin.Cherry.Framework.Phone;
 using CydaLin.Cherry.Framework.Utils;
-using CydaLin.Cherry.Phone.Panels;
 using CydaLin.Cherry.Phone.Helper;
-using CydaLin.Cherry.Phone.Views;
 using CydaLin.Cherry.Service;
 using CydaLin.Cherry.Service.Async;
 using CydaLin.Cherry.Service.Caching;
@@ -90,13 +88,13 @@ namespace CydaLin.Cherry.Phone.Core
             // Copies the helper's live section list into the session before serializing, so the
             // saved state matches what the user sees.
             App.Session.UserSections = UserSectionHelper.Instance.UserSections;
-            ICache cache = Cache.GetCache(CachePolicy.Serialize);
+            ICache cache = Cache.GetCache(CachePolicy.File);
             cache.Add(Constants.Path_User_Session, this);
         }
 
         public void LoadSession()
         {
-            ICache cache = Cache.GetCache(CachePolicy.Serialize);
+            ICache cache = Cache.GetCache(CachePolicy.File);
             SessionContext sessionContext = cache.Get<SessionContext>(Constants.Path_User_Session);
             // Restores onto App.Session and the helper rather than onto this instance.
             UserSectionHelper.Instance.UserSections = sessionContext.UserSections;

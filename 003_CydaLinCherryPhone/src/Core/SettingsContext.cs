@@ -148,7 +148,7 @@ namespace CydaLin.Cherry.Phone.Core
         /// </summary>
         public void Initialize()
         {
-            var cache = Cache.GetCache(CachePolicy.Persistent);
+            var cache = Cache.GetCache(CachePolicy.File);
             var settings = cache.Get<SettingsContext>(Constants.Path_User_Setting);
 
             // Fresh groups are assigned first, so a saved copy that lacks a group still leaves
@@ -204,7 +204,7 @@ namespace CydaLin.Cherry.Phone.Core
         /// </summary>
         public void Persist()
         {
-            var cache = Cache.GetCache(CachePolicy.Persistent);
+            var cache = Cache.GetCache(CachePolicy.File);
             cache.Add(Constants.Path_User_Setting, this);
         }
 
@@ -665,14 +665,14 @@ namespace CydaLin.Cherry.Phone.Core
 
             switch (type)
             {
-                case ThirdPartyBindType.Sina:
+                case ThirdPartyBindType.SinaWeibo:
                     if (Social.SinaWeibo != null && Social.SinaWeibo.IsBind())
                     {
                         isBind = true;
                     }
 
                     break;
-                case ThirdPartyBindType.Tencent:
+                case ThirdPartyBindType.TencentWeibo:
                     if (Social.TencentWeibo != null && Social.TencentWeibo.IsBind())
                     {
                         isBind = true;
@@ -686,7 +686,7 @@ namespace CydaLin.Cherry.Phone.Core
                     }
 
                     break;
-                case ThirdPartyBindType.Renren:
+                case ThirdPartyBindType.RenRen:
                     if (Social.Renren != null && Social.Renren.IsBind())
                     {
                         isBind = true;
@@ -721,7 +721,7 @@ namespace CydaLin.Cherry.Phone.Core
                     }
 
                     break;
-                case ThirdPartyBindType.EmailShare:
+                case ThirdPartyBindType.Email:
                     if (Social.Email != null && Social.Email.IsBind())
                     {
                         isBind = true;
@@ -784,13 +784,13 @@ namespace CydaLin.Cherry.Phone.Core
                 case ThirdPartyBindType.CydaLin:
                     url = "/LoginPage.xaml";
                     break;
-                case ThirdPartyBindType.Sina:
-                    url = "/OpenAccountLogin.xaml?AuthorizeType=" + AuthorizeType.Sina;
+                case ThirdPartyBindType.SinaWeibo:
+                    url = "/OpenAccountLogin.xaml?AuthorizeType=" + AuthorizeType.SinaWeibo;
                     break;
-                case ThirdPartyBindType.Tencent:
-                    url = "/OpenAccountLogin.xaml?AuthorizeType=" + AuthorizeType.Tencent;
+                case ThirdPartyBindType.TencentWeibo:
+                    url = "/OpenAccountLogin.xaml?AuthorizeType=" + AuthorizeType.TencentWeibo;
                     break;
-                case ThirdPartyBindType.Renren:
+                case ThirdPartyBindType.RenRen:
                     url = "/OpenAccountLogin.xaml?AuthorizeType=" + AuthorizeType.Renren;
                     break;
                 case ThirdPartyBindType.DouBanBroadcast:
@@ -799,7 +799,7 @@ namespace CydaLin.Cherry.Phone.Core
                 case ThirdPartyBindType.GoogleReader:
                     url = "/OpenAccountLogin.xaml?AuthorizeType=" + AuthorizeType.GoogleReader;
                     break;
-                case ThirdPartyBindType.EmailShare:
+                case ThirdPartyBindType.Email:
                     url = "/EmailShareSettingPage.xaml";
                     break;
                 case ThirdPartyBindType.YouDaoNote:

@@ -371,14 +371,12 @@ namespace CydaLin.Cherry.Phone.Helper
                                     task.StoreDictionary = task.StoreUrl.Substring(0, task.StoreUrl.LastIndexOf('/'));
                                 }
                             }
-                            // The same memory stream is written to storage and then decoded.
-                            // MemStreamToIsolate resets its position first, but it is not rewound
-                            // afterwards before SetSource.
+                            // The same memory stream is written to storage, rewound and then
+                            // decoded.
                             var memStream = NetStreamToMemory(stream);
                             MemStreamToIsolate(memStream, fileName);
-                            // The lowercased path is stored, while the file was written using the
-                            // original casing.
-                            task.StoreUrl  = fileName.ToLower();
+                            memStream.Position = 0;
+                            task.StoreUrl  = fileName;
                             Deployment.Current.Dispatcher.BeginInvoke(() =>
                             {
                                 try

@@ -269,8 +269,8 @@ namespace CydaLin.Cherry.Phone.Helper
             {
                 return string.Empty;
             }
-            // The whole path is lowercased to match the case-insensitive checks in IsLocalImage.
-            return (dir + Constants.DirectorySeparatorChar + GetImageStoreFileName(oriUrl)).ToLower();
+            // Only the file name is lowercased; the folder keeps the casing it was created with.
+            return dir + Constants.DirectorySeparatorChar + GetImageStoreFileName(oriUrl);
         }
 
         public static string GetImageStoreFileName(string oriUrl)

@@ -110,7 +110,7 @@ namespace CydaLin.Cherry.Phone.Helper
         {
             // Compares against the enum's numeric value as a string. A null SectionType gives
             // false.
-            return section.SectionType == ((int)SectionType.RenRen).ToString();
+            return section.SectionType == ((int)SectionType.Renren).ToString();
         }
 
         /// <summary>
@@ -128,20 +128,20 @@ namespace CydaLin.Cherry.Phone.Helper
             if ((sectionType.StartsWith(((int)SectionType.FullScreenImage).ToString()) ||
                 sectionType.StartsWith(((int)SectionType.Video).ToString()) ||
                 sectionType == ((int)SectionType.Image).ToString() ||
-                sectionType == ((int)SectionType.RenRen).ToString()))
+                sectionType == ((int)SectionType.Renren).ToString()))
             {
 
                 // The suffix is the first character of the type plus '_', so a type of "52" gives
                 // "5_". The check uses StartsWith for some types and exact equality for others.
                 suffix = sectionType.Substring(0, 1) + '_';
             }
-            else if (sectionType.StartsWith(((int)SectionType.Weibo).ToString()))
+            else if (sectionType.StartsWith(((int)SectionType.SinaWeibo).ToString()))
             {
-                suffix = ((int)SectionType.Weibo).ToString() + '_';
+                suffix = ((int)SectionType.SinaWeibo).ToString() + '_';
             }
-            else if (sectionType.StartsWith(((int)SectionType.Miaobo).ToString()))
+            else if (sectionType.StartsWith(((int)SectionType.TecentWeibo).ToString()))
             {
-                suffix = ((int)SectionType.Miaobo).ToString() + '_';
+                suffix = ((int)SectionType.TecentWeibo).ToString() + '_';
             }
             else if (sectionType.Equals("32"))
             {
@@ -172,8 +172,8 @@ namespace CydaLin.Cherry.Phone.Helper
         /// </summary>
         public static string GetSectionCoverLocalSmallImage(Section section)
         {
-            if (section.SectionType.StartsWith(((int)SectionType.Weibo).ToString()) ||
-                 section.SectionType.StartsWith(((int)SectionType.Miaobo).ToString()))
+            if (section.SectionType.StartsWith(((int)SectionType.SinaWeibo).ToString()) ||
+                 section.SectionType.StartsWith(((int)SectionType.TecentWeibo).ToString()))
             {
                 return "/Assets/Images/Generic/default_small_image.png";
             }
@@ -181,7 +181,7 @@ namespace CydaLin.Cherry.Phone.Helper
             if (section.SectionType.StartsWith(((int)SectionType.FullScreenImage).ToString()) ||
                 section.SectionType.StartsWith(((int)SectionType.Video).ToString()) ||
                 section.SectionType.Equals(((int)SectionType.Image).ToString()) ||
-                section.SectionType.Equals(((int)SectionType.RenRen).ToString()))
+                section.SectionType.Equals(((int)SectionType.Renren).ToString()))
             {
                 // "52" keeps its full type in the file name; other image-like types use only the
                 // first character, so "41" gives "4.png".
@@ -214,9 +214,9 @@ namespace CydaLin.Cherry.Phone.Helper
             if (section.SectionType.StartsWith(((int)SectionType.FullScreenImage).ToString()) ||
                 section.SectionType.StartsWith(((int)SectionType.Video).ToString()) ||
                 section.SectionType.Equals(((int)SectionType.Image).ToString()) ||
-                section.SectionType.Equals(((int)SectionType.RenRen).ToString()) ||
-                section.SectionType.StartsWith(((int)SectionType.Weibo).ToString()) ||
-                section.SectionType.StartsWith(((int)SectionType.Miaobo).ToString())
+                section.SectionType.Equals(((int)SectionType.Renren).ToString()) ||
+                section.SectionType.StartsWith(((int)SectionType.SinaWeibo).ToString()) ||
+                section.SectionType.StartsWith(((int)SectionType.TecentWeibo).ToString())
                  )
             {
                 string suffix = string.Empty;

@@ -338,7 +338,7 @@ namespace CydaLin.Cherry.Phone.Helper
                 // change while it is being written.
                 ThreadPool.QueueUserWorkItem((obj) =>
                 {
-                    ICache cache = Cache.GetCache(CachePolicy.Data);
+                    ICache cache = Cache.GetCache(CachePolicy.File);
                     cache.Add(Constants.Path_User_Section, this.UserSections);
                 });
             }
@@ -491,7 +491,7 @@ namespace CydaLin.Cherry.Phone.Helper
             {
                 // Only syncs started by log-on or register show a failure toast; other failures
                 // are silent.
-                if (syncType == SectionSyncType.SyncPlanAndLogOn || syncType == SectionSyncType.Register)
+                if (syncType == SectionSyncType.Login || syncType == SectionSyncType.Register)
                 {
                     ToastPrompt.Show("频道同步失败,请检查网络", null);
                 }

@@ -15,7 +15,6 @@ using CydaLin.Cherry.Service.HttpTasks;
 using CydaLin.Cherry.Service.Settings;
 using CydaLin.Cherry.Phone.Core;
 using System.Windows.Threading;
-using CydaLin.Cherry.Service.Helpers;
 using CydaLin.Cherry.Controls;
 using CydaLin.Cherry.Service.Caching;
 using System.Windows.Resources;
@@ -120,7 +119,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
                 retState = LoadCommentState.Success;
             }
             //按新浪微博
-            else if (App.Session.CurrentSection.SectionType == ((int)SectionType.SinaCommentTimeline).ToString())
+            else if (App.Session.CurrentSection.SectionType == ((int)SectionType.SinaWeibo).ToString())
             {
                 if (App.Settings.IsThirdPartyBind(ThirdPartyBindType.SinaWeibo))
                 {
@@ -136,7 +135,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
                 }
             }
             //按腾讯微博
-            else if (App.Session.CurrentSection.SectionType == ((int)SectionType.TencentCommentTimeline).ToString())
+            else if (App.Session.CurrentSection.SectionType == ((int)SectionType.TecentWeibo).ToString())
             {
                 if (App.Settings.IsThirdPartyBind(ThirdPartyBindType.TencentWeibo))
                 {
@@ -183,7 +182,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
                 sectionType = App.Session.CurrentSection.SectionType;
             }
             //按新浪微博
-            else if (App.Session.CurrentSection.SectionType == ((int)SectionType.SinaCommentTimeline).ToString())
+            else if (App.Session.CurrentSection.SectionType == ((int)SectionType.SinaWeibo).ToString())
             {
                 if (App.Settings.IsThirdPartyBind(ThirdPartyBindType.SinaWeibo))
                 {
@@ -196,7 +195,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
                 }
             }
             //按腾讯微博
-            else if (App.Session.CurrentSection.SectionType == ((int)SectionType.TencentCommentTimeline).ToString())
+            else if (App.Session.CurrentSection.SectionType == ((int)SectionType.TecentWeibo).ToString())
             {
                 if (App.Settings.IsThirdPartyBind(ThirdPartyBindType.TencentWeibo))
                 {
@@ -295,7 +294,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
                 SectionID = id,
                 SectionType = type,
                 StatusID = App.Session.CurrentStatus.ID,
-                Status = HttpUtility.UrlEncode(content)
+                Status = System.Net.HttpUtility.UrlEncode(content)
             };
 
             SendCommentHttpTask sendCommentHttpTask = new SendCommentHttpTask(sendCommentBundle);
@@ -311,11 +310,11 @@ namespace CydaLin.Cherry.Phone.ViewModels
                     Messenger.Default.Send<bool>(true, "SubmitCommentComplate");
                     RefreshComment();
                 }
-                else if (e.Result == Service.Models.XGErrorStatus.Exist)
+                else if (e.Result == Service.Models.XGErrorStatus.SendSameContent)
                 {
                     ToastPrompt.Show("评论失败，已经发表过相同内容");
                 }
-                else if (e.Result == Service.Models.XGErrorStatus.WrongResult)
+                else if (e.Result == Service.Models.XGErrorStatus.Expired)
                 {
                     ToastPrompt.Show("帐号过期，请重新绑定微博帐号");
                 }

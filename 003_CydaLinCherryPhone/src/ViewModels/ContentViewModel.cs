@@ -172,7 +172,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
         {
             // The idle timeout comes back unless a lock-screen download is enabled and the
             // download has finished. In that one case, idle detection stays off.
-            if (App.Downloader.status != DownloadStatus.Complete ||
+            if (App.Downloader.status != Core.DownloadStatus.Finished ||
                 !App.Settings.Download.IsLockScreenDownLoad)
             {
                 AppIdleDetectionHelper.ChangeIdleDetection(true);

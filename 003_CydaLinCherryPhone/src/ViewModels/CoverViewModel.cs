@@ -7,7 +7,6 @@ using CydaLin.Cherry.Service.HttpTasks;
 using CydaLin.Cherry.Service;
 using CydaLin.Cherry.Service.Async;
 using CydaLin.Cherry.Framework;
-using CydaLin.Cherry.Service.Components;
 using CydaLin.Cherry.Service.Models;
 using CydaLin.Cherry.Service.Params;
 using CydaLin.Cherry.Service.LocalTasks;
@@ -71,7 +70,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
             }
             this.isLoadingCoverStatus = true;
 
-            var cache = Cache.GetCache(CachePolicy.Default);
+            var cache = Cache.GetCache(CachePolicy.File);
 
             this.CoverStatus = cache.Get<ObservableCollection<CoverStatus>>(Constants.Path_CoverStatus);
 

@@ -6,14 +6,11 @@ using System.Windows.Media.Animation;
 using Microsoft.Phone.Controls;
 using CydaLin.Cherry.Framework;
 using CydaLin.Cherry.Framework.Phone;
-using CydaLin.Cherry.OpenAPI.ApiBase;
 using CydaLin.Cherry.Phone.Common;
 using CydaLin.Cherry.Phone.Helper;
 using CydaLin.Cherry.Service.Models;
 using CydaLin.Cherry.Service.Settings;
 using CydaLin.Cherry.Controls;
-using CydaLin.Cherry.Service.Utils;
-using CydaLin.Cherry.Service.Serialization;
 using HtmlAgilityPack;
 
 namespace CydaLin.Cherry.Phone.ViewModels
@@ -155,10 +152,10 @@ namespace CydaLin.Cherry.Phone.ViewModels
                     bResult = true;
                     break;
                 case CustomSectionType.Sina:
-                    bResult = App.Settings.IsThirdPartyBind(ThirdPartyBindType.Sina);
+                    bResult = App.Settings.IsThirdPartyBind(ThirdPartyBindType.SinaWeibo);
                     break;
                 case CustomSectionType.Tencent:
-                    if (App.Settings.IsThirdPartyBind(ThirdPartyBindType.Tencent))
+                    if (App.Settings.IsThirdPartyBind(ThirdPartyBindType.TencentWeibo))
                         bResult = true;
                     break;
                 case CustomSectionType.QQZone:

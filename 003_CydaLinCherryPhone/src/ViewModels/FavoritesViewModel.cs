@@ -4,7 +4,6 @@ using CydaLin.Cherry.Service.Models;
 using CydaLin.Cherry.Framework;
 using CydaLin.Cherry.Framework.Phone;
 using CydaLin.Cherry.Phone.Helper;
-using CydaLin.Cherry.OpenAPI.ApiBase;
 
 namespace CydaLin.Cherry.Phone.ViewModels
 {
@@ -108,7 +107,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
                     if (App.Settings.IsLoggedOn)
                         App.Session.LoginSyncFavorites(this.GetFavoritesComplate);
                     else
-                        ToastPrompt.Show("同步前请先登录云阅");
+                        CydaLin.Cherry.Controls.ToastPrompt.Show("同步前请先登录云阅");
                 }));
             }
         }

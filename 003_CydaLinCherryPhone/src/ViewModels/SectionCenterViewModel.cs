@@ -488,12 +488,12 @@ namespace CydaLin.Cherry.Phone.ViewModels
                 // The loading flag is cleared before the result is checked so that any error path
                 // still lets the user retry.
                 this.isLoadingCydaLinReader = false;
-                if (e.Result.Error == XGErrorStatus.TokenInvalidOrExpire)
+                if (e.Result.Error == XGErrorStatus.Expired)
                 {
                     ToastPrompt.Show("帐号过期,请重新绑定");
                     return;
                 }
-                else if (e.Result.Error == XGErrorStatus.Failed)
+                else if (e.Result.Error == XGErrorStatus.Others)
                 {
                     ToastPrompt.Show("服务不稳定,请稍后再试");
                     return;
@@ -531,12 +531,12 @@ namespace CydaLin.Cherry.Phone.ViewModels
                 // Cleared first for the same reason as in the other reader: every early return
                 // must allow a retry.
                 this.isLoadingGoogleReader = false;
-                if (e.Result.Error == XGErrorStatus.TokenInvalidOrExpire)
+                if (e.Result.Error == XGErrorStatus.Expired)
                 {
                     ToastPrompt.Show("帐号过期,请重新绑定");
                     return;
                 }
-                else if (e.Result.Error == XGErrorStatus.Failed)
+                else if (e.Result.Error == XGErrorStatus.Others)
                 {
                     ToastPrompt.Show("服务不稳定,请稍后再试");
                     return;
@@ -800,6 +800,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
                     // The folder is stored for RefreshSubSection, which reads it once the
                     // sub-channel page opens.
                     this.selectedReaderFolder = p;
+                    App.Session.ReaderSection = new Section() { SectionID = p.FolderID, Title = p.Title };
                     this.CurrentSubSectionType = SubSectionType.ReaderSection;
                     this.SubSectionTitle = p.Title;
                     this.NavigationService.Navigate(new Uri("/SubSectionPage.xaml", UriKind.Relative));

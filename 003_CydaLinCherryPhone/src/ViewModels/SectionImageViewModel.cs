@@ -12,11 +12,8 @@ using Newtonsoft.Json;
 using Windows.Phone.Speech.Synthesis;
 using CydaLin.Cherry.Controls;
 using CydaLin.Cherry.Framework;
-using CydaLin.Cherry.Framework.Commands;
 using CydaLin.Cherry.Framework.Messages;
 using CydaLin.Cherry.Framework.Utils;
-using CydaLin.Cherry.Isolated;
-using CydaLin.Cherry.OpenAPI.Providers;
 using CydaLin.Cherry.Phone.Helper;
 using CydaLin.Cherry.Phone.Models;
 using CydaLin.Cherry.Service;
@@ -25,7 +22,6 @@ using CydaLin.Cherry.Service.HttpTasks;
 using CydaLin.Cherry.Service.LocalTasks;
 using CydaLin.Cherry.Service.Models;
 using CydaLin.Cherry.Service.Params;
-using CydaLin.Cherry.Service.Tasks;
 
 namespace CydaLin.Cherry.Phone.ViewModels
 {
@@ -245,14 +241,14 @@ namespace CydaLin.Cherry.Phone.ViewModels
 
             // Readface and ReadLog section types are matched by prefix. Facebook and Twitter must
             // match exactly and also pass the section's ID.
-            if (App.Session.CurrentSection.SectionType.StartsWith(SectionType.SectionReadface.ToString())
-                || App.Session.CurrentSection.SectionType.StartsWith(SectionType.SectionReadLog.ToString()))
+            if (App.Session.CurrentSection.SectionType.StartsWith(((int)SectionType.CydaLinRSS).ToString())
+                || App.Session.CurrentSection.SectionType.StartsWith(((int)SectionType.GoogleRSS).ToString()))
             {
                 var param = StatusHelper.GetParameterLoadNew(LOAD_STATUS_COUNT, lastStatusID, App.Session.CurrentSection.SectionID, App.Session.CurrentSection.SectionType) as GetReaderArticleBundle;
                 loadNewStatusTask = new GetReaderArticleHttpTask(param);
             }
-            else if (App.Session.CurrentSection.SectionType == SectionType.SectionFacebook.ToString() 
-                || App.Session.CurrentSection.SectionType == SectionType.SectionTwitter.ToString())
+            else if (App.Session.CurrentSection.SectionType == ((int)SectionType.SinaWeiboUserDefined).ToString() 
+                || App.Session.CurrentSection.SectionType == ((int)SectionType.TecentWeiboUserDefined).ToString())
             {
                 var param = StatusHelper.GetParameterLoadNew(LOAD_STATUS_COUNT, lastStatusID, App.Session.CurrentSection.SectionID, App.Session.CurrentSection.SectionType, App.Session.CurrentSection.ID) as StatusGetBundle;
                 loadNewStatusTask = new GetHomeTimelineHttpTask(param);
@@ -355,14 +351,14 @@ namespace CydaLin.Cherry.Phone.ViewModels
                 lastStatusID = StatusHelper.GetSinceOrMaxID(App.Session.CurrentSection.SectionType, statuses[statuses.Count - 1], false);
             }
 
-            if (App.Session.CurrentSection.SectionType.StartsWith(SectionType.SectionReadface.ToString())
-                            || App.Session.CurrentSection.SectionType.StartsWith(SectionType.SectionReadLog.ToString()))
+            if (App.Session.CurrentSection.SectionType.StartsWith(((int)SectionType.CydaLinRSS).ToString())
+                            || App.Session.CurrentSection.SectionType.StartsWith(((int)SectionType.GoogleRSS).ToString()))
             {
                 var param = StatusHelper.GetParameterLoadMore(LOAD_STATUS_COUNT, lastStatusID, App.Session.CurrentSection.SectionID, App.Session.CurrentSection.SectionType) as GetReaderArticleBundle;
                 loadMoreStatusTask = new GetReaderArticleHttpTask(param);
             }
-            else if (App.Session.CurrentSection.SectionType == SectionType.SectionFacebook.ToString()
-                || App.Session.CurrentSection.SectionType == SectionType.SectionTwitter.ToString())
+            else if (App.Session.CurrentSection.SectionType == ((int)SectionType.SinaWeiboUserDefined).ToString()
+                || App.Session.CurrentSection.SectionType == ((int)SectionType.TecentWeiboUserDefined).ToString())
             {
                 var param = StatusHelper.GetParameterLoadMore(LOAD_STATUS_COUNT, lastStatusID, App.Session.CurrentSection.SectionID, App.Session.CurrentSection.SectionType, App.Session.CurrentSection.ID) as StatusGetBundle;
                 loadMoreStatusTask = new GetHomeTimelineHttpTask(param);

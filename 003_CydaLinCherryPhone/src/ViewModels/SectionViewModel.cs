@@ -8,16 +8,13 @@ using System.Windows;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
 
-using CydaLin.Cherry.OpenAPI.Models;
 
 using CydaLin.Cherry.Framework;
 using CydaLin.Cherry.Framework.Utils;
 using CydaLin.Cherry.Framework.Messages;
-using CydaLin.Cherry.Framework.Localization;
 
 using CydaLin.Cherry.Service;
 using CydaLin.Cherry.Service.Models;
-using CydaLin.Cherry.Service.Faults;
 using CydaLin.Cherry.Service.Params;
 using CydaLin.Cherry.Service.Async;
 using CydaLin.Cherry.Service.HttpTasks;

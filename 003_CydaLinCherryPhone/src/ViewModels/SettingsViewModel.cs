@@ -223,7 +223,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
 
         private string GetNewestImage()
         {
-            ICache cache = Cache.GetCache(CachePolicy.Permanent);
+            ICache cache = Cache.GetCache(CachePolicy.File);
 
             var statusList = cache.Get<ObservableCollection<CoverStatus>>(Constants.Path_CoverStatus);
 

@@ -190,7 +190,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
         {
             // Any source type other than the two handled here, including both photo types, gets
             // the photo list.
-            if (type == ShareSourceType.ArticleAndPhoto)
+            if (type == ShareSourceType.StatusArticle)
             {
                 return GetArticleShareItems(false);
             }
@@ -371,7 +371,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
         {
             // Uses CurrentShareType, so InitializeShareItems must have run first; otherwise the
             // default enum value decides which list is built.
-            if (CurrentShareType == ShareSourceType.ArticleAndPhoto)
+            if (CurrentShareType == ShareSourceType.StatusArticle)
             {
                 AllItems = GetArticleShareItems(true);
             }
@@ -663,10 +663,10 @@ namespace CydaLin.Cherry.Phone.ViewModels
                     YouDaoNoteShare();
                     break;
                 case ThirdPartyBindType.Evernote:
-                    EvernoteShare(false);
+                    EvernoteShare(true);
                     break;
                 case ThirdPartyBindType.YinXiang:
-                    EvernoteShare(true);
+                    EvernoteShare(false);
                     break;
                 case ThirdPartyBindType.Email:
                     EmailShare();
@@ -764,7 +764,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
                                 }
                                 );
                             }
-                            else if (errorStatus == ErrorStatus.FailAccessToken)
+                            else if (errorStatus == ErrorStatus.Expired)
                             {
                                 // times counts refresh attempts: the first call passes 0, the call
                                 // after a successful token refresh passes 1, so an expired token
@@ -804,12 +804,12 @@ namespace CydaLin.Cherry.Phone.ViewModels
                                         });
                                 }
                             }
-                            else if (errorStatus == ErrorStatus.NotConnect)
+                            else if (errorStatus == ErrorStatus.NoNetwork)
                             {
                                 ShareComplate(false);
                                 ToastPrompt.Show("分享失败,请检查网络设置");
                             }
-                            else if (errorStatus == ErrorStatus.Faile)
+                            else if (errorStatus == ErrorStatus.Others)
                             {
                                 ShareComplate(false);
                                 ToastPrompt.Show("分享失败,请稍后再试");
@@ -876,7 +876,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
         {
             // The content is URL-encoded here, before it goes into the bundle; the 140-character
             // limit in IsShareContentOK applies to the text before encoding.
-            string status = HttpUtility.UrlEncode(this.ShareContent);
+            string status = System.Net.HttpUtility.UrlEncode(this.ShareContent);
             string picurl = this.ShareImageUrl; //图片，可选
             var task = new SocialShareHttpTask(new SocialShareBundle
                 {
@@ -887,7 +887,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
                 });
             task.Completed += (obj, args) =>
                 {
-                    if (args.Result == XGErrorStatus.InteractionFail)
+                    if (args.Result == XGErrorStatus.Others)
                     {
                         ShareComplate(false);
                         ToastPrompt.Show("分享失败,请稍后再试");
@@ -905,7 +905,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
                         }
                         );
                     }
-                    else if (args.Result == XGErrorStatus.InvalidAccessToken)
+                    else if (args.Result == XGErrorStatus.Expired)
                     {
                         ShareComplate(false);
                         ToastPrompt.Show("分享失败,请重新绑定帐号");
@@ -932,7 +932,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
         private void DouBanBroadcastShare()
         {
             // Same encoding as SocialShare; DouBan takes the bind item's AccessToken as Secret.
-            string status = HttpUtility.UrlEncode(this.ShareContent);
+            string status = System.Net.HttpUtility.UrlEncode(this.ShareContent);
             string picurl = this.ShareImageUrl; //图片，可选
             var bindItem = CurrentBindItem as DouBanBroadcastBindItem;
 
@@ -958,12 +958,12 @@ namespace CydaLin.Cherry.Phone.ViewModels
                         }
                         );
                     }
-                    else if (e.Result == XGErrorStatus.InteractionFail)
+                    else if (e.Result == XGErrorStatus.Others)
                     {
                         ShareComplate(false);
                         ToastPrompt.Show("分享失败,请稍后再试");
                     }
-                    else if (e.Result == XGErrorStatus.InvalidAccessToken)
+                    else if (e.Result == XGErrorStatus.Expired)
                     {
                         ShareComplate(false);
                         ToastPrompt.Show("分享失败,请重新绑定帐号");
@@ -1022,7 +1022,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
             // Article and status shares make the image optional: it is offered only when the
             // status has an image URL, and the preview is a 300-sized target of that image loaded
             // asynchronously, so ShowBitmapImage is set later by the download callback.
-            if (CurrentShareType == ShareSourceType.ArticleAndPhoto || CurrentShareType == ShareSourceType.StatusNoArticle)
+            if (CurrentShareType == ShareSourceType.StatusArticle || CurrentShareType == ShareSourceType.StatusNoArticle)
             {
                 IsMustShareImage = false;
                 if (!string.IsNullOrEmpty(App.Session.CurrentStatus.ImageUrl))
@@ -1129,7 +1129,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
 
             // Article shares send the linked article's title, body and original URL; other sources
             // build the title and body from the status and send no URL.
-            if (CurrentShareType == ShareSourceType.ArticleAndPhoto)
+            if (CurrentShareType == ShareSourceType.StatusArticle)
             {
                 bundle.Title = App.Session.CurrentStatus.LinkContent.Title;
                 bundle.Content = App.Session.CurrentStatus.LinkContent.Content;
@@ -1150,13 +1150,13 @@ namespace CydaLin.Cherry.Phone.ViewModels
                     {
                         info = "分享成功";
                     }
-                    else if (e.Result == XGErrorStatus.InvalidAccessToken)//Token过期的话清除绑定信息
+                    else if (e.Result == XGErrorStatus.Expired)//Token过期的话清除绑定信息
                     {
                         info = "分享失败，请重新绑定帐号";
                         //清除绑定信息
                         bindItem.ClearBind();
                     }
-                    else if (e.Result == XGErrorStatus.InteractionFail)
+                    else if (e.Result == XGErrorStatus.Others)
                     {
                         info = "分享失败，请稍后再试";
                     }
@@ -1202,7 +1202,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
                 Secret = accessToken,
                 IsGlobal = isGlobal
             };
-            if (CurrentShareType == ShareSourceType.ArticleAndPhoto)
+            if (CurrentShareType == ShareSourceType.StatusArticle)
             {
                 bundle.Title = App.Session.CurrentStatus.LinkContent.Title;
                 bundle.Content = App.Session.CurrentStatus.LinkContent.Content;
@@ -1222,14 +1222,14 @@ namespace CydaLin.Cherry.Phone.ViewModels
                 {
                     info = "分享成功";
                 }
-                else if (e.Result == XGErrorStatus.InvalidAccessToken)//Token过期的话清除绑定信息
+                else if (e.Result == XGErrorStatus.Expired)//Token过期的话清除绑定信息
                 {
                     info = "分享失败，请重新绑定帐号";
                     // The binding cleared is whichever item CurrentBindItem holds when the
                     // callback runs.
                     CurrentBindItem.ClearBind();
                 }
-                else if (e.Result == XGErrorStatus.InteractionFail)
+                else if (e.Result == XGErrorStatus.Others)
                 {
                     info = "分享失败，请稍后再试";
                 }
@@ -1249,7 +1249,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
         /// </summary>
         private bool HasFullContent()
         {
-            if (CurrentShareType == ShareSourceType.ArticleAndPhoto)
+            if (CurrentShareType == ShareSourceType.StatusArticle)
             {
                 if (App.Session.CurrentStatus.LinkContent == null || string.IsNullOrEmpty(App.Session.CurrentStatus.LinkContent.Content))
                 {
@@ -1296,16 +1296,16 @@ namespace CydaLin.Cherry.Phone.ViewModels
                     {
                         info = "分享成功";
                     }
-                    else if (status == ErrorStatus.FailAuthentication)
+                    else if (status == ErrorStatus.Expired)
                     {
                         info = "分享失败，请重新绑定帐号";
                         bindItem.ClearBind();//清除绑定信息
                     }
-                    else if (status == ErrorStatus.Faile)
+                    else if (status == ErrorStatus.Others)
                     {
                         info = "分享失败，请稍后再试";
                     }
-                    else if (status == ErrorStatus.NotConnect)
+                    else if (status == ErrorStatus.NoNetwork)
                     {
                         info = "分享失败,请检查网络设置";
                     }
@@ -1340,16 +1340,16 @@ namespace CydaLin.Cherry.Phone.ViewModels
                 {
                     info = "分享成功";
                 }
-                else if (status == ErrorStatus.FailAuthentication)
+                else if (status == ErrorStatus.Expired)
                 {
                     info = "分享失败，请重新绑定帐号";
                     bindItem.ClearBind();//清除绑定信息
                 }
-                else if (status == ErrorStatus.NotConnect)
+                else if (status == ErrorStatus.NoNetwork)
                 {
                     info = "分享失败,请检查网络设置";
                 }
-                else if (status == ErrorStatus.Faile)
+                else if (status == ErrorStatus.Others)
                 {
                     info = "分享失败，请稍后再试";
                 }

@@ -5,7 +5,6 @@ namespace CydaLin.Cherry.Service.LocalTasks
     using CydaLin.Cherry.Service.Async;
     using Models;
     using Framework.Utils;
-    using CydaLin.Cherry.Framework.ImageCache;
 
 
     /// <summary>

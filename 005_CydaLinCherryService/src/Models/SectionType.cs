@@ -20,6 +20,13 @@ namespace CydaLin.Cherry.Service.Models
         Renren=9,
         Tag = 31,
         SinaWeiboUserDefined = 41,
-        TecentWeiboUserDefined = 51
+        TecentWeiboUserDefined = 51,
+        // Codes only the phone's cover and comment rules name, kept apart from those the server sends.
+        DynamicSections = 35,
+        FullScreenImage = 7,
+        ImageSections = 71,
+        ImageDetail = 72,
+        Video = 73,
+        Image = 52
     }
 }

@@ -21,6 +21,8 @@ namespace CydaLin.Cherry.Service.Settings
         Pocket,
         Email,
         GoogleReader,
-        Evernote
+        Evernote,
+        // Bookmark services edited by tapping (account list).
+        Bookmark
     }
 }

@@ -1,0 +1,7 @@
+namespace CydaLin.Cherry.OpenAPI
+{
+    public class AccessToken
+    {
+        public string Access_Token { get; set; }
+    }
+}

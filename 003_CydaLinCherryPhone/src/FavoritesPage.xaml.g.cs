@@ -1,0 +1,33 @@
+#pragma warning disable 1591
+
+namespace CydaLin.Cherry.Phone {
+    
+    
+    public partial class FavoritesPage : Microsoft.Phone.Controls.PhoneApplicationPage {
+        
+        internal System.Windows.Controls.Grid LayoutRoot;
+        
+        internal System.Windows.Controls.ListBox lbStatuses;
+        
+        internal System.Windows.Controls.Grid MaskPanel;
+        
+        private bool _contentLoaded;
+        
+        /// <summary>
+        /// InitializeComponent
+        /// </summary>
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public void InitializeComponent() {
+            if (_contentLoaded) {
+                return;
+            }
+            _contentLoaded = true;
+            System.Windows.Application.LoadComponent(this, new System.Uri("/CydaLin.Cherry.Phone;component/FavoritesPage.xaml", System.UriKind.Relative));
+            this.LayoutRoot = ((System.Windows.Controls.Grid)(this.FindName("LayoutRoot")));
+            this.lbStatuses = ((System.Windows.Controls.ListBox)(this.FindName("lbStatuses")));
+            this.MaskPanel = ((System.Windows.Controls.Grid)(this.FindName("MaskPanel")));
+        }
+    }
+}
+
+#pragma warning restore 1591

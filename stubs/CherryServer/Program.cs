@@ -1,0 +1,275 @@
+// CherryServer: stands in for everything the Cherry reader reaches over the network: its backend
+// (Constants.Api_Base_Url, every /i/... endpoint of gaps/35-server-api.md, see Api.cs), the
+// live-tile endpoint of the scheduled agent (/i/views/livetile.json), the image hosts and proxies
+// (Pictures.cs), article pages, and the sign-in and bookmark services (SignIn.cs). The client
+// reaches it through its HTTP proxy setting, so requests arrive for any host; routing is by path.
+//
+// Sign-in and bookmark stand-in, any host, {p} = sina | tencent | renren | douban | youdao |
+// evernote | yinxiang | google | instapaper | pocket | huaban; parameters in the query or in a
+// form body (application/x-www-form-urlencoded):
+//   GET|POST /oauth/{p}/authorize  redirect_uri | callback | oauth_callback (default
+//            http://HOST/oauth/{p}/callback), optional username (or account, email) & password,
+//            optional state. With no credentials, or both non-empty: 302 to the callback with
+//            ?access_token=T&oauth_token=T&oauth_token_secret=S&oauth_verifier=T&code=T
+//            &refresh_token=R&expires_in=86400&token_type=bearer&uid=U&screen_name=NAME[&state=..]
+//            ("&" instead of "?" when the callback has a query). A credential present but empty:
+//            302 to the callback with ?error=access_denied&error_code=21330 (401 page without one).
+//   GET      /static/share/youdao/index.php  (APIConstants.CydaLinBaseUrl + this path) = the
+//            authorize of youdao, default callback http://HOST/static/share/youdao/callback.php.
+//   GET|POST /oauth/{p}/token  username & password (or x_auth_username & x_auth_password), or
+//            refresh_token, or code | oauth_token | access_token from the redirect. 200 JSON
+//            {"access_token","oauth_token","oauth_token_secret","refresh_token","token_type":"bearer",
+//            "expires_in":"86400","uid","screen_name"}; a refresh revokes the old access token.
+//            Empty password, unknown code or refresh token: 401 {"error":"invalid_grant","error_code":"21330"}.
+//   GET|POST /oauth/{p}/add  (Instapaper, Pocket, HuaBan bookmarks/pins) access_token | oauth_token,
+//            or username & password; url, title, description (or content, text), image (or picurl).
+//            200 {"result":true,"id":"N"}; token unknown or revoked: 401 {"error":"invalid_token",
+//            "error_code":"10001"}; empty password: 401 {"error":"invalid_credentials","error_code":"21330"}.
+//   GET      /oauth/{p}/list  access_token | oauth_token, or username & password: what was added
+//            (also the notes shared through /i/share/* with that token), newest first.
+//   GET      /oauth/{p}/callback, /static/share/youdao/callback.php: a plain "done" page.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace CherryServer
+{
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            int port = 0;
+            for (int i = 0; i + 1 < args.Length; i++)
+                if (args[i] == "--port")
+                    port = int.Parse(args[i + 1]);
+            using (var server = Server.Start(port))
+            {
+                Console.WriteLine("CherryServer listening on http://127.0.0.1:" + server.Port + "/");
+                var done = new ManualResetEventSlim();
+                Console.CancelKeyPress += (s, e) => { e.Cancel = true; done.Set(); };
+                new Thread(() => { while (Console.In.ReadLine() != null) { } done.Set(); }) { IsBackground = true }.Start();
+                done.Wait();
+            }
+        }
+    }
+
+    public sealed class Server : IDisposable
+    {
+        readonly HttpListener listener;
+        readonly Store store = new Store();
+        readonly SignIn signIn = new SignIn();
+        readonly Api api;
+
+        Server(HttpListener listener, int port)
+        {
+            this.listener = listener;
+            Port = port;
+            api = new Api(store, signIn);
+        }
+
+        public int Port { get; }
+
+        /// <summary>Listens on http://*:port/ (any host name, as a proxy sees them); 0 picks a free port.</summary>
+        public static Server Start(int port = 0)
+        {
+            for (int attempt = 0; ; attempt++)
+            {
+                int p = port;
+                if (p == 0)
+                {
+                    var probe = new TcpListener(IPAddress.Any, 0);
+                    probe.Start();
+                    p = ((IPEndPoint)probe.LocalEndpoint).Port;
+                    probe.Stop();
+                }
+                var listener = new HttpListener();
+                listener.Prefixes.Add("http://*:" + p + "/");
+                try
+                {
+                    listener.Start();
+                }
+                catch (HttpListenerException) when (port == 0 && attempt < 5)
+                {
+                    listener.Close();
+                    continue;
+                }
+                var server = new Server(listener, p);
+                new Thread(server.Loop) { IsBackground = true, Name = "CherryServer" }.Start();
+                return server;
+            }
+        }
+
+        public void Dispose() => listener.Close();
+
+        void Loop()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = listener.GetContext();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                ThreadPool.QueueUserWorkItem(_ => Serve(context));
+            }
+        }
+
+        void Serve(HttpListenerContext context)
+        {
+            var response = context.Response;
+            try
+            {
+                var q = new Req(context.Request);
+                Reply r;
+                if (q.Path.StartsWith("/i/"))
+                    lock (store.Gate)
+                        r = api.Handle(q);
+                else if (q.Path.StartsWith("/oauth/") || q.Path.StartsWith("/static/share/youdao/"))
+                    lock (store.Gate)
+                        r = signIn.Handle(q);
+                else if (Pictures.IsPicture(q.Path))
+                    r = new Reply { Type = "image/png", Bytes = Pictures.For(q.Path, q) };
+                else
+                    lock (store.Gate)
+                        r = Page(q);
+                response.StatusCode = r.Status;
+                if (r.Location != null)
+                    response.RedirectLocation = r.Location;
+                var bytes = r.Bytes ?? Encoding.UTF8.GetBytes(r.Body ?? "");
+                response.ContentType = r.Type;
+                response.ContentLength64 = bytes.Length;
+                response.OutputStream.Write(bytes, 0, bytes.Length);
+            }
+            catch (Exception e)
+            {
+                try
+                {
+                    response.StatusCode = 500;
+                    var bytes = Encoding.UTF8.GetBytes(Store.Write(Store.O("error", e.Message)));
+                    response.OutputStream.Write(bytes, 0, bytes.Length);
+                }
+                catch (Exception)
+                {
+                }
+            }
+            finally
+            {
+                try { response.Close(); } catch (Exception) { }
+            }
+        }
+
+        /// <summary>Any other URL is a web page: an item's original page, else a plain page.</summary>
+        Reply Page(Req q)
+        {
+            var m = System.Text.RegularExpressions.Regex.Match(q.Path, @"^/a/(\d+)\.html$");
+            if (m.Success && store.Items.TryGetValue(long.Parse(m.Groups[1].Value), out var it))
+                return Reply.Html(it.Title ?? it.Section.Title, Store.Html(it));
+            return Reply.Html(q.Host, "<p>" + WebUtility.HtmlEncode(q.Host + q.Path) + "</p>");
+        }
+    }
+
+    sealed class Reply
+    {
+        public int Status = 200;
+        public string Type = "application/json; charset=utf-8", Body, Location;
+        public byte[] Bytes;
+
+        public static Reply Json(object o, int status = 200) => new Reply { Body = Store.Write(o), Status = status };
+        public static Reply Text(string body) => new Reply { Body = body };
+        public static Reply Html(string title, string body, int status = 200) => new Reply
+        {
+            Status = status, Type = "text/html; charset=utf-8",
+            Body = "<html><head><meta charset=\"utf-8\"><title>" + WebUtility.HtmlEncode(title) + "</title></head><body>" + body + "</body></html>"
+        };
+        public static Reply Redirect(string url) => new Reply { Status = 302, Location = url, Type = "text/html", Body = "" };
+    }
+
+    /// <summary>
+    /// A request as the client sends it: "name=value" pairs joined by "&amp;", not URL-encoded
+    /// (BundleUtils.Concat). Split on "&amp;" and the first "="; a piece whose name is none of the
+    /// client's parameter names, or comes again later, belongs to the value before (raw HTML in
+    /// content/title).
+    /// </summary>
+    sealed class Req
+    {
+        static readonly HashSet<string> names = new HashSet<string>(("udid devicetype key version sectiontype sectionid cydalinaccount " +
+            "secret secretkey username password sysversion devicemodel behaviorlist content os platname network status_id next count " +
+            "mediaid objuid isShowContent maxid sinceid folderid flag timestamp continue pi marketname statusid subtag isfirstlogon " +
+            "sectionversion status picurl title url idlist keyword type email nickname time securitykey userid").Split(' '));
+
+        readonly Dictionary<string, string> raw = new Dictionary<string, string>();
+        readonly HashSet<string> fromBody = new HashSet<string>();
+        public readonly string Method, Host, Path;
+
+        public Req(HttpListenerRequest r)
+        {
+            Method = r.HttpMethod;
+            string url = r.RawUrl;
+            Host = (r.Headers["Host"] ?? "localhost").Split(':')[0];
+            if (url.StartsWith("http://") || url.StartsWith("https://"))
+            {
+                int slash = url.IndexOf('/', url.IndexOf("//") + 2);
+                Host = url.Substring(url.IndexOf("//") + 2, (slash < 0 ? url.Length : slash) - url.IndexOf("//") - 2).Split(':')[0];
+                url = slash < 0 ? "/" : url.Substring(slash);
+            }
+            int mark = url.IndexOf('?');
+            Path = Uri.UnescapeDataString(mark < 0 ? url : url.Substring(0, mark));
+            bool strict = Path.StartsWith("/i/");
+            if (mark >= 0)
+                Parse(url.Substring(mark + 1), strict, false);
+            if (r.HasEntityBody)
+                using (var reader = new StreamReader(r.InputStream, r.ContentEncoding ?? Encoding.UTF8))
+                    Parse(reader.ReadToEnd(), strict, true);
+        }
+
+        void Parse(string s, bool strict, bool body)
+        {
+            string last = null;
+            var pieces = s.Split('&');
+            var final = new Dictionary<string, int>();
+            for (int i = 0; i < pieces.Length; i++)
+                final[pieces[i].Split('=')[0]] = i;
+            for (int i = 0; i < pieces.Length; i++)
+            {
+                string piece = pieces[i];
+                int eq = piece.IndexOf('=');
+                string name = eq < 0 ? piece : piece.Substring(0, eq);
+                // In raw HTML an earlier "&url=" belongs to the content; the last one is the field.
+                if (last != null && (eq < 0 || (strict && (!names.Contains(name) || final[name] != i))))
+                {
+                    raw[last] += "&" + piece;
+                    continue;
+                }
+                if (name.Length == 0)
+                    continue;
+                last = name;
+                raw[name] = eq < 0 ? "" : piece.Substring(eq + 1);
+                if (body) fromBody.Add(name); else fromBody.Remove(name);
+            }
+        }
+
+        /// <summary>The value as the client meant it: query values lose the escapes the URI added,
+        /// body values are taken as sent; null when absent.</summary>
+        public string this[string name] => !raw.TryGetValue(name, out var v) ? null : fromBody.Contains(name) ? v : Uri.UnescapeDataString(v);
+
+        /// <summary>A value the client URL-encoded itself (HttpUtility.UrlEncode: "+" is a space),
+        /// and form fields of the sign-in pages.</summary>
+        public string Text(string name) => raw.TryGetValue(name, out var v) ? Uri.UnescapeDataString(v.Replace('+', ' ')) : null;
+
+        public string First(params string[] names)
+        {
+            foreach (var n in names)
+                if (raw.ContainsKey(n))
+                    return Text(n);
+            return null;
+        }
+    }
+}

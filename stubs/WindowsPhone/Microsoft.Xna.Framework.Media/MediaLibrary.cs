@@ -1,0 +1,45 @@
+// Stands in for the phone platform types Microsoft.Xna.Framework.Media.MediaLibrary and Picture: saved pictures go to a folder.
+using System;
+using System.IO;
+
+namespace Microsoft.Xna.Framework.Media
+{
+    public sealed class MediaLibrary : IDisposable
+    {
+        /// <summary>The phone's "Saved Pictures" album: MyPictures/SavedPictures, or the temp folder when there is no MyPictures.</summary>
+        public static string SavedPicturesFolder
+        {
+            get
+            {
+                string pictures = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
+                return Path.Combine(string.IsNullOrEmpty(pictures) ? Path.GetTempPath() : pictures, "SavedPictures");
+            }
+        }
+
+        public Picture SavePicture(string name, Stream source)
+        {
+            Directory.CreateDirectory(SavedPicturesFolder);
+            string path = Path.Combine(SavedPicturesFolder, Path.HasExtension(name) ? name : name + ".jpg");
+            using (FileStream file = File.Create(path)) source.CopyTo(file);
+            return new Picture(name, path);
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public sealed class Picture
+    {
+        internal Picture(string name, string path)
+        {
+            Name = name;
+            Path = path;
+        }
+
+        public string Name { get; private set; }
+
+        /// <summary>Not on the phone: where the picture was written.</summary>
+        public string Path { get; private set; }
+    }
+}

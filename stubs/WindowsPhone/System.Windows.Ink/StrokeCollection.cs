@@ -1,0 +1,7 @@
+// Stands in for the phone platform type System.Windows.Ink.StrokeCollection (only named by usings).
+namespace System.Windows.Ink
+{
+    public sealed class StrokeCollection
+    {
+    }
+}

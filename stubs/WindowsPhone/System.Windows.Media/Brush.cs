@@ -1,0 +1,7 @@
+// Stands in for the phone platform type System.Windows.Media.Brush.
+namespace System.Windows.Media
+{
+    public abstract class Brush : DependencyObject
+    {
+    }
+}

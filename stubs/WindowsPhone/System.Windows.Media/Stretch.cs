@@ -1,0 +1,5 @@
+// Stands in for the phone platform type System.Windows.Media.Stretch.
+namespace System.Windows.Media
+{
+    public enum Stretch { None, Fill, Uniform, UniformToFill }
+}

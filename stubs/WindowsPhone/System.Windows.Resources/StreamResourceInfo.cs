@@ -1,0 +1,17 @@
+// Stands in for the phone platform type System.Windows.Resources.StreamResourceInfo.
+using System.IO;
+
+namespace System.Windows.Resources
+{
+    public class StreamResourceInfo
+    {
+        public StreamResourceInfo(Stream stream, string contentType)
+        {
+            Stream = stream;
+            ContentType = contentType;
+        }
+
+        public Stream Stream { get; private set; }
+        public string ContentType { get; private set; }
+    }
+}

@@ -1,0 +1,15 @@
+// Stands in for the phone platform type System.Windows.Duration.
+namespace System.Windows
+{
+    public struct Duration
+    {
+        public Duration(TimeSpan timeSpan) : this() { TimeSpan = timeSpan; HasTimeSpan = true; }
+        public bool HasTimeSpan { get; private set; }
+        public TimeSpan TimeSpan { get; private set; }
+
+        public static implicit operator Duration(TimeSpan timeSpan)
+        {
+            return new Duration(timeSpan);
+        }
+    }
+}

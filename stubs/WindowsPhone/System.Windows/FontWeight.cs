@@ -1,0 +1,15 @@
+// Stands in for the phone platform types System.Windows.FontWeight and FontWeights.
+namespace System.Windows
+{
+    public struct FontWeight
+    {
+        internal int Weight;
+    }
+
+    public static class FontWeights
+    {
+        public static FontWeight Normal { get { return new FontWeight { Weight = 400 }; } }
+        public static FontWeight SemiBold { get { return new FontWeight { Weight = 600 }; } }
+        public static FontWeight Bold { get { return new FontWeight { Weight = 700 }; } }
+    }
+}

@@ -1,0 +1,87 @@
+// Stands in for the phone platform type System.Windows.UIElement: no rendering, events raised by the host.
+using System.Windows.Input;
+using System.Windows.Media;
+
+namespace System.Windows
+{
+    public abstract class UIElement : DependencyObject
+    {
+        public static readonly DependencyProperty VisibilityProperty =
+            DependencyProperty.Register("Visibility", typeof(Visibility), typeof(UIElement), new PropertyMetadata(Visibility.Visible));
+        public static readonly DependencyProperty OpacityProperty =
+            DependencyProperty.Register("Opacity", typeof(double), typeof(UIElement), new PropertyMetadata(1.0));
+        public static readonly DependencyProperty RenderTransformProperty =
+            DependencyProperty.Register("RenderTransform", typeof(Transform), typeof(UIElement), null);
+        public static readonly DependencyProperty IsHitTestVisibleProperty =
+            DependencyProperty.Register("IsHitTestVisible", typeof(bool), typeof(UIElement), new PropertyMetadata(true));
+
+        public Visibility Visibility
+        {
+            get { return (Visibility)GetValue(VisibilityProperty); }
+            set { SetValue(VisibilityProperty, value); }
+        }
+
+        public double Opacity
+        {
+            get { return (double)GetValue(OpacityProperty); }
+            set { SetValue(OpacityProperty, value); }
+        }
+
+        public Transform RenderTransform
+        {
+            get { return (Transform)GetValue(RenderTransformProperty); }
+            set { SetValue(RenderTransformProperty, value); }
+        }
+
+        public bool IsHitTestVisible
+        {
+            get { return (bool)GetValue(IsHitTestVisibleProperty); }
+            set { SetValue(IsHitTestVisibleProperty, value); }
+        }
+
+        public event EventHandler<GestureEventArgs> Tap;
+        public event EventHandler<GestureEventArgs> DoubleTap;
+        public event EventHandler<GestureEventArgs> Hold;
+        public event EventHandler<ManipulationStartedEventArgs> ManipulationStarted;
+        public event EventHandler<ManipulationDeltaEventArgs> ManipulationDelta;
+        public event EventHandler<ManipulationCompletedEventArgs> ManipulationCompleted;
+        public event MouseEventHandler MouseEnter;
+        public event MouseEventHandler MouseLeave;
+        public event MouseEventHandler MouseMove;
+        public event KeyEventHandler KeyDown;
+        public event KeyEventHandler KeyUp;
+
+        public GeneralTransform TransformToVisual(UIElement visual)
+        {
+            return new GeneralTransform();
+        }
+
+        public void UpdateLayout()
+        {
+        }
+
+        internal virtual UIElement VisualParent
+        {
+            get { return null; }
+        }
+
+        /// <summary>Host-facing: a finger taps this element; Tap bubbles up the tree until handled.</summary>
+        public void RaiseTap()
+        {
+            var e = new GestureEventArgs { OriginalSource = this };
+            for (UIElement el = this; el != null && !e.Handled; el = el.VisualParent)
+                if (el.Tap != null) el.Tap(el, e);
+        }
+
+        /// <summary>Host-facing: a key pressed while this element has focus (KeyDown then KeyUp, bubbling).</summary>
+        public void RaiseKey(Key key)
+        {
+            var down = new KeyEventArgs { Key = key, OriginalSource = this };
+            for (UIElement el = this; el != null && !down.Handled; el = el.VisualParent)
+                if (el.KeyDown != null) el.KeyDown(el, down);
+            var up = new KeyEventArgs { Key = key, OriginalSource = this };
+            for (UIElement el = this; el != null && !up.Handled; el = el.VisualParent)
+                if (el.KeyUp != null) el.KeyUp(el, up);
+        }
+    }
+}

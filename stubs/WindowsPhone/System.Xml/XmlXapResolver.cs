@@ -1,0 +1,7 @@
+// Stands in for the phone platform type System.Xml.XmlXapResolver.
+namespace System.Xml
+{
+    public class XmlXapResolver : XmlUrlResolver
+    {
+    }
+}
