@@ -1173,7 +1173,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
         /// <summary>
         /// Evernote分享
         /// </summary>
-        /// <param name="isGlobal">是否为印象笔记App</param>
+        /// <param name="isGlobal">是否为Evernote国际版（否则为印象笔记）</param>
         private void EvernoteShare(bool isGlobal)
         {
             if (!HasFullContent())

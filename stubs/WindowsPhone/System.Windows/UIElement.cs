@@ -73,6 +73,15 @@ namespace System.Windows
                 if (el.Tap != null) el.Tap(el, e);
         }
 
+        /// <summary>Host-facing: a finger swipes dx pixels across this element (started, one delta, completed with a flick's speed).</summary>
+        public void RaiseSwipe(double dx)
+        {
+            var translation = new Point(dx, 0);
+            if (ManipulationStarted != null) ManipulationStarted(this, new ManipulationStartedEventArgs { OriginalSource = this, ManipulationContainer = this });
+            if (ManipulationDelta != null) ManipulationDelta(this, new ManipulationDeltaEventArgs { OriginalSource = this, CumulativeManipulation = new ManipulationDelta { Translation = translation } });
+            if (ManipulationCompleted != null) ManipulationCompleted(this, new ManipulationCompletedEventArgs { OriginalSource = this, FinalVelocities = new ManipulationVelocities { LinearVelocity = new Point(dx * 5, 0) } });
+        }
+
         /// <summary>Host-facing: a key pressed while this element has focus (KeyDown then KeyUp, bubbling).</summary>
         public void RaiseKey(Key key)
         {
