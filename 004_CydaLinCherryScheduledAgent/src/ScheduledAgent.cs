@@ -234,7 +234,7 @@ namespace CydaLin.Cherry.ScheduledAgent
                 // Advances before use, so it begins with the cover after the current one and
                 // wraps; e.g. with 3 covers and current 2, it tries 0, 1, then 2.
                 int nextIndex = (++current_index) % cover_status.Count;
-                string path = "cherry/coverpage/" + CherryMD5Core.GetHashString(cover_status[nextIndex].OriginalImageUrl).ToLower() + ".jpg";
+                string path = "Cherry/CoverPage/" + CherryMD5Core.GetHashString(cover_status[nextIndex].OriginalImageUrl).ToLower() + ".jpg";
                 // Covers whose files are not cached are skipped; if none exist, nothing changes.
                 if (IsolatedStorageFileUtils.FileExists(path))
                 {

@@ -65,7 +65,7 @@ namespace CherryServer
                     if (q["sectionversion"] == Version)
                         return Reply.Text("\"ok\"");
                     return Reply.Json(O("sectionversion", Version, "data", s.Groups.Select((g, i) => O("id", "g" + (i + 1), "section_id", "g" + (i + 1),
-                        "title", g.Key, "section_type", "0", "description", g.Key, "is_select", false, "status", 1, "order", i + 1, "is_offline", false,
+                        "title", g.Key, "avatar", Pictures.Url("c/g" + (i + 1), 120, 120), "section_type", "0", "description", g.Key, "is_select", false, "status", 1, "order", i + 1, "is_offline", false,
                         "SubSection", g.Value.Select(x => SectionJson(x, Has(key, x))).ToList())).ToList()));
                 case "/i/subscriber/top":
                     if (q["sectionversion"] == Version)
@@ -127,12 +127,14 @@ namespace CherryServer
                 case "/i/user/staytime":
                     if (!(Decode(q["behaviorlist"]) is JsonArray behaviors))
                         return Failed;
-                    s.Behaviors += behaviors.Count;
+                    s.Behaviors.AddRange(behaviors);
                     return Ok;
                 // Statuses ----------------------------------------------------------------------
                 case "/i/status/get":
                     {
                         string type = q["sectiontype"] ?? "";
+                        if (type == "41" || type == "51")
+                            return Paged(Timeline(q), q);
                         if (!type.StartsWith("1") && !type.StartsWith("2"))
                             return Paged(Find(q["sectionid"])?.Items ?? none, q);
                         var page = PageItems(ReaderItems(q), q["sinceid"] ?? q["timestamp"], q["maxid"] ?? q["continue"], q["count"]);
@@ -141,15 +143,13 @@ namespace CherryServer
                         return Statuses(page, q);
                     }
                 case "/i/status/hometimeline":
-                    {
-                        var person = s.People.Values.FirstOrDefault(p => p.Id == q["userid"]);
-                        var items = (Find(q["sectionid"])?.Items ?? none).Union(s.Items.Values.Where(i => person != null && i.User == person));
-                        return Paged(items.OrderByDescending(i => i.Time), q);
-                    }
+                    return Paged(Timeline(q), q);
                 case "/i/status/publicline":
                     return Paged(s.Items.Values.OrderByDescending(i => i.Time), q);
                 case "/i/trends/hotstatus":
-                    return Paged(Find(HotId).Items, q);
+                    // the day's hot posts, with each topic's newest post among them (it opens the topic)
+                    return Paged(Find(HotId).Items.Concat(s.Catalog.Where(x => x.Type == "32" && x.Items.Count > 0).Select(x => x.Items[0]))
+                        .OrderByDescending(i => i.Time), q);
                 case "/i/trends/get":
                     {
                         string tag = q["subtag"];
@@ -291,11 +291,12 @@ namespace CherryServer
                     }
                 case "/i/feedback/get":
                     {
-                        var mineOnly = s.Feedbacks.Where(f => f.UserId == (s.AccountById(q["cydalinaccount"])?.Id ?? key) || f.UserId == "udid:" + q["udid"]).Reverse();
+                        var mineOnly = s.Feedbacks.Where(f => f.UserId == (s.AccountById(q["cydalinaccount"])?.Id ?? key)).Reverse(); // the account's, else the device's
                         int.TryParse(q["count"], out int count);
                         return Reply.Json(Page(mineOnly, f => f.Id, f => f.Time, q["sinceid"], q["maxid"], count).Select(f => O("id", f.Id.ToString(),
                             "user", O("id", f.UserId, "username", f.UserName, "avatar", Pictures.Url("u/guest", 50, 50)), "content", f.Content,
-                            "time", f.Time.ToString(), "reply", new List<object>())).ToList());
+                            "time", f.Time.ToString(), "reply", f.Replies.Select(r => O("id", r.Id.ToString(), "user", O("id", r.UserId, "username", r.UserName,
+                            "avatar", Pictures.Url("u/" + r.UserId, 50, 50)), "content", r.Content, "time", r.Time.ToString())).ToList())).ToList());
                     }
                 // Reader ------------------------------------------------------------------------
                 case "/i/reader/articlelistwithfolder":
@@ -312,26 +313,41 @@ namespace CherryServer
             return Reply.Json(O("error", "unknown endpoint " + path), 404);
         }
 
+        /// <summary>A user-defined timeline (types 41/51): the client sends the author as sectionid and
+        /// the section as userid; its own items and the author's posts, newest first.</summary>
+        IEnumerable<Item> Timeline(Req q)
+        {
+            var person = s.People.Values.FirstOrDefault(p => p.Id == q["sectionid"]);
+            var items = (Find(q["userid"])?.Items ?? none).Union(s.Items.Values.Where(i => person != null && i.User == person));
+            return items.OrderByDescending(i => i.Time);
+        }
+
         static string Short(string text) => text.Length > 20 ? text.Substring(0, 20) + "…" : text;
 
         /// <summary>Stores the uploaded list (Base64 JSON of {sectionid, sectiontype, parentid});
-        /// without one, hands back the stored list unless the client's version is current.</summary>
+        /// without one, hands back the stored list unless the client's version is current. A list
+        /// uploaded to an account from another version than its stored one (a log-in that merges
+        /// the device's channels) is merged into the stored list, which is handed back.</summary>
         Reply SyncSections(Req q, string key)
         {
             s.Lists.TryGetValue(key, out var synced);
+            bool merge = false;
             if (Decode(q["idlist"]) is JsonArray ids)
             {
+                var uploaded = ids.Select(n => new[] { n?["sectionid"]?.ToString(), n?["sectiontype"]?.ToString(), n?["parentid"]?.ToString() })
+                    .Where(e => !string.IsNullOrEmpty(e[0])).ToList();
+                merge = !string.IsNullOrEmpty(q["cydalinaccount"]) && synced != null && synced.List.Count > 0 && q["sectionversion"] != synced.Version.ToString();
                 if (synced == null)
                     s.Lists[key] = synced = new Synced();
-                synced.List = ids.Select(n => new[] { n?["sectionid"]?.ToString(), n?["sectiontype"]?.ToString(), n?["parentid"]?.ToString() })
-                    .Where(e => !string.IsNullOrEmpty(e[0])).ToList();
+                synced.List = merge ? synced.List.Concat(uploaded.Where(e => !synced.List.Any(o => o[0] == e[0]))).ToList() : uploaded;
                 synced.Version++;
                 s.CatalogVersion++;
-                return Reply.Json(O("sectionversion", synced.Version.ToString(), "data", new List<object>()));
+                if (!merge)
+                    return Reply.Json(O("sectionversion", synced.Version.ToString(), "data", new List<object>()));
             }
             if (synced == null)
                 return Reply.Text("null");
-            if (q["sectionversion"] == synced.Version.ToString())
+            if (!merge && q["sectionversion"] == synced.Version.ToString())
                 return Reply.Json(O("sectionversion", synced.Version.ToString(), "data", new List<object>()));
             return Reply.Json(O("sectionversion", synced.Version.ToString(), "data",
                 Tree(synced, null, (x, type) => { var d = LiteJson(x); d["sectiontype"] = type; return d; }, "SubSection", c => O("data", c))));
@@ -411,16 +427,15 @@ namespace CherryServer
         }
 
         /// <summary>A note or broadcast to a bound service: kept under the token's account, listed by
-        /// the sign-in stand-in's /oauth/{p}/list.</summary>
+        /// the sign-in stand-in's /oauth/{p}/list. A token it did not grant (or revoked) has expired.</summary>
         Reply Share(Req q, string provider, string text, string title, string url, string picture)
         {
-            string secret = q["secret"];
-            if (string.IsNullOrEmpty(secret) || signIn.Revoked(secret))
+            var grant = signIn.Live(q["secret"]);
+            if (grant == null)
                 return Expired;
             if (string.IsNullOrWhiteSpace(text) && string.IsNullOrWhiteSpace(title))
                 return Failed;
-            var grant = signIn.Live(secret);
-            signIn.Save(grant?.Provider ?? provider, grant?.Account ?? secret, O("url", url, "title", title, "description", text, "image", picture));
+            signIn.Save(grant.Provider, grant.Account, O("url", url, "title", title, "description", text, "image", picture));
             return Ok;
         }
 

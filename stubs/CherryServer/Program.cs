@@ -27,7 +27,8 @@
 //            "error_code":"10001"}; empty password: 401 {"error":"invalid_credentials","error_code":"21330"}.
 //   GET      /oauth/{p}/list  access_token | oauth_token, or username & password: what was added
 //            (also the notes shared through /i/share/* with that token), newest first.
-//   GET      /oauth/{p}/callback, /static/share/youdao/callback.php: a plain "done" page.
+//   GET      /oauth/{p}/callback, /static/share/youdao/callback.php: a plain page, titled
+//            "Success access_token=T" when the redirect carried access_token=T, else "done".
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -72,6 +73,12 @@ namespace CherryServer
         }
 
         public int Port { get; }
+
+        /// <summary>The reading records the app uploaded (/i/user/staytime), each as its JSON text.</summary>
+        public string[] Behaviors
+        {
+            get { lock (store.Gate) return store.Behaviors.ConvertAll(b => b.ToJsonString()).ToArray(); }
+        }
 
         /// <summary>Listens on http://*:port/ (any host name, as a proxy sees them); 0 picks a free port.</summary>
         public static Server Start(int port = 0)

@@ -121,7 +121,9 @@ namespace CherryServer
                     return Reply.Json(Store.O("result", true, "id", entry["id"]));
                 case "callback":
                 case "callback.php":
-                    return Reply.Html("done", "<p>authorized</p>");
+                    // The page shows the grant it was given (read from the HTML by GoogleReaderAuthorize).
+                    string granted = q.Text("access_token");
+                    return Reply.Html(granted != null ? "Success access_token=" + granted : "done", "<p>authorized</p>");
             }
             return Reply.Json(Store.O("error", "unknown route"), 404);
         }

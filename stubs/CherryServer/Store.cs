@@ -47,7 +47,7 @@ namespace CherryServer
 
     sealed class Fav { public string StatusId, SectionId, SectionType; public long Time; }
 
-    sealed class Feedback { public long Id, Time; public string UserId, UserName, Content; }
+    sealed class Feedback { public long Id, Time; public string UserId, UserName, Content; public List<Feedback> Replies = new List<Feedback>(); }
 
     sealed class Synced { public List<string[]> List = new List<string[]>(); public int Version; }
 
@@ -66,7 +66,8 @@ namespace CherryServer
         public readonly Dictionary<string, List<Fav>> Favs = new Dictionary<string, List<Fav>>();
         public readonly List<Feedback> Feedbacks = new List<Feedback>();
         public readonly Dictionary<string, Synced> Lists = new Dictionary<string, Synced>();
-        public int CatalogVersion = 1, Behaviors;
+        public readonly List<JsonNode> Behaviors = new List<JsonNode>();
+        public int CatalogVersion = 1;
         long lastId = 100000;
 
         public static long Now() => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
@@ -113,7 +114,16 @@ namespace CherryServer
             }
             Apps.AddRange(seed["apps"].AsArray());
             foreach (var a in seed["accounts"].AsArray())
-                NewAccount((string)a["email"], (string)a["nickname"], (string)a["password"]);
+            {
+                var account = NewAccount((string)a["email"], (string)a["nickname"], (string)a["password"]);
+                // the channels the account keeps ({sectionid, sectiontype, parentid}, as a client syncs them)
+                if (a["sections"] is JsonArray mine)
+                    Lists[account.Id] = new Synced { List = mine.Select(e => e.AsArray().Select(x => (string)x).ToArray()).ToList(), Version = 1 };
+                // the account's earlier feedback, with the team's replies
+                foreach (var f in a["feedback"]?.AsArray() ?? new JsonArray())
+                    Feedbacks.Add(new Feedback { Id = NextId(), Time = now - (int)f["age"] * 60, UserId = account.Id, UserName = account.Nick, Content = (string)f["text"],
+                        Replies = f["replies"].AsArray().Select(r => new Feedback { Id = NextId(), Time = now - (int)r["age"] * 60, UserId = "team", UserName = (string)r["user"], Content = (string)r["text"] }).ToList() });
+            }
         }
 
         public Section AddSection(string id, string type, string title, string description)

@@ -32,6 +32,9 @@ namespace CydaLin.Cherry.Tests
 
         public static int Port => Instance.Port;
 
+        /// <summary>The reading records the app has uploaded so far.</summary>
+        public static string[] Behaviors => Instance.Behaviors;
+
         public static WebProxy Proxy => Instance == null ? null : proxy;
 
         /// <summary>Points WebClient, HttpWebRequest and HttpClient of this process at the server.</summary>

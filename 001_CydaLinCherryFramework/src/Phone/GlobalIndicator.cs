@@ -36,7 +36,9 @@ namespace CydaLin.Cherry.Framework.Phone
         {
             Run(() =>
             {
-                SystemTray.SetProgressIndicator(frame.Content as DependencyObject, indicator);
+                // before the first page there is no tray to show it on
+                if (frame.Content is DependencyObject)
+                    SystemTray.SetProgressIndicator((DependencyObject)frame.Content, indicator);
                 indicator.Text = message;
                 indicator.IsIndeterminate = isShowPercent;
                 indicator.IsVisible = true;

@@ -32,15 +32,16 @@ namespace CydaLin.Cherry.Framework.Utils
         }
 
         /// <summary>
-        /// As with the DataContract serializer, a data contract is created without running its
-        /// constructor or field initializers (the models' comments rely on this).
+        /// A data contract with a public parameterless constructor is created through it (the bind
+        /// items set their AccountType, which is not stored, there: without it every binding reads
+        /// as None after a restart); any other is created without running a constructor.
         /// </summary>
         private class DataContractResolver : DefaultContractResolver
         {
             protected override JsonObjectContract CreateObjectContract(Type objectType)
             {
                 JsonObjectContract contract = base.CreateObjectContract(objectType);
-                if (contract.MemberSerialization == MemberSerialization.OptIn && !objectType.IsAbstract)
+                if (contract.MemberSerialization == MemberSerialization.OptIn && !objectType.IsAbstract && objectType.GetConstructor(Type.EmptyTypes) == null)
                 {
                     contract.DefaultCreator = () => RuntimeHelpers.GetUninitializedObject(objectType);
                 }

@@ -104,7 +104,7 @@ namespace CydaLin.Cherry.Phone.Controls
                 WrapPanel wpSections = new WrapPanel();
                 foreach (Section section in group)
                 {
-                    wpSections.Children.Add(new InterestedLLSSectionItem() { Data = section });
+                    wpSections.Children.Add(new InterestedLLSSectionItem() { Name = "interestedItem", Data = section });
                 }
                 spGroups.Children.Add(wpSections);
             }

@@ -108,10 +108,10 @@ namespace CydaLin.Cherry.Phone.Core
             var bw = new System.ComponentModel.BackgroundWorker();
             bw.DoWork += (sender, e) =>
             {
-                string[] allFiles = IsolatedStorageFileUtils.GetAllFiles(Constants.BehaviorsDir + "\\", "*");
+                string[] allFiles = IsolatedStorageFileUtils.GetAllFiles(Constants.BehaviorsDir + Constants.DirectorySeparatorChar, "*");
                 foreach (string file in allFiles)
                 {
-                    string fileName = Constants.BehaviorsDir + "\\" + file;
+                    string fileName = Constants.BehaviorsDir + Constants.DirectorySeparatorChar + file;
                     string content = IsolatedStorageFileUtils.ReadFile(fileName);
 
                     // A file is deleted once its request completes; if the app stops first, the
@@ -158,7 +158,7 @@ namespace CydaLin.Cherry.Phone.Core
             bw.DoWork += (sender, e) =>
             {
                 // A fresh GUID name per batch keeps saved batches from overwriting each other.
-                string file = Constants.BehaviorsDir + "\\" + Guid.NewGuid() + ".txt";
+                string file = Constants.BehaviorsDir + Constants.DirectorySeparatorChar + Guid.NewGuid() + ".txt";
                 IsolatedStorageFileUtils.WriteTo(System.Text.Encoding.UTF8.GetBytes(content), "text/plain", file);
             };
             bw.RunWorkerCompleted += (sender, e) =>

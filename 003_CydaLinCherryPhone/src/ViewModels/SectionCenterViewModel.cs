@@ -236,6 +236,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
             {
                 return;
             }
+            this.isLoadingSectionClassify = true;
             GetSectionClassifyLocalTask task = new GetSectionClassifyLocalTask();
             task.Completed += (s, e) =>
             {

@@ -142,7 +142,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
             LuminanceTips = "当前屏幕亮度为：" + Settings.GetLuminanceString();
 
             //获取选择的下载数量索引
-            downloadSelectIndex = Settings.GetDownloadIndex();
+            DownloadSelectIndex = Settings.GetDownloadIndex();
 
 
             //获取程序版本号

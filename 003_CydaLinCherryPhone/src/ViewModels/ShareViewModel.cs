@@ -877,7 +877,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
             // The content is URL-encoded here, before it goes into the bundle; the 140-character
             // limit in IsShareContentOK applies to the text before encoding.
             string status = System.Net.HttpUtility.UrlEncode(this.ShareContent);
-            string picurl = this.ShareImageUrl; //图片，可选
+            string picurl = this.IsShareImage ? this.ShareImageUrl : string.Empty; //图片，可选
             var task = new SocialShareHttpTask(new SocialShareBundle
                 {
                     SectionID = sectionID,
@@ -933,7 +933,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
         {
             // Same encoding as SocialShare; DouBan takes the bind item's AccessToken as Secret.
             string status = System.Net.HttpUtility.UrlEncode(this.ShareContent);
-            string picurl = this.ShareImageUrl; //图片，可选
+            string picurl = this.IsShareImage ? this.ShareImageUrl : string.Empty; //图片，可选
             var bindItem = CurrentBindItem as DouBanBroadcastBindItem;
 
             var task = new ShareDouBanBroadcastHttpTask(new ShareDouBanBroadcastBundle()

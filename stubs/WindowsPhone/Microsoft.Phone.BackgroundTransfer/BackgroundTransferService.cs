@@ -55,6 +55,9 @@ namespace Microsoft.Phone.BackgroundTransfer
         {
             long statusCode = 0;
             Exception error = null;
+            // the body goes to a file of its own; it takes the download location's place when the transfer completes
+            string location = request.DownloadLocation.OriginalString.TrimStart('/');
+            string part = location + "." + request.RequestId + ".part";
             try
             {
                 Post(ui, request, () => { request.TransferStatus = TransferStatus.Transferring; request.RaiseStatusChanged(); });
@@ -74,7 +77,7 @@ namespace Microsoft.Phone.BackgroundTransfer
                 using (response)
                 using (Stream body = response.GetResponseStream())
                 using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
-                using (IsolatedStorageFileStream file = store.CreateFile(request.DownloadLocation.OriginalString.TrimStart('/')))
+                using (IsolatedStorageFileStream file = store.CreateFile(part))
                 {
                     statusCode = (long)response.StatusCode;
                     long total = response.ContentLength, received = 0;
@@ -95,8 +98,16 @@ namespace Microsoft.Phone.BackgroundTransfer
             }
             finally
             {
-                Post(ui, request, () =>
+                ui.BeginInvoke(() =>
                 {
+                    using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
+                    {
+                        bool done = !request.Removed && error == null && store.FileExists(part);
+                        if (done && store.FileExists(location)) store.DeleteFile(location);
+                        if (done) store.MoveFile(part, location);
+                        else if (store.FileExists(part)) store.DeleteFile(part);
+                    }
+                    if (request.Removed) return;
                     request.StatusCode = statusCode;
                     request.TransferError = error;
                     request.TransferStatus = TransferStatus.Transferred;

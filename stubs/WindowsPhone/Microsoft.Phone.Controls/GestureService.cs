@@ -1,4 +1,4 @@
-// Stands in for the Windows Phone Toolkit types Microsoft.Phone.Controls.GestureService and GestureListener: the element's Tap, DoubleTap and Hold reach the listener; other gestures come from Perform.
+// Stands in for the Windows Phone Toolkit types Microsoft.Phone.Controls.GestureService and GestureListener: the element's Tap, DoubleTap and Hold reach the listener, a manipulation that ends moving is a Flick; other gestures come from Perform.
 using System;
 using System.Windows;
 
@@ -28,6 +28,14 @@ namespace Microsoft.Phone.Controls
             element.Tap += (s, e) => value.Perform(new GestureEventArgs { OriginalSource = e.OriginalSource });
             element.DoubleTap += (s, e) => value.Perform(new GestureEventArgs { OriginalSource = e.OriginalSource, Kind = "DoubleTap" });
             element.Hold += (s, e) => value.Perform(new GestureEventArgs { OriginalSource = e.OriginalSource, Kind = "Hold" });
+            // a touch that ends still moving is a flick
+            element.ManipulationCompleted += (s, e) =>
+            {
+                Point v = e.FinalVelocities == null ? new Point() : e.FinalVelocities.LinearVelocity;
+                if (v.X != 0 || v.Y != 0)
+                    value.Perform(new FlickGestureEventArgs { OriginalSource = e.OriginalSource, HorizontalVelocity = v.X, VerticalVelocity = v.Y,
+                        Direction = Math.Abs(v.X) >= Math.Abs(v.Y) ? System.Windows.Controls.Orientation.Horizontal : System.Windows.Controls.Orientation.Vertical });
+            };
         }
     }
 

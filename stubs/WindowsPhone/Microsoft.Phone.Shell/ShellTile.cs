@@ -1,4 +1,4 @@
-// Stands in for the phone platform types Microsoft.Phone.Shell.ShellTile, ShellTileData and FlipTileData: tiles kept in memory.
+// Stands in for the phone platform types Microsoft.Phone.Shell.ShellTile, ShellTileData and FlipTileData: tiles kept in memory; a pinned tile is recorded in TaskLog.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,6 +40,7 @@ namespace Microsoft.Phone.Shell
                     throw new InvalidOperationException("Tiles can only be created once for each navigation URI.");
                 tiles.Add(new ShellTile(navigationUri, initialData));
             }
+            Microsoft.Phone.Tasks.TaskLog.Record("ShellTile.Create: " + navigationUri + " " + initialData.Title);
         }
 
         /// <summary>As on the phone, what the new data leaves unset (null) stays as it was.</summary>

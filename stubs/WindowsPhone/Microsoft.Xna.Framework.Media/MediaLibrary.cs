@@ -1,4 +1,4 @@
-// Stands in for the phone platform types Microsoft.Xna.Framework.Media.MediaLibrary and Picture: saved pictures go to a folder.
+// Stands in for the phone platform types Microsoft.Xna.Framework.Media.MediaLibrary and Picture: saved pictures go to a folder (each recorded in TaskLog).
 using System;
 using System.IO;
 
@@ -21,6 +21,7 @@ namespace Microsoft.Xna.Framework.Media
             Directory.CreateDirectory(SavedPicturesFolder);
             string path = Path.Combine(SavedPicturesFolder, Path.HasExtension(name) ? name : name + ".jpg");
             using (FileStream file = File.Create(path)) source.CopyTo(file);
+            Microsoft.Phone.Tasks.TaskLog.Record("MediaLibrary.SavePicture: " + path + " (" + new FileInfo(path).Length + " bytes)");
             return new Picture(name, path);
         }
 

@@ -31,6 +31,15 @@ namespace System.Windows.Controls.Primitives
         private void IndexChanged(int oldIndex, int newIndex)
         {
             if (syncing) return;
+            int kept = CoerceIndex(newIndex);
+            if (kept != newIndex)
+            {
+                syncing = true;
+                try { SelectedIndex = kept; }
+                finally { syncing = false; }
+                if (kept == oldIndex && Equals(SelectedItem, kept < 0 ? null : Items[kept])) return;
+                newIndex = kept;
+            }
             if (newIndex < -1 || newIndex >= Items.Count) throw new ArgumentOutOfRangeException("SelectedIndex");
             object old = GetValue(SelectedItemProperty);
             object now = newIndex < 0 ? null : Items[newIndex];
@@ -44,6 +53,12 @@ namespace System.Windows.Controls.Primitives
             }
             if (SelectionChanged != null)
                 SelectionChanged(this, new SelectionChangedEventArgs(old == null ? null : new[] { old }, now == null ? null : new[] { now }) { OriginalSource = this });
+        }
+
+        /// <summary>The index a selector keeps when asked for newIndex.</summary>
+        internal virtual int CoerceIndex(int newIndex)
+        {
+            return newIndex;
         }
 
         internal override void ItemsChanged(NotifyCollectionChangedAction action)

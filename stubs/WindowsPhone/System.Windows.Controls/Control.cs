@@ -59,9 +59,23 @@ namespace System.Windows.Controls
             }
         }
 
+        /// <summary>The one focused control: it gets GotFocus, the one before it LostFocus.</summary>
         public bool Focus()
         {
-            return IsEnabled;
+            if (!IsEnabled) return false;
+            Control old = focused;
+            if (old == this) return true;
+            focused = this;
+            if (old != null) old.RaiseFocus(false);
+            RaiseFocus(true);
+            return true;
+        }
+
+        private static Control focused;
+
+        internal static void ForgetFocus()
+        {
+            focused = null;
         }
     }
 }

@@ -42,6 +42,12 @@ namespace System.Windows.Controls
             NavigationService.GoBack();
         }
 
+        /// <summary>Host-facing: the back stack the phone kept for a tombstoned app (URIs, oldest first).</summary>
+        public void RestoreBackStack(System.Collections.Generic.IEnumerable<Uri> sources)
+        {
+            NavigationService.RestoreBackStack(sources);
+        }
+
         internal void RaiseNavigated(NavigationEventArgs e)
         {
             if (Navigated != null) Navigated(this, e);

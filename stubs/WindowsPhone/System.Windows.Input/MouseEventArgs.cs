@@ -7,9 +7,12 @@ namespace System.Windows.Input
 
     public class MouseEventArgs : RoutedEventArgs
     {
+        /// <summary>Where the finger is (no layout: the same for every element).</summary>
+        internal Point Position;
+
         public Point GetPosition(UIElement relativeTo)
         {
-            return new Point(0, 0);
+            return Position;
         }
     }
 }

@@ -116,7 +116,7 @@ namespace System.Windows.Markup
             string ns = a.Name.NamespaceName, name = a.Name.LocalName, value = a.Value;
             if (ns == X)
             {
-                if (name == "Name") SetName(o, value);
+                if (name == "Name") SetName(o, value, ctx);
                 return;
             }
             int dot = name.IndexOf('.');
@@ -127,7 +127,7 @@ namespace System.Windows.Markup
                 return;
             }
             if (ns != "") return;
-            if (name == "Name") { SetName(o, value); return; }
+            if (name == "Name") { SetName(o, value, ctx); return; }
             EventInfo ev = o.GetType().GetEvent(name, Instance);
             if (ev != null) { Hook(o, ev, value, ctx); return; }
             PropertyInfo p = FindProperty(o.GetType(), name);
@@ -141,14 +141,22 @@ namespace System.Windows.Markup
             if (p.CanWrite && Value(value, p.PropertyType, ctx, out v)) p.SetValue(o, v, null);
         }
 
-        private static void SetName(object o, string name)
+        /// <summary>An element takes the name; another object (a transform, a brush) is named in the element around it.</summary>
+        private static void SetName(object o, string name, Context ctx)
         {
             var fe = o as FrameworkElement;
             if (fe != null) fe.Name = name;
+            FrameworkElement holder = ctx.Scopes.OfType<FrameworkElement>().LastOrDefault() ?? ctx.Component as FrameworkElement;
+            if (fe == null && holder != null) (holder.NamedObjects ?? (holder.NamedObjects = new Dictionary<string, object>()))[name] = o;
         }
 
         private static void SetAttached(object o, Type owner, string prop, string value, Context ctx)
         {
+            if (IsMarkup(value) && value.Substring(1).TrimStart().StartsWith("Binding"))
+            {
+                Bind(o, prop, null, value, ctx, owner);
+                return;
+            }
             MethodInfo set = owner.GetMethods(BindingFlags.Public | BindingFlags.Static)
                 .FirstOrDefault(m => m.Name == "Set" + prop && m.GetParameters().Length == 2 && m.GetParameters()[0].ParameterType.IsInstanceOfType(o));
             if (set != null)
@@ -332,7 +340,7 @@ namespace System.Windows.Markup
             }
         }
 
-        private static void Bind(object o, string name, PropertyInfo clr, string value, Context ctx)
+        private static void Bind(object o, string name, PropertyInfo clr, string value, Context ctx, Type owner = null)
         {
             var fe = o as FrameworkElement;
             if (fe == null) return;
@@ -352,10 +360,10 @@ namespace System.Windows.Markup
                 }
             }
             FieldInfo f = null;
-            for (Type t = o.GetType(); t != null && f == null; t = t.BaseType)
+            for (Type t = owner ?? o.GetType(); t != null && f == null; t = t.BaseType)
                 f = t.GetField(name + "Property", BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly);
             var dp = f == null ? null : f.GetValue(null) as DependencyProperty;
-            fe.AddBinding(new BindingExpression(fe, dp, dp == null ? clr : null, b));
+            if (dp != null || clr != null) fe.AddBinding(new BindingExpression(fe, dp, dp == null ? clr : null, b));
         }
 
         /// <summary>"{Kind a, K=v, K={Nested x}}" into its kind and (name or null, value) pairs.</summary>

@@ -1,6 +1,7 @@
-// Stands in for the phone platform types System.Windows.Media.Imaging.WriteableBitmap and Extensions: nothing is rendered; SaveJpeg writes the kept picture bytes, else a plain grey JPEG of the asked size.
+// Stands in for the phone platform types System.Windows.Media.Imaging.WriteableBitmap and Extensions: nothing is drawn; SaveJpeg writes the kept picture bytes, else a plain grey JPEG of the asked size, with the texts Render saw as its JPEG comment.
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace System.Windows.Media.Imaging
 {
@@ -24,8 +25,15 @@ namespace System.Windows.Media.Imaging
             Bytes = bytes;
         }
 
+        /// <summary>The texts shown in the rendered elements, in tree order.</summary>
+        internal readonly List<string> Texts = new List<string>();
+
         public void Render(UIElement element, Transform transform)
         {
+            var text = element as System.Windows.Controls.TextBlock;
+            if (text != null && !string.IsNullOrEmpty(text.Text)) Texts.Add(text.Text);
+            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(element); i++)
+                Render(VisualTreeHelper.GetChild(element, i) as UIElement, transform);
         }
 
         public void Invalidate()
@@ -38,6 +46,15 @@ namespace System.Windows.Media.Imaging
         public static void SaveJpeg(this WriteableBitmap bitmap, Stream targetStream, int targetWidth, int targetHeight, int orientation, int quality)
         {
             byte[] bytes = bitmap.Bytes ?? GreyJpeg(targetWidth, targetHeight);
+            if (bitmap.Texts.Count > 0 && bytes.Length > 2 && bytes[0] == 0xFF && bytes[1] == 0xD8)
+            {
+                byte[] text = System.Text.Encoding.UTF8.GetBytes(string.Join("\n", bitmap.Texts));
+                int n = Math.Min(text.Length, 65533);
+                var withComment = new List<byte> { 0xFF, 0xD8, 0xFF, 0xFE, (byte)((n + 2) >> 8), (byte)(n + 2) };
+                withComment.AddRange(text.Take(n));
+                withComment.AddRange(bytes.Skip(2));
+                bytes = withComment.ToArray();
+            }
             targetStream.Write(bytes, 0, bytes.Length);
         }
 

@@ -73,8 +73,19 @@ namespace System.Windows.Navigation
             {
                 if (ticket != pending || !backStack.Contains(entry)) return;
                 backStack.Remove(entry);
-                Show(entry.Content, entry.Source, NavigationMode.Back, frame.Content);
+                object left = frame.Content;
+                Uri leftSource = CurrentSource;
+                Show(entry.Content ?? Activator.CreateInstance(PageType(entry.Source), true), entry.Source, NavigationMode.Back, left);
+                // the page left by going back is out of the journal, as on the phone
+                var gone = left as PhoneApplicationPage;
+                if (gone != null) gone.RemovedFromJournal(new JournalEntryRemovedEventArgs(new JournalEntry(leftSource, left)));
             });
+        }
+
+        /// <summary>After tombstoning the journal comes back as its URIs (oldest first); a page is made again when gone back to.</summary>
+        internal void RestoreBackStack(IEnumerable<Uri> sources)
+        {
+            foreach (Uri source in sources) backStack.Add(new JournalEntry(source, null));
         }
 
         public JournalEntry RemoveBackEntry()
@@ -106,7 +117,7 @@ namespace System.Windows.Navigation
             if (p != null)
             {
                 p.NavigationService = this;
-                if (mode == NavigationMode.New) p.NavigationContext = new NavigationContext(Query(source));
+                if (mode == NavigationMode.New || p.NavigationContext == null) p.NavigationContext = new NavigationContext(Query(source));
             }
             frame.Content = page;
             if (p != null) p.NavigatedTo(args);

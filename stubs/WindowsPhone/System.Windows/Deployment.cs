@@ -25,6 +25,7 @@ namespace System.Windows
             Application.Forget();
             PhoneApplicationService.Forget();
             IsolatedStorageSettings.Forget();
+            System.Windows.Controls.Control.ForgetFocus();
         }
     }
 }

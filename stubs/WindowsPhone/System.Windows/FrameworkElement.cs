@@ -12,6 +12,9 @@ namespace System.Windows
         private List<BindingExpression> bindings;
         internal bool IsLoadedInternal;
         internal bool IsNameScope;
+        private bool templateApplied;
+        /// <summary>Objects other than elements that x:Name names inside this element.</summary>
+        internal Dictionary<string, object> NamedObjects;
 
         public static readonly DependencyProperty DataContextProperty =
             Inherited(DependencyProperty.Register("DataContext", typeof(object), typeof(FrameworkElement), null));
@@ -145,13 +148,15 @@ namespace System.Windows
             return Find(root, name, true);
         }
 
-        private static FrameworkElement Find(FrameworkElement el, string name, bool start)
+        private static object Find(FrameworkElement el, string name, bool start)
         {
             if (el.Name == name) return el;
+            object named;
+            if (el.NamedObjects != null && el.NamedObjects.TryGetValue(name, out named)) return named;
             if (el.IsNameScope && !start) return null;
             foreach (FrameworkElement c in el.LogicalChildren)
             {
-                FrameworkElement f = Find(c, name, false);
+                object f = Find(c, name, false);
                 if (f != null) return f;
             }
             return null;
@@ -226,6 +231,13 @@ namespace System.Windows
                 foreach (FrameworkElement el in changed)
                 {
                     if (el.IsLoadedInternal != loaded) continue;
+                    // the one layout pass: a control's template applied (once), arrange before Loaded, as on the phone
+                    if (loaded && el is Controls.Control && !el.templateApplied)
+                    {
+                        el.templateApplied = true;
+                        el.OnApplyTemplate();
+                    }
+                    if (loaded) el.ArrangeOverride(new Size(el.ActualWidth, el.ActualHeight));
                     RoutedEventHandler h = loaded ? el.Loaded : el.Unloaded;
                     if (h != null) h(el, new RoutedEventArgs { OriginalSource = el });
                 }

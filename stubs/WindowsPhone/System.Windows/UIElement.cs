@@ -50,6 +50,14 @@ namespace System.Windows
         public event MouseEventHandler MouseMove;
         public event KeyEventHandler KeyDown;
         public event KeyEventHandler KeyUp;
+        public event RoutedEventHandler GotFocus;
+        public event RoutedEventHandler LostFocus;
+
+        internal void RaiseFocus(bool got)
+        {
+            RoutedEventHandler h = got ? GotFocus : LostFocus;
+            if (h != null) h(this, new RoutedEventArgs { OriginalSource = this });
+        }
 
         public GeneralTransform TransformToVisual(UIElement visual)
         {
@@ -65,21 +73,45 @@ namespace System.Windows
             get { return null; }
         }
 
-        /// <summary>Host-facing: a finger taps this element; Tap bubbles up the tree until handled.</summary>
-        public void RaiseTap()
+        /// <summary>Host-facing: a finger taps this element (at a point of it); Tap bubbles up the tree until handled.</summary>
+        public void RaiseTap(Point at = default(Point))
         {
-            var e = new GestureEventArgs { OriginalSource = this };
+            var e = new GestureEventArgs { OriginalSource = this, At = at };
             for (UIElement el = this; el != null && !e.Handled; el = el.VisualParent)
                 if (el.Tap != null) el.Tap(el, e);
         }
 
-        /// <summary>Host-facing: a finger swipes dx pixels across this element (started, one delta, completed with a flick's speed).</summary>
+        /// <summary>Host-facing: a finger taps this element twice; DoubleTap bubbles up the tree until handled.</summary>
+        public void RaiseDoubleTap()
+        {
+            var e = new GestureEventArgs { OriginalSource = this };
+            for (UIElement el = this; el != null && !e.Handled; el = el.VisualParent)
+                if (el.DoubleTap != null) el.DoubleTap(el, e);
+        }
+
+        /// <summary>Host-facing: a finger swipes dx pixels across this element (started, one delta, completed with a flick's speed); each bubbles up the tree until handled.</summary>
         public void RaiseSwipe(double dx)
         {
             var translation = new Point(dx, 0);
-            if (ManipulationStarted != null) ManipulationStarted(this, new ManipulationStartedEventArgs { OriginalSource = this, ManipulationContainer = this });
-            if (ManipulationDelta != null) ManipulationDelta(this, new ManipulationDeltaEventArgs { OriginalSource = this, CumulativeManipulation = new ManipulationDelta { Translation = translation } });
-            if (ManipulationCompleted != null) ManipulationCompleted(this, new ManipulationCompletedEventArgs { OriginalSource = this, FinalVelocities = new ManipulationVelocities { LinearVelocity = new Point(dx * 5, 0) } });
+            var started = new ManipulationStartedEventArgs { OriginalSource = this, ManipulationContainer = this };
+            for (UIElement el = this; el != null && !started.Handled; el = el.VisualParent)
+                if (el.ManipulationStarted != null) el.ManipulationStarted(el, started);
+            var delta = new ManipulationDeltaEventArgs { OriginalSource = this, CumulativeManipulation = new ManipulationDelta { Translation = translation } };
+            for (UIElement el = this; el != null && !delta.Handled; el = el.VisualParent)
+                if (el.ManipulationDelta != null) el.ManipulationDelta(el, delta);
+            var completed = new ManipulationCompletedEventArgs { OriginalSource = this, FinalVelocities = new ManipulationVelocities { LinearVelocity = new Point(dx * 5, 0) } };
+            for (UIElement el = this; el != null && !completed.Handled; el = el.VisualParent)
+                if (el.ManipulationCompleted != null) el.ManipulationCompleted(el, completed);
+        }
+
+        /// <summary>Host-facing: a finger touches this element, drags dy pixels (down positive) and lifts: MouseEnter, MouseMove, MouseLeave.</summary>
+        public void RaiseDrag(double dy)
+        {
+            var from = new Point(0, 400);
+            var to = new Point(0, 400 + dy);
+            if (MouseEnter != null) MouseEnter(this, new MouseEventArgs { OriginalSource = this, Position = from });
+            if (MouseMove != null) MouseMove(this, new MouseEventArgs { OriginalSource = this, Position = to });
+            if (MouseLeave != null) MouseLeave(this, new MouseEventArgs { OriginalSource = this, Position = to });
         }
 
         /// <summary>Host-facing: a key pressed while this element has focus (KeyDown then KeyUp, bubbling).</summary>

@@ -1,4 +1,5 @@
-// Stands in for the phone platform types Windows.Phone.Speech.Synthesis.SpeechSynthesizer and SpeechBookmarkReachedEventArgs: speaks nothing, raises each SSML bookmark in order, then completes.
+// Stands in for the phone platform types Windows.Phone.Speech.Synthesis.SpeechSynthesizer and SpeechBookmarkReachedEventArgs: "speaks" each SSML text
+// for a short while (recorded in TaskLog as what was heard), then raises its bookmarks in order on the UI thread and completes.
 using global::System.Collections.Generic;
 using global::System.Linq;
 using global::System.Text.RegularExpressions;
@@ -10,6 +11,9 @@ namespace Windows.Phone.Speech.Synthesis
     public sealed class SpeechSynthesizer : global::System.IDisposable
     {
         private static readonly Regex mark = new Regex("<mark\\s+name\\s*=\\s*['\"]([^'\"]*)['\"]");
+        private static readonly Regex tag = new Regex("<[^>]*>|\\s+");
+        /// <summary>How long one text takes to speak: short, so a page's texts follow each other within one host step.</summary>
+        private const int SpeakingMilliseconds = 60;
         private readonly List<TaskCompletionSource<bool>> pending = new List<TaskCompletionSource<bool>>();
         private VoiceInformation voice = InstalledVoices.Default;
         private bool disposed;
@@ -28,8 +32,12 @@ namespace Windows.Phone.Speech.Synthesis
             string[] bookmarks = mark.Matches(content).Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
             TaskCompletionSource<bool> speaking = new TaskCompletionSource<bool>();
             lock (pending) pending.Add(speaking);
-            global::System.Windows.Deployment.Current.Dispatcher.BeginInvoke(() =>
+            string heard = tag.Replace(content, " ").Trim();
+            global::System.Windows.Threading.Dispatcher ui = global::System.Windows.Deployment.Current.Dispatcher;
+            Task.Delay(SpeakingMilliseconds).ContinueWith(t => ui.BeginInvoke(() =>
             {
+                if (speaking.Task.IsCompleted) return;
+                global::Microsoft.Phone.Tasks.TaskLog.Record("SpeechSynthesizer " + voice.Language + ": " + heard + (bookmarks.Length > 0 ? " [mark " + string.Join(", ", bookmarks) + "]" : ""));
                 foreach (string bookmark in bookmarks)
                 {
                     if (speaking.Task.IsCompleted) return;
@@ -38,7 +46,7 @@ namespace Windows.Phone.Speech.Synthesis
                 }
                 lock (pending) pending.Remove(speaking);
                 speaking.TrySetResult(true);
-            });
+            }));
             return new TaskAsync(speaking.Task);
         }
 

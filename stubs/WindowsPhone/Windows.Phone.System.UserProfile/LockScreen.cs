@@ -1,4 +1,4 @@
-// Stands in for the phone platform types Windows.Phone.System.UserProfile.LockScreen, LockScreenManager and LockScreenRequestResult: state kept in memory.
+// Stands in for the phone platform types Windows.Phone.System.UserProfile.LockScreen, LockScreenManager and LockScreenRequestResult: state kept in memory; a new picture is recorded in TaskLog.
 using global::System.Threading.Tasks;
 using global::Windows.Foundation;
 
@@ -19,6 +19,7 @@ namespace Windows.Phone.System.UserProfile
             if (!LockScreenManager.IsProvidedByCurrentApplication)
                 throw new global::System.InvalidOperationException("The app is not the lock screen background provider.");
             imageUri = uri;
+            global::Microsoft.Phone.Tasks.TaskLog.Record("LockScreen: Uri=" + uri);
         }
     }
 

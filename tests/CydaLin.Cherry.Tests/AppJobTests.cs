@@ -1,0 +1,213 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using CydaLin.Cherry.Controls;
+using CydaLin.Cherry.Framework.Phone;
+using CydaLin.Cherry.Framework.Utils;
+using CydaLin.Cherry.Phone;
+using CydaLin.Cherry.Phone.Helper;
+using CydaLin.Cherry.Service;
+using Microsoft.Phone.Controls;
+using Microsoft.Phone.Shell;
+using Xunit;
+
+namespace CydaLin.Cherry.Tests
+{
+    using Phone = PhoneHost.Phone;
+
+    /// <summary>The start, the first-run wizard, the home page and the app's lifetime.</summary>
+    public class AppJobTests : IDisposable
+    {
+        readonly List<string> toasts = new List<string>();
+
+        public AppJobTests()
+        {
+            ToastPrompt.Shown += Toasted;
+        }
+
+        public void Dispose()
+        {
+            ToastPrompt.Shown -= Toasted;
+        }
+
+        void Toasted(object sender, EventArgs e)
+        {
+            toasts.Add(((ToastPrompt)sender).Message);
+        }
+
+        /// <summary>The titles of the channel tiles on the home page shown.</summary>
+        static List<string> Tiles(Phone phone)
+        {
+            var shown = (DependencyObject)phone.Find<ScrollContent>("ScrollContent").Items[1];
+            return Phone.Walk(shown).Where(e => (e.Name ?? "").StartsWith("lblTitle_")).SelectMany(Phone.Texts).ToList();
+        }
+
+        /// <summary>First run: the wizard's "完成" with its preselected channels.</summary>
+        static Phone StartThroughWizard(params int[] toggled)
+        {
+            TestServer.UseProxy();
+            var phone = Phone.Start(true);
+            phone.Tap("btnInterested");
+            foreach (int i in toggled) phone.Tap("interestedItem#" + i);
+            phone.Tap("btnComplete");
+            return phone;
+        }
+
+        [Fact]
+        public void App_CreatedAndLaunched_OpensTheManifestsFirstPage()
+        {
+            TestServer.UseProxy();
+            var phone = Phone.Start(true);
+
+            Assert.IsType<MainPage>(phone.Page);
+            Assert.Equal("/MainPage.xaml", phone.App.RootFrame.CurrentSource.OriginalString);
+            Assert.Same(phone.App.RootFrame, Application.Current.RootVisual);
+            Assert.True(PersistData.GetValueOrDefault("cherry_has_used_3_1_0", false));
+            Assert.True(PersistData.GetValueOrDefault("IsEnterUserWizard", false));
+        }
+
+        [Fact]
+        public void FirstRun_PickedInterestsBecomeTheHomeChannels_AfterTheDailyHotTile()
+        {
+            // 南都周刊 (preselected) dropped, 知乎每日精选 picked
+            var phone = StartThroughWizard(0, 12);
+
+            phone.WaitFor(() => phone.Find<TextBlock>("lblHotTitleWhite").Text.Length > 0);
+            Assert.Equal(new[] { "虎嗅网", "FT中文网", "中国新闻网", "南都娱乐周刊", "知乎每日精选" }, Tiles(phone));
+            Assert.StartsWith("今天早高峰地铁二号线临时限流", phone.Find<TextBlock>("lblHotTitleWhite").Text);
+            Assert.Equal("今日热点", UserSectionHelper.Instance.UserSections[0].Title);
+            Assert.False(PersistData.GetValueOrDefault("IsEnterUserWizard", true));
+        }
+
+        [Fact]
+        public void Wizard_LogIn_OpensTheLoginViewWithItsQuery_AndBackReturnsToTheWizard()
+        {
+            TestServer.UseProxy();
+            var phone = Phone.Start(true);
+            PhoneApplicationPage main = phone.Page;
+
+            phone.Tap("btnLogin");
+            var login = Assert.IsType<LoginPage>(phone.Page);
+            Assert.Equal("1", login.NavigationContext.QueryString["IsOnlyLogin"]);
+            Assert.True(phone.Find<Pivot>("PivotMain").IsLocked);
+            var hint = phone.Find<TextBlock>("lblLoginPwdHint");
+            Assert.Equal("密码", hint.Text);
+            phone.Text("txtLoginPwd", "secret");
+            Assert.Equal(Visibility.Collapsed, hint.Visibility);
+
+            Assert.True(phone.Back());
+            Assert.Same(main, phone.Page);
+            Assert.Equal("挑选感兴趣的内容", phone.Find<Button>("btnInterested").Content);
+        }
+
+        [Fact]
+        public void Home_PagesEightTilesWithTheHotTileCountingTwo_AndListsThemFromAToZ()
+        {
+            var phone = StartThroughWizard(6, 7, 8, 9, 10, 11);
+
+            Assert.Equal(6, Tiles(phone).Count);
+            Assert.Equal("page 1/2", PageShown(phone));
+            phone.Swipe("ScrollContent", true);
+            Assert.Equal(new[] { "嘉人", "南方周末", "网易有态度", "中国周刊", "网事联播" }, Tiles(phone));
+            Assert.Equal("page 2/2", PageShown(phone));
+
+            phone.Tap("btnDarkMode");
+            var list = phone.Find<LongListSelector>("LongListSelector");
+            Assert.Equal(new[] { "F", "FT中文网", "H", "虎嗅网", "J", "今日热点", "嘉人", "M", "美文日赏", "N", "南都周刊", "南都娱乐周刊", "南方周末",
+                "W", "网易有态度", "网事联播", "Z", "中国新闻网", "中国周刊" }, Phone.Texts(list));
+            Assert.Equal("磁贴模式", phone.Find<TextBlock>("lblDarkMode").Text);
+        }
+
+        static string PageShown(Phone phone)
+        {
+            var indicator = phone.Find<PageIndicator>("PageIndicator");
+            return "page " + (indicator.CurrentPageIndex + 1) + "/" + indicator.PageCount;
+        }
+
+        [Fact]
+        public void BottomBar_OpensFavouritesOfflineDownloadAndSettings_AndIsClosedOnReturn()
+        {
+            var phone = StartThroughWizard();
+            var bar = phone.Find<BottomBar>("bottomBar");
+
+            foreach (var open in new[] { Tuple.Create("btnFavorite", typeof(FavoritesPage)), Tuple.Create("btnOfflineDownLoad", typeof(DownloadPage)),
+                Tuple.Create("btnSettings", typeof(SettingsPage)) })
+            {
+                phone.Tap("bottomBar");
+                Assert.Equal(BottomBarState.ShowedBottomBar, bar.State);
+                phone.Tap(open.Item1);
+                Assert.IsType(open.Item2, phone.Page);
+                Assert.True(phone.Back());
+                Assert.Equal(BottomBarState.HidedBottomBar, bar.State);
+            }
+        }
+
+        [Fact]
+        public void TileMenu_MovesFirstUnsubscribesAndPinsOnce_AndTheOrderOutlivesARestart()
+        {
+            var phone = StartThroughWizard();
+
+            phone.Tap("move to first#2");
+            phone.Tap("unsubscribe#1");
+            Assert.Equal(new[] { "FT中文网", "虎嗅网", "中国新闻网", "南都娱乐周刊" }, Tiles(phone));
+            phone.Tap("pin to start#3");
+            Assert.Contains(ShellTile.ActiveTiles, t => t.NavigationUri.OriginalString.Contains("section_identity=0_1116054"));
+            phone.Tap("pin to start#3");
+            Assert.Contains("已经固定到桌面", toasts);
+
+            phone.Quit();
+            phone = Phone.Start(false);
+            phone.Tap("btnGoMainPage");
+            Assert.Equal(new[] { "FT中文网", "虎嗅网", "中国新闻网", "南都娱乐周刊" }, Tiles(phone));
+        }
+
+        [Fact]
+        public void Lifetime_ATombstonedAppComesBackToItsPageAndChannels_AndClosingStampsTheExitTime()
+        {
+            var phone = StartThroughWizard(0);
+            phone.Tap("borderHotSection");
+            Assert.IsType<SectionPage>(phone.Page);
+
+            phone.Deactivate();
+            Assert.True(IsolatedStorageFileUtils.FileExists(Constants.Path_User_Session));
+            phone.Activate(true);
+            Assert.IsType<SectionPage>(phone.Page);
+            Assert.True(phone.Back());
+            phone.Tap("btnGoMainPage");
+            Assert.Equal(new[] { "虎嗅网", "FT中文网", "中国新闻网", "南都娱乐周刊" }, Tiles(phone));
+
+            long before = DateTime.Now.Ticks;
+            phone.Quit();
+            Assert.InRange(PersistData.GetValueOrDefault<long>("LastExitTime", 0), before, DateTime.Now.Ticks);
+        }
+
+        [Fact]
+        public void AccountButton_LogsInFromHome_AndSignsOutAfterTheConfirmBackToTheWizard()
+        {
+            var phone = StartThroughWizard();
+            string name = "j1" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+            phone.Tap("btnAccount");
+            Assert.IsType<LoginPage>(phone.Page);
+            phone.Select("PivotMain", 1);
+            phone.Text("phoneTxtRegEmail", name + "@mail.example");
+            phone.Text("phoneTxtRegUserName", name);
+            phone.Text("txtRegPwd", "secret123");
+            phone.Tap("确定");
+            Assert.True(phone.WaitFor(() => phone.Page is MainPage));
+            Assert.Contains(name, Phone.Texts(phone.Find<Button>("btnAccount")));
+
+            var messages = new List<string>();
+            Action<string, string> shown = (text, caption) => messages.Add(caption);
+            MessageBox.Shown += shown;
+            phone.Tap("btnAccount");
+            MessageBox.Shown -= shown;
+            Assert.Equal(new[] { "退出登录" }, messages);
+            Assert.False(App.Settings.IsLoggedOn);
+            Assert.Equal("挑选感兴趣的内容", phone.Find<Button>("btnInterested").Content);
+            Assert.True(PersistData.GetValueOrDefault("IsEnterUserWizard", false));
+        }
+    }
+}
