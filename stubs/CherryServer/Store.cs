@@ -86,7 +86,8 @@ namespace CherryServer
                 sec.Folder = (string)n["folder"];
                 foreach (var t in n["tags"]?.AsArray() ?? new JsonArray())
                     sec.Tags.Add(new Tag { Id = (string)t["id"], Title = (string)t["title"], Description = (string)t["description"] });
-                Catalog.Add(sec);
+                if ((bool?)n["catalog"] != false) // the wizard's built-in channels stay out of the catalogue lists
+                    Catalog.Add(sec);
             }
             foreach (var g in seed["groups"].AsArray())
                 Groups.Add(new KeyValuePair<string, List<Section>>((string)g["title"], g["sections"].AsArray().Select(x => Sections[(string)x]).ToList()));

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.ObjectModel;
-using CydaLin.Cherry.Framework.Phone;
 using CydaLin.Cherry.Framework.Utils;
 using CydaLin.Cherry.Service.Models;
 using Xunit;
@@ -26,28 +25,6 @@ namespace CydaLin.Cherry.Tests
             Assert.Contains("\"section_id\":\"42\"", json);
             Assert.DoesNotContain("SectionID", json);
             Assert.Null(JsonHelper.Deserialize<Section>(""));
-        }
-
-        [Fact]
-        public void IsolatedStorageFileUtils_FindsFilesWhateverTheCaseAndSeparator()
-        {
-            // The agent reads "/Cherry/Others/cover_status" and "cherry/coverpage/…" that the app
-            // wrote under "Cherry/Others" and "Cherry/CoverPage", as the phone's store allowed.
-            string root = "FrameworkTests_" + Guid.NewGuid().ToString("N");
-            IsolatedStorageFileUtils.CreateDirectory(root + "/Cherry/CoverPage");
-            IsolatedStorageFileUtils.WriteTo(new byte[] { 0x7b, 0x7d }, "text/plain", root + "\\Cherry\\CoverPage\\a.jpg");
-            try
-            {
-                Assert.True(IsolatedStorageFileUtils.FileExists("/" + root + "/cherry/coverpage/A.JPG"));
-                Assert.Equal("{}", IsolatedStorageFileUtils.ReadFile(root + "/CHERRY/CoverPage/a.jpg"));
-                Assert.Equal(new[] { "a.jpg" }, IsolatedStorageFileUtils.GetAllFiles(root + "/cherry/coverpage/", "*"));
-                Assert.Null(IsolatedStorageFileUtils.ReadFile(root + "/Cherry/CoverPage/missing"));
-            }
-            finally
-            {
-                IsolatedStorageFileUtils.DeleteDirectory(root);
-            }
-            Assert.False(IsolatedStorageFileUtils.FileExists(root + "/Cherry/CoverPage/a.jpg"));
         }
     }
 }

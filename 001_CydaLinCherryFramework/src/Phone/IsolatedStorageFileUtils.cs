@@ -1,21 +1,17 @@
 using System;
 using System.IO;
 using System.IO.IsolatedStorage;
-using System.Linq;
 using System.Text;
 
 namespace CydaLin.Cherry.Framework.Phone
 {
-    /// <summary>
-    /// 独立存储文件操作。路径可用 / 或 \，可带前导 /，大小写不敏感（同手机上的独立存储）。
-    /// </summary>
     public static class IsolatedStorageFileUtils
     {
         public static bool FileExists(string path)
         {
             using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
             {
-                return store.FileExists(Resolve(store, path));
+                return store.FileExists(path);
             }
         }
 
@@ -26,10 +22,9 @@ namespace CydaLin.Cherry.Framework.Phone
         {
             using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
             {
-                string file = Resolve(store, path);
-                if (!store.FileExists(file))
+                if (!store.FileExists(path))
                     return null;
-                using (StreamReader reader = new StreamReader(store.OpenFile(file, FileMode.Open, FileAccess.Read), Encoding.UTF8))
+                using (StreamReader reader = new StreamReader(store.OpenFile(path, FileMode.Open, FileAccess.Read), Encoding.UTF8))
                 {
                     return reader.ReadToEnd();
                 }
@@ -42,7 +37,7 @@ namespace CydaLin.Cherry.Framework.Phone
         public static void WriteTo(byte[] data, string contentType, string path)
         {
             using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
-            using (IsolatedStorageFileStream stream = store.OpenFile(Resolve(store, path), FileMode.Create, FileAccess.Write))
+            using (IsolatedStorageFileStream stream = store.OpenFile(path, FileMode.Create, FileAccess.Write))
             {
                 stream.Write(data, 0, data.Length);
             }
@@ -52,9 +47,8 @@ namespace CydaLin.Cherry.Framework.Phone
         {
             using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
             {
-                string file = Resolve(store, path);
-                if (store.FileExists(file))
-                    store.DeleteFile(file);
+                if (store.FileExists(path))
+                    store.DeleteFile(path);
             }
         }
 
@@ -62,7 +56,7 @@ namespace CydaLin.Cherry.Framework.Phone
         {
             using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
             {
-                store.CreateDirectory(Resolve(store, path));
+                store.CreateDirectory(path);
             }
         }
 
@@ -73,7 +67,7 @@ namespace CydaLin.Cherry.Framework.Phone
         {
             using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
             {
-                DeleteDirectory(store, Resolve(store, path));
+                DeleteDirectory(store, path.TrimStart('/'));
             }
         }
 
@@ -84,7 +78,7 @@ namespace CydaLin.Cherry.Framework.Phone
         {
             using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
             {
-                return store.GetFileNames(ResolveSearch(store, dir + pattern));
+                return store.GetFileNames((dir + pattern).TrimStart('/'));
             }
         }
 
@@ -95,7 +89,7 @@ namespace CydaLin.Cherry.Framework.Phone
         {
             using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
             {
-                return store.GetDirectoryNames(ResolveSearch(store, dir + pattern));
+                return store.GetDirectoryNames((dir + pattern).TrimStart('/'));
             }
         }
 
@@ -112,39 +106,6 @@ namespace CydaLin.Cherry.Framework.Phone
                 DeleteDirectory(store, dir + "/" + child);
             }
             store.DeleteDirectory(dir);
-        }
-
-        private static string ResolveSearch(IsolatedStorageFile store, string search)
-        {
-            search = search.Replace('\\', '/');
-            int slash = search.LastIndexOf('/');
-            if (slash < 0)
-                return search;
-            return Resolve(store, search.Substring(0, slash)) + "/" + search.Substring(slash + 1);
-        }
-
-        /// <summary>
-        /// A store path with / separators and no leading /, each part spelt as the existing entry
-        /// that matches it ignoring case (an exact match first); parts that do not exist yet are kept as given.
-        /// </summary>
-        private static string Resolve(IsolatedStorageFile store, string path)
-        {
-            string resolved = string.Empty;
-            bool exists = true;
-            foreach (string part in path.Replace('\\', '/').Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
-            {
-                string prefix = resolved.Length == 0 ? string.Empty : resolved + "/";
-                string match = null;
-                if (exists)
-                {
-                    match = store.GetDirectoryNames(prefix + "*").Concat(store.GetFileNames(prefix + "*"))
-                        .Where(name => string.Equals(name, part, StringComparison.OrdinalIgnoreCase))
-                        .OrderBy(name => name != part).FirstOrDefault();
-                    exists = match != null;
-                }
-                resolved = prefix + (match ?? part);
-            }
-            return resolved;
         }
     }
 }
