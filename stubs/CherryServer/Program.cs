@@ -88,7 +88,7 @@ namespace CherryServer
                 int p = port;
                 if (p == 0)
                 {
-                    var probe = new TcpListener(IPAddress.Any, 0);
+                    var probe = new TcpListener(IPAddress.Loopback, 0);
                     probe.Start();
                     p = ((IPEndPoint)probe.LocalEndpoint).Port;
                     probe.Stop();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using System.Windows.Controls;
 using CydaLin.Cherry.Controls;
 using CydaLin.Cherry.Phone;
@@ -21,40 +20,16 @@ namespace CydaLin.Cherry.Tests
     /// </summary>
     public class AccountShareJobTests : IDisposable
     {
-        readonly List<string> toasts = new List<string>();
-        readonly List<string> tasks = new List<string>();
+        readonly ToastLog toasts = new ToastLog();
 
         public AccountShareJobTests()
         {
-            ToastPrompt.Shown += OnToast;
-            TaskLog.Shown += tasks.Add;
+            TaskLog.Clear();
         }
 
         public void Dispose()
         {
-            ToastPrompt.Shown -= OnToast;
-            TaskLog.Shown -= tasks.Add;
-        }
-
-        void OnToast(object sender, EventArgs e) => toasts.Add(((ToastPrompt)sender).Message);
-
-        static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-
-        static string Get(string url)
-        {
-            using (var client = new WebClient { Encoding = System.Text.Encoding.UTF8 })
-                return client.DownloadString(url);
-        }
-
-        static void Register(Phone phone, string email, string nick)
-        {
-            phone.Tap("btnAccount");
-            phone.Select("PivotMain", 1);
-            phone.Text("phoneTxtRegEmail", email);
-            phone.Text("phoneTxtRegUserName", nick);
-            phone.Text("txtRegPwd", "secret123");
-            phone.Tap("确定");
-            Assert.True(phone.WaitFor(() => phone.Page is MainPage));
+            toasts.Dispose();
         }
 
         /// <summary>The first news of a featured channel, from the channel centre.</summary>
@@ -90,14 +65,13 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void Register_SignOut_AndLogIn_BringTheAccountAndItsChannelsBack()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
-            phone.Tap("btnInterested");
-            phone.Tap("btnComplete");
+            var phone = TestPhone.StartThroughWizard();
             int channels = UserSectionHelper.Instance.UserSections.Count;
-            string nick = Unique("j7r"), email = nick + "@example.com";
+            string nick = TestPhone.Unique("j7r"), email = nick + "@example.com";
 
-            Register(phone, email, nick);
+            phone.Tap("btnAccount");
+            TestPhone.SignUp(phone, email, nick, "secret123");
+            Assert.True(phone.WaitFor(() => phone.Page is MainPage));
             Assert.Equal(nick, phone.Find<TextBlock>("lblUserName").Text);
             string id = App.Settings.Account.ID;
 
@@ -107,9 +81,7 @@ namespace CydaLin.Cherry.Tests
             Assert.NotNull(phone.Find("lblWelcome"));
 
             phone.Tap("btnAccount");
-            phone.Text("phoneTxtUserNameOrEmail", email);
-            phone.Text("txtLoginPwd", "secret123");
-            phone.Tap("确定");
+            TestPhone.LogIn(phone, email, "secret123");
             Assert.True(phone.WaitFor(() => phone.Page is MainPage && UserSectionHelper.Instance.UserSections.Count == channels));
             Assert.Equal(id, App.Settings.Account.ID);
             Assert.Equal(nick, phone.Find<TextBlock>("lblUserName").Text);
@@ -118,11 +90,10 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void Register_AndLogIn_RefuseABadEmailATakenOneAndAWrongPassword()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
+            var phone = TestPhone.Start();
             phone.Tap("btnAccount");
             phone.Select("PivotMain", 1);
-            phone.Text("phoneTxtRegUserName", Unique("j7e"));
+            phone.Text("phoneTxtRegUserName", TestPhone.Unique("j7e"));
             phone.Text("txtRegPwd", "secret123");
             phone.Text("phoneTxtRegEmail", "reader-at-cherry.example");
             phone.Tap("确定");
@@ -132,9 +103,7 @@ namespace CydaLin.Cherry.Tests
             Assert.Equal(new[] { "邮箱格式不正确", "该邮箱已被注册" }, toasts);
 
             phone.Select("PivotMain", 0);
-            phone.Text("phoneTxtUserNameOrEmail", "reader@cherry.example");
-            phone.Text("txtLoginPwd", "not-cherry");
-            phone.Tap("确定");
+            TestPhone.LogIn(phone, "reader@cherry.example", "not-cherry");
             Assert.True(phone.WaitFor(() => toasts.Count == 3));
             Assert.Equal("用户名或密码错误", toasts[2]);
             Assert.False(App.Settings.IsLoggedOn);
@@ -144,8 +113,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void SinaSignIn_LogsInAsTheWeiboAccount_WithItsChannel()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
+            var phone = TestPhone.Start();
             phone.Tap("btnAccount");
             phone.Tap("btnSinaLogin");
             Assert.True(phone.WaitFor(() => phone.Page is MainPage));
@@ -157,8 +125,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void WebAndPasswordBinds_AreKeptAfterARestart_AndUnboundFromTheAccountList()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
+            var phone = TestPhone.Start();
             phone.Tap("btnSettings");
             var items = ViewModelLocator.Instance.SettingsVM.AllBindItems;
             Func<ThirdPartyBindType, int> row = type => items.IndexOf(items.First(i => i.AccountType == type));
@@ -194,8 +161,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void ShareArticle_ToEvernote_BindsFirst_ThenTheNoteIsOnTheServer()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
+            var phone = TestPhone.Start();
             OpenArticle(phone);
             ChooseMore(phone, "Evernote International");
 
@@ -205,7 +171,7 @@ namespace CydaLin.Cherry.Tests
             Share(phone, "Evernote International");
             Assert.True(phone.WaitFor(() => toasts.Contains("分享成功")));
 
-            string notes = Get("http://www.evernote.com/oauth/evernote/list?access_token=" + App.Settings.Social.Evernote.AccessToken);
+            string notes = TestServer.Get("http://www.evernote.com/oauth/evernote/list?access_token=" + App.Settings.Social.Evernote.AccessToken);
             Assert.Contains(App.Session.CurrentStatus.LinkContent.OriginalUrl, notes);
             phone.Quit();
             Phone.Start(false);
@@ -215,14 +181,13 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void SocialShare_CountsTheText_AndPostsItWithoutTheRemovedPicture()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
+            var phone = TestPhone.Start();
             OpenArticle(phone);
             Share(phone, "新浪微博");
             Assert.True(phone.WaitFor(() => phone.Page is ContentPage));
             Share(phone, "新浪微博");
             Assert.IsType<SocialSharePage>(phone.Page);
-            string text = Unique("j7 分享 ");
+            string text = TestPhone.Unique("j7 分享 ");
             phone.Text("txtContent", text);
             Assert.Equal(new[] { text.Length.ToString(), "/140" }, Phone.Texts(phone.Find<StackPanel>("spCountTips")));
             Assert.NotNull(phone.Find("imgShare"));
@@ -231,7 +196,7 @@ namespace CydaLin.Cherry.Tests
             phone.Tap("分享");
             Assert.True(phone.WaitFor(() => phone.Page is ContentPage));
 
-            string posted = Get(Constants.Api_Base_Url + "/i/status/get.json?sectionid=" + App.Settings.Social.SinaWeibo.SectionID + "&sectiontype=4&count=10");
+            string posted = TestServer.Get(Constants.Api_Base_Url + "/i/status/get.json?sectionid=" + App.Settings.Social.SinaWeibo.SectionID + "&sectiontype=4&count=10");
             Assert.Contains(text, posted);
             Assert.DoesNotContain("\"image\"", posted.Substring(posted.IndexOf(text)));
         }
@@ -243,11 +208,7 @@ namespace CydaLin.Cherry.Tests
             var items = ViewModelLocator.Instance.SettingsVM.AllBindItems;
             phone.Select("lbAccountsManage", items.IndexOf(items.First(i => i.AccountType == type)));
             if (phone.Page.ApplicationBar != null)
-            {
-                phone.Text("phoneTxtUserNameOrEmail", "j7");
-                phone.Text("txtLoginPwd", "pw");
-                phone.Tap("提交");
-            }
+                TestPhone.LogIn(phone, "j7", "pw", "提交");
             Assert.True(phone.WaitFor(() => phone.Page is SettingsPage));
             phone.Back();
         }
@@ -255,8 +216,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void NoteTargets_PostThroughTheirTasks()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
+            var phone = TestPhone.Start();
             Bind(phone, ThirdPartyBindType.YouDaoNote);
             Bind(phone, ThirdPartyBindType.DouBanBroadcast);
             OpenArticle(phone);
@@ -267,15 +227,14 @@ namespace CydaLin.Cherry.Tests
             Share(phone, "豆瓣广播");
             phone.Tap("分享");
             Assert.True(phone.WaitFor(() => toasts.Count(t => t == "分享成功") == 2));
-            Assert.Contains(url, Get("http://note.youdao.com/oauth/youdao/list?access_token=" + App.Settings.Social.YouDaoNote.AccessToken));
-            Assert.Contains(url, Get("http://www.douban.com/oauth/douban/list?access_token=" + App.Settings.Social.DouBanBroadcast.AccessToken));
+            Assert.Contains(url, TestServer.Get("http://note.youdao.com/oauth/youdao/list?access_token=" + App.Settings.Social.YouDaoNote.AccessToken));
+            Assert.Contains(url, TestServer.Get("http://www.douban.com/oauth/douban/list?access_token=" + App.Settings.Social.DouBanBroadcast.AccessToken));
         }
 
         [Fact]
         public void BookmarkAndEmailTargets_PocketThroughItsProvider_EmailAsksForTheAddressFirst()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
+            var phone = TestPhone.Start();
             Bind(phone, ThirdPartyBindType.Pocket);
             OpenArticle(phone);
             ChooseMore(phone, "Pocket", "Email");
@@ -283,7 +242,7 @@ namespace CydaLin.Cherry.Tests
 
             Share(phone, "Pocket");
             Assert.True(phone.WaitFor(() => toasts.Contains("分享成功")));
-            Assert.Contains(url, Get("http://readitlaterlist.com/oauth/pocket/list?username=j7&password=pw"));
+            Assert.Contains(url, TestServer.Get("http://readitlaterlist.com/oauth/pocket/list?username=j7&password=pw"));
 
             Share(phone, "Email");
             Assert.IsType<EmailShareSettingPage>(phone.Page);
@@ -294,18 +253,15 @@ namespace CydaLin.Cherry.Tests
             phone.Tap("保存");
             phone.Back();
             Share(phone, "Email");
-            Assert.Contains(tasks, t => t.StartsWith("EmailComposeTask: To=j7@example.com") && t.Contains(url));
+            Assert.Contains(TaskLog.All, t => t.StartsWith("EmailComposeTask: To=j7@example.com") && t.Contains(url));
         }
 
         [Fact]
         public void ExpiredTokens_ClearTheBindingAndSaySo_ButHuaBanRenewsOnce()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
+            var phone = TestPhone.Start();
             phone.Navigate("/OpenAccountLogin.xaml?AuthorizeType=HuaBan");
-            phone.Text("phoneTxtUserNameOrEmail", "j7huaban");
-            phone.Text("txtLoginPwd", "pw");
-            phone.Tap("提交");
+            TestPhone.LogIn(phone, "j7huaban", "pw", "提交");
             Assert.True(phone.WaitFor(() => phone.Page is MainPage));
             var huaban = App.Settings.Social.HuaBan;
             string refresh = huaban.RefreshToken;
@@ -325,7 +281,7 @@ namespace CydaLin.Cherry.Tests
             phone.Tap("分享");
             Assert.True(phone.WaitFor(() => toasts.Contains("分享成功")));
             Assert.NotEqual(refresh, App.Settings.Social.HuaBan.RefreshToken);
-            Assert.Contains("\"image\"", Get("http://huaban.com/oauth/huaban/list?access_token=" + App.Settings.Social.HuaBan.AccessToken));
+            Assert.Contains("\"image\"", TestServer.Get("http://huaban.com/oauth/huaban/list?access_token=" + App.Settings.Social.HuaBan.AccessToken));
         }
     }
 }

@@ -20,21 +20,11 @@ namespace CydaLin.Cherry.Tests
     /// <summary>The start, the first-run wizard, the home page and the app's lifetime.</summary>
     public class AppJobTests : IDisposable
     {
-        readonly List<string> toasts = new List<string>();
-
-        public AppJobTests()
-        {
-            ToastPrompt.Shown += Toasted;
-        }
+        readonly ToastLog toasts = new ToastLog();
 
         public void Dispose()
         {
-            ToastPrompt.Shown -= Toasted;
-        }
-
-        void Toasted(object sender, EventArgs e)
-        {
-            toasts.Add(((ToastPrompt)sender).Message);
+            toasts.Dispose();
         }
 
         /// <summary>The titles of the channel tiles on the home page shown.</summary>
@@ -44,22 +34,10 @@ namespace CydaLin.Cherry.Tests
             return Phone.Walk(shown).Where(e => (e.Name ?? "").StartsWith("lblTitle_")).SelectMany(Phone.Texts).ToList();
         }
 
-        /// <summary>First run: the wizard's "完成" with its preselected channels.</summary>
-        static Phone StartThroughWizard(params int[] toggled)
-        {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
-            phone.Tap("btnInterested");
-            foreach (int i in toggled) phone.Tap("interestedItem#" + i);
-            phone.Tap("btnComplete");
-            return phone;
-        }
-
         [Fact]
         public void App_CreatedAndLaunched_OpensTheManifestsFirstPage()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
+            var phone = TestPhone.Start();
 
             Assert.IsType<MainPage>(phone.Page);
             Assert.Equal("/MainPage.xaml", phone.App.RootFrame.CurrentSource.OriginalString);
@@ -72,7 +50,7 @@ namespace CydaLin.Cherry.Tests
         public void FirstRun_PickedInterestsBecomeTheHomeChannels_AfterTheDailyHotTile()
         {
             // 南都周刊 (preselected) dropped, 知乎每日精选 picked
-            var phone = StartThroughWizard(0, 12);
+            var phone = TestPhone.StartThroughWizard(0, 12);
 
             phone.WaitFor(() => phone.Find<TextBlock>("lblHotTitleWhite").Text.Length > 0);
             Assert.Equal(new[] { "虎嗅网", "FT中文网", "中国新闻网", "南都娱乐周刊", "知乎每日精选" }, Tiles(phone));
@@ -84,8 +62,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void Wizard_LogIn_OpensTheLoginViewWithItsQuery_AndBackReturnsToTheWizard()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
+            var phone = TestPhone.Start();
             PhoneApplicationPage main = phone.Page;
 
             phone.Tap("btnLogin");
@@ -105,7 +82,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void Home_PagesEightTilesWithTheHotTileCountingTwo_AndListsThemFromAToZ()
         {
-            var phone = StartThroughWizard(6, 7, 8, 9, 10, 11);
+            var phone = TestPhone.StartThroughWizard(6, 7, 8, 9, 10, 11);
 
             Assert.Equal(6, Tiles(phone).Count);
             Assert.Equal("page 1/2", PageShown(phone));
@@ -129,7 +106,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void BottomBar_OpensFavouritesOfflineDownloadAndSettings_AndIsClosedOnReturn()
         {
-            var phone = StartThroughWizard();
+            var phone = TestPhone.StartThroughWizard();
             var bar = phone.Find<BottomBar>("bottomBar");
 
             foreach (var open in new[] { Tuple.Create("btnFavorite", typeof(FavoritesPage)), Tuple.Create("btnOfflineDownLoad", typeof(DownloadPage)),
@@ -147,7 +124,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void TileMenu_MovesFirstUnsubscribesAndPinsOnce_AndTheOrderOutlivesARestart()
         {
-            var phone = StartThroughWizard();
+            var phone = TestPhone.StartThroughWizard();
 
             phone.Tap("move to first#2");
             phone.Tap("unsubscribe#1");
@@ -166,7 +143,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void Lifetime_ATombstonedAppComesBackToItsPageAndChannels_AndClosingStampsTheExitTime()
         {
-            var phone = StartThroughWizard(0);
+            var phone = TestPhone.StartThroughWizard(0);
             phone.Tap("borderHotSection");
             Assert.IsType<SectionPage>(phone.Page);
 
@@ -186,25 +163,19 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void AccountButton_LogsInFromHome_AndSignsOutAfterTheConfirmBackToTheWizard()
         {
-            var phone = StartThroughWizard();
-            string name = "j1" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var phone = TestPhone.StartThroughWizard();
+            string name = TestPhone.Unique("j1");
 
             phone.Tap("btnAccount");
             Assert.IsType<LoginPage>(phone.Page);
-            phone.Select("PivotMain", 1);
-            phone.Text("phoneTxtRegEmail", name + "@mail.example");
-            phone.Text("phoneTxtRegUserName", name);
-            phone.Text("txtRegPwd", "secret123");
-            phone.Tap("确定");
+            TestPhone.SignUp(phone, name + "@mail.example", name, "secret123");
             Assert.True(phone.WaitFor(() => phone.Page is MainPage));
             Assert.Contains(name, Phone.Texts(phone.Find<Button>("btnAccount")));
 
-            var messages = new List<string>();
-            Action<string, string> shown = (text, caption) => messages.Add(caption);
-            MessageBox.Shown += shown;
+            var messages = new MessageLog();
             phone.Tap("btnAccount");
-            MessageBox.Shown -= shown;
-            Assert.Equal(new[] { "退出登录" }, messages);
+            messages.Dispose();
+            Assert.Equal(new[] { "退出登录" }, messages.Captions);
             Assert.False(App.Settings.IsLoggedOn);
             Assert.Equal("挑选感兴趣的内容", phone.Find<Button>("btnInterested").Content);
             Assert.True(PersistData.GetValueOrDefault("IsEnterUserWizard", false));

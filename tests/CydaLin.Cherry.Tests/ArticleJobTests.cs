@@ -21,28 +21,16 @@ namespace CydaLin.Cherry.Tests
     /// <summary>Reading an article (text, fonts, brightness, read aloud, pictures) and the favourites.</summary>
     public class ArticleJobTests : IDisposable
     {
-        readonly List<string> toasts = new List<string>();
+        readonly ToastLog toasts = new ToastLog();
 
         public ArticleJobTests()
         {
-            ToastPrompt.Shown += Toasted;
             TaskLog.Clear();
         }
 
         public void Dispose()
         {
-            ToastPrompt.Shown -= Toasted;
-        }
-
-        void Toasted(object sender, EventArgs e)
-        {
-            toasts.Add(((ToastPrompt)sender).Message);
-        }
-
-        static Phone Start()
-        {
-            TestServer.UseProxy();
-            return Phone.Start(true);
+            toasts.Dispose();
         }
 
         const string Snow = "全国多地迎来今冬首场降雪", Bus = "城市公交新增十条夜班线路", Market = "本地消费市场持续回暖";
@@ -50,8 +38,7 @@ namespace CydaLin.Cherry.Tests
         /// <summary>国内新闻 as a channel tile opens it, then the reader taps the article of that title.</summary>
         static void OpenArticle(Phone phone, string title)
         {
-            phone.Navigate("/SectionPage.xaml?section_identity=8_8001&section_title=国内新闻&section_id=8001");
-            var list = phone.Find<ListBox>("LbStatuses");
+            ListBox list = TestPhone.OpenChannel(phone, "8_8001", "国内新闻");
             Assert.True(phone.WaitFor(() => list.Items.Cast<Status>().Any(s => s.LinkContent != null && s.LinkContent.Title == title)));
             phone.Select("LbStatuses", list.Items.Cast<Status>().ToList().FindIndex(s => s.LinkContent != null && s.LinkContent.Title == title));
             Assert.True(phone.WaitFor(() => Paragraphs(phone).Count > 1));
@@ -86,7 +73,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void OpensAnArticleAndReadsItsParagraphs()
         {
-            var phone = Start();
+            var phone = TestPhone.Start();
             OpenArticle(phone, Snow);
 
             List<string> rows = Paragraphs(phone);
@@ -104,10 +91,9 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void WithoutFullTextTheBodyIsFetchedAndTextModeDropsItsPictures()
         {
-            var phone = Start();
+            var phone = TestPhone.Start();
             phone.Run(() => { App.Settings.Download.IsEnableFullText = false; App.Settings.Basic.IsEnableTextMode = true; });
-            phone.Navigate("/SectionPage.xaml?section_identity=8_8001&section_title=国内新闻&section_id=8001");
-            var list = phone.Find<ListBox>("LbStatuses");
+            ListBox list = TestPhone.OpenChannel(phone, "8_8001", "国内新闻");
             Assert.True(phone.WaitFor(() => list.Items.Count > 3));
             var status = list.Items.Cast<Status>().First(s => s.LinkContent != null && s.LinkContent.Title == Market);
             Assert.True(string.IsNullOrEmpty(status.LinkContent.Content));
@@ -122,7 +108,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void SwipesStopAtTheEndsDoubleTapGoesBackOnlyWhenSetAndTheOriginalOpensInTheBrowser()
         {
-            var phone = Start();
+            var phone = TestPhone.Start();
             OpenArticle(phone, Snow);
             Assert.Equal(0, App.Session.CurrentSectionStatuses.IndexOf(App.Session.CurrentStatus));
             phone.Swipe("contentView", false);
@@ -151,7 +137,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void FontAndBrightnessChangeTheArticleAndAreKeptAfterARestart()
         {
-            var phone = Start();
+            var phone = TestPhone.Start();
             OpenArticle(phone, Snow);
             Assert.All(ArticleTexts(phone).Where(t => t.Text.StartsWith("交通部门")), t => Assert.Equal(26, t.FontSize));
             phone.Tap("btnFont");
@@ -179,7 +165,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void ReadsTheArticleAloudPausesResumesAndTellsTheEnd()
         {
-            var phone = Start();
+            var phone = TestPhone.Start();
             OpenArticle(phone, Snow);
             string time = App.Session.CurrentStatus.ShowTime;
             // the play button at the right of the header's time line
@@ -201,7 +187,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void ThePictureViewerPagesRotatesAndSavesToTheAlbum()
         {
-            var phone = Start();
+            var phone = TestPhone.Start();
             OpenArticle(phone, Market);
             phone.Tap("ListBox[1]@10,10");
             var page = Assert.IsType<ViewPicturePage>(phone.Page);
@@ -236,13 +222,9 @@ namespace CydaLin.Cherry.Tests
         /// <summary>Registers a new account on the login page's second pivot item and is signed in by it.</summary>
         static string Register(Phone phone)
         {
-            string name = "fav" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string name = TestPhone.Unique("fav");
             phone.Navigate("/LoginPage.xaml");
-            phone.Select("PivotMain", 1);
-            phone.Text("phoneTxtRegEmail", name + "@mail.example");
-            phone.Text("phoneTxtRegUserName", name);
-            phone.Text("txtRegPwd", "secret1");
-            phone.Tap("确定");
+            TestPhone.SignUp(phone, name + "@mail.example", name, "secret1");
             Assert.True(phone.WaitFor(() => App.Settings.IsLoggedOn && !App.Session.IsSyncingFavotites));
             return name + "@mail.example";
         }
@@ -250,9 +232,7 @@ namespace CydaLin.Cherry.Tests
         static void SignIn(Phone phone, string email)
         {
             phone.Navigate("/LoginPage.xaml?IsOnlyLogin=1");
-            phone.Text("phoneTxtUserNameOrEmail", email);
-            phone.Text("txtLoginPwd", "secret1");
-            phone.Tap("确定");
+            TestPhone.LogIn(phone, email, "secret1");
             Assert.True(phone.WaitFor(() => App.Settings.IsLoggedOn && !App.Session.IsSyncingFavotites));
         }
 
@@ -278,7 +258,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void TheStarAddsTheArticleToTheFavouritesListAndTheAccount()
         {
-            var phone = Start();
+            var phone = TestPhone.Start();
             Register(phone);
             OpenArticle(phone, Snow);
             phone.Tap("btnFavorite");
@@ -294,7 +274,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void FavouritesSignedOutStayLocalAndFollowTheAccountToACleanInstall()
         {
-            var phone = Start();
+            var phone = TestPhone.Start();
             OpenArticle(phone, Snow);
             phone.Tap("btnFavorite");
             phone.Swipe("contentView", true);
@@ -315,7 +295,7 @@ namespace CydaLin.Cherry.Tests
             string email = Register(phone);
             Assert.Equal(2, OnServer().Count);
 
-            phone = Start();
+            phone = TestPhone.Start();
             Assert.Empty(FavouritesList(phone));
             SignIn(phone, email);
             var list = FavouritesList(phone);

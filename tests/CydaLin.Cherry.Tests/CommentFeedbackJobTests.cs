@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Windows.Controls;
 using System.Windows.Input;
 using CydaLin.Cherry.Controls;
@@ -22,34 +20,18 @@ namespace CydaLin.Cherry.Tests
     /// <summary>Comments on an article, feedback, the recommended apps and the usage statistics.</summary>
     public class CommentFeedbackJobTests : IDisposable
     {
-        readonly List<string> toasts = new List<string>();
-
-        public CommentFeedbackJobTests()
-        {
-            ToastPrompt.Shown += Toasted;
-        }
+        readonly ToastLog toasts = new ToastLog();
 
         public void Dispose()
         {
-            ToastPrompt.Shown -= Toasted;
+            toasts.Dispose();
             TestServer.UseProxy();
-        }
-
-        void Toasted(object sender, EventArgs e)
-        {
-            toasts.Add(((ToastPrompt)sender).Message);
-        }
-
-        static string Unique(string text)
-        {
-            return text + Guid.NewGuid().ToString("N").Substring(0, 6);
         }
 
         /// <summary>Opens a channel as its pinned tile does, the article whose text starts so, then its comments.</summary>
         static ListBox OpenComments(Phone phone, string identity, string startOfText)
         {
-            phone.Navigate("/SectionPage.xaml?section_identity=" + identity + "&section_title=t&section_id=" + identity.Split('_')[1]);
-            var statuses = phone.Find<ListBox>("LbStatuses");
+            ListBox statuses = TestPhone.OpenChannel(phone, identity, "t");
             Assert.True(phone.WaitFor(() => statuses.Items.Count > 1));
             phone.Select("LbStatuses", statuses.Items.Cast<Status>().ToList().FindIndex(s => s.Content != null && s.Content.StartsWith(startOfText)));
             phone.Tap("btnComment");
@@ -71,10 +53,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void APostedCommentHeadsTheNextListAndTheBoxIsCleared()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
-            phone.Tap("btnInterested");
-            phone.Tap("btnComplete");
+            var phone = TestPhone.StartThroughWizard();
             phone.Tap("borderHotSection");
             phone.Select("LbStatuses", 1);
             phone.Tap("btnComment");
@@ -83,15 +62,11 @@ namespace CydaLin.Cherry.Tests
             Assert.Contains("LogEvent DetailsOnViewComments", FlurryWP8SDK.Api.All);
 
             // the daily hot list takes comments from an account: the app asks for one first
-            string text = Unique("早上八点就开始限流了");
+            string text = TestPhone.Unique("早上八点就开始限流了");
             Post(phone, text);
             Assert.IsType<LoginPage>(phone.Page);
-            phone.Select("PivotMain", 1);
-            string name = Unique("j5u");
-            phone.Text("phoneTxtRegEmail", name + "@mail.example");
-            phone.Text("phoneTxtRegUserName", name);
-            phone.Text("txtRegPwd", "secret1");
-            phone.Tap("确定");
+            string name = TestPhone.Unique("j5u");
+            TestPhone.SignUp(phone, name + "@mail.example", name, "secret1");
             Assert.True(phone.WaitFor(() => phone.Page is CommentsPage));
 
             phone.Key("TxtContext", Key.Enter);
@@ -104,8 +79,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void CommentsComeTenAPage_AnEmptyOneIsNotSent_AndTheSameTextTwiceGetsTheServersAnswer()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
+            var phone = TestPhone.Start();
             // a channel of type 0 takes comments under its own id, without an account
             ListBox list = OpenComments(phone, "0_100", "楼下新开的面馆");
             Assert.True(phone.WaitFor(() => list.Items.Count > 0));
@@ -119,7 +93,7 @@ namespace CydaLin.Cherry.Tests
             Post(phone, "");
             Assert.Equal(new[] { "没有更多评论", "说点什么吧" }, toasts);
 
-            string text = Unique("干拌面也好吃");
+            string text = TestPhone.Unique("干拌面也好吃");
             Post(phone, text);
             Assert.True(phone.WaitFor(() => Comments(list).FirstOrDefault()?.Content == text));
             Post(phone, text);
@@ -131,8 +105,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void AChannelWithoutCommentsOrWithoutItsBoundAccountSaysSo()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
+            var phone = TestPhone.Start();
             ListBox list = OpenComments(phone, "71_1138207", "");
             Post(phone, "好看");
             Assert.Equal(new[] { "此频道暂时不支持评论", "此频道暂时不支持评论" }, toasts);
@@ -164,11 +137,10 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void SentFeedbackHeadsTheListAndComesBackFromTheServer()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
+            var phone = TestPhone.Start();
             ListBox list = OpenFeedback(phone);
             phone.Tap("新反馈");
-            string text = Unique("希望能调整正文行距");
+            string text = TestPhone.Unique("希望能调整正文行距");
             phone.Text("txtContent", text);
             phone.Tap("提交");
             Assert.True(phone.WaitFor(() => phone.Page is FeedbackPage));
@@ -201,15 +173,14 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void EmptyFeedbackIsNotSent_TheDraftOutlivesDeactivation_AndTheListIsKeptForOfflineUse()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
+            var phone = TestPhone.Start();
             ListBox list = OpenFeedback(phone);
             phone.Tap("新反馈");
             phone.Tap("提交");
             Assert.Equal(new[] { "反馈不能为空" }, toasts);
             Assert.IsType<CreateFeedbackPage>(phone.Page);
 
-            string text = Unique("夜间模式能否定时开启");
+            string text = TestPhone.Unique("夜间模式能否定时开启");
             phone.Text("txtContent", text);
             phone.Deactivate();
             Assert.Equal(text, PhoneApplicationService.Current.State["FeedBackContent"]);
@@ -224,10 +195,7 @@ namespace CydaLin.Cherry.Tests
             phone.Quit();
 
             // without the server, the next start shows the threads the local task kept
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            WebRequest.DefaultWebProxy = new WebProxy("http://localhost:" + ((IPEndPoint)l.LocalEndpoint).Port + "/");
-            l.Stop();
+            TestServer.Down();
             phone = Phone.Start(false);
             list = OpenFeedback(phone);
             Assert.True(phone.WaitFor(() => list.Items.Count > 0));
@@ -237,8 +205,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void ARecommendedAppOpensTheBrowserForAWebAddressAndTheStoreOtherwise()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
+            var phone = TestPhone.Start();
             phone.Navigate("/AppRecommendPage.xaml?DeepLink=true");
             var list = phone.Find<ListBox>("lbApps");
             Assert.True(phone.WaitFor(() => list.Items.Count > 0));
@@ -255,10 +222,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void ChannelAndArticleVisitsAreUploadedOnceFiveAreRecorded()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
-            phone.Tap("btnInterested");
-            phone.Tap("btnComplete");
+            var phone = TestPhone.StartThroughWizard();
             int before = TestServer.Behaviors.Length;
             var opened = new List<string>();
             for (int i = 0; i < 3; i++)

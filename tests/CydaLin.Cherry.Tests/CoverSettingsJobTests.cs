@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.IO.IsolatedStorage;
 using System.Linq;
-using System.Net;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
@@ -36,11 +35,8 @@ namespace CydaLin.Cherry.Tests
         /// <summary>A fresh phone whose lock screen is its own; the wizard done, then a new start opens the cover.</summary>
         static Phone StartPastWizard()
         {
-            TestServer.UseProxy();
             LockScreenManager.IsProvidedByCurrentApplication = false;
-            var phone = Phone.Start(true);
-            phone.Tap("btnInterested");
-            phone.Tap("btnComplete");
+            var phone = TestPhone.StartThroughWizard();
             phone.Quit();
             return Phone.Start(false);
         }
@@ -134,15 +130,23 @@ namespace CydaLin.Cherry.Tests
         }
 
         [Fact]
-        public void LiveTileToggle_OffThenOn_RemovesAndAddsThePeriodicTask_AndTheSettingOutlivesARestart()
+        public void LiveTileToggle_OffThenOn_RemovesAndAddsThePeriodicTask_UnlessTheLockScreenIsTheApps_AndTheSettingOutlivesARestart()
         {
-            TestServer.UseProxy();
             LockScreenManager.IsProvidedByCurrentApplication = false;
-            var phone = Phone.Start(true);
+            var phone = TestPhone.Start();
             phone.Tap("btnSettings");
             phone.Tap("spLiveTile");
             Assert.Equal(true, phone.Find<ToggleSwitch>("toggleSwitch").IsChecked);
 
+            // while the lock screen is the app's, turning the tile off keeps the periodic task they share
+            LockScreenManager.IsProvidedByCurrentApplication = true;
+            phone.Tap("toggleSwitch");
+            ScheduledAction kept = ScheduledActionService.Find(LiveTileTask);
+            LockScreenManager.IsProvidedByCurrentApplication = false;
+            Assert.False(App.Settings.Download.IsEnableTile);
+            Assert.NotNull(kept);
+
+            phone.Tap("toggleSwitch");
             phone.Tap("toggleSwitch");
             Assert.Null(ScheduledActionService.Find(LiveTileTask));
             phone.Back();
@@ -165,26 +169,9 @@ namespace CydaLin.Cherry.Tests
         }
 
         [Fact]
-        public void LiveTileToggle_Off_WhileTheLockScreenIsTheApps_KeepsThePeriodicTaskItShares()
-        {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
-            LockScreenManager.IsProvidedByCurrentApplication = true;
-            phone.Tap("btnSettings");
-            phone.Tap("spLiveTile");
-            phone.Tap("toggleSwitch");
-            ScheduledAction kept = ScheduledActionService.Find(LiveTileTask);
-            LockScreenManager.IsProvidedByCurrentApplication = false;
-
-            Assert.False(App.Settings.Download.IsEnableTile);
-            Assert.NotNull(kept);
-        }
-
-        [Fact]
         public void Settings_SkinCountAndBrightness_ShowAgainAfterARestart()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
+            var phone = TestPhone.Start();
             phone.Tap("btnSettings");
             phone.Select("lpOfflineCount", 1);
             phone.Tap("spLuminance");
@@ -219,10 +206,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void PinnedSectionTile_TheAgentRegisteredForIt_ShowsTheTitleTheServerSent()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
-            phone.Tap("btnInterested");
-            phone.Tap("btnComplete");
+            var phone = TestPhone.StartThroughWizard();
             Section section = UserSectionHelper.Instance.UserSections.First(s => s.Title == "今日热点");
             ShellTile old = LiveTileUtils.GetTile(section);
             if (old != null) old.Delete();
@@ -231,8 +215,7 @@ namespace CydaLin.Cherry.Tests
             ShellTile tile = LiveTileUtils.GetTile(section);
             Assert.Equal("今日热点", tile.Data.Title);
             string[] typeAndId = section.SectionIdentity.Split('_');
-            string answer = new WebClient { Encoding = Encoding.UTF8 }.DownloadString(
-                "http://api.cydalin.com/i/views/livetile.json?sectiontype=" + typeAndId[0] + "&sectionid=" + typeAndId[1]);
+            string answer = TestServer.Get("http://api.cydalin.com/i/views/livetile.json?sectiontype=" + typeAndId[0] + "&sectionid=" + typeAndId[1]);
             string title = JsonHelper.Deserialize<MessageItem>(answer).Title;
             Assert.False(string.IsNullOrEmpty(title));
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using System.Text.Json.Nodes;
 using System.Windows;
 using System.Windows.Controls;
@@ -25,8 +24,7 @@ namespace CydaLin.Cherry.Tests
 
         static Phone OpenCentre()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
+            var phone = TestPhone.Start();
             phone.Tap("btnSectionManagement");
             Assert.IsType<SectionCenterPage>(phone.Page);
             return phone;
@@ -52,13 +50,9 @@ namespace CydaLin.Cherry.Tests
         /// <summary>The channel ids the server holds for this phone (the list the app synced).</summary>
         static string[] OnServer()
         {
-            using (var web = new WebClient { Proxy = TestServer.Proxy })
-            {
-                web.Encoding = System.Text.Encoding.UTF8;
-                string json = web.DownloadString("http://api.feedreader.example/i/section/syncsections?udid=" + Uri.EscapeDataString(PhoneInfoHelper.GetDeviceID()));
-                var data = JsonNode.Parse(json)?["data"]?.AsArray();
-                return data == null ? new string[0] : data.Select(n => (string)n["sectionid"]).ToArray();
-            }
+            string json = TestServer.Get("http://api.feedreader.example/i/section/syncsections?udid=" + Uri.EscapeDataString(PhoneInfoHelper.GetDeviceID()));
+            var data = JsonNode.Parse(json)?["data"]?.AsArray();
+            return data == null ? new string[0] : data.Select(n => (string)n["sectionid"]).ToArray();
         }
 
         [Fact]
@@ -166,13 +160,8 @@ namespace CydaLin.Cherry.Tests
         public void SearchFindsAndSubscribesButRefusesAnEmptyKeywordOrAnUnboundAccount()
         {
             var phone = OpenCentre();
-            var toasts = new List<string>();
-            var messages = new List<string>();
-            EventHandler toast = (s, e) => toasts.Add(((ToastPrompt)s).Message);
-            Action<string, string> message = (text, caption) => messages.Add(text);
-            ToastPrompt.Shown += toast;
-            MessageBox.Shown += message;
-            try
+            using (var toasts = new ToastLog())
+            using (var messages = new MessageLog())
             {
                 phone.Tap("btnCustomAdd");
                 phone.Key("phoneTxt", System.Windows.Input.Key.Enter);
@@ -195,18 +184,13 @@ namespace CydaLin.Cherry.Tests
                 phone.Tap("btnSearch");
                 phone.Text("phoneTxtSearchContent", "  ");
                 phone.Key("phoneTxtSearchContent", System.Windows.Input.Key.Enter);
-                Assert.Equal(new[] { "请先输入关键字再进行搜索" }, messages);
+                Assert.Equal(new[] { "请先输入关键字再进行搜索" }, messages.Texts);
                 phone.Text("phoneTxtSearchContent", "科技");
                 phone.Key("phoneTxtSearchContent", System.Windows.Input.Key.Enter);
                 Assert.True(Item(phone, "lbSections", 0).IsSelect);
                 phone.Text("phoneTxtSearchContent", "没有这个订阅源");
                 phone.Key("phoneTxtSearchContent", System.Windows.Input.Key.Enter);
                 Assert.NotNull(phone.Find("PanelNoResult"));
-            }
-            finally
-            {
-                ToastPrompt.Shown -= toast;
-                MessageBox.Shown -= message;
             }
         }
 
@@ -217,9 +201,7 @@ namespace CydaLin.Cherry.Tests
             phone.Tap("btnImportFromReader");
             phone.Tap("btnCydaLinReader");
             Assert.IsType<LoginPage>(phone.Page);
-            phone.Text("phoneTxtUserNameOrEmail", "reader@cherry.example");
-            phone.Text("txtLoginPwd", "cherry");
-            phone.Tap("确定");
+            TestPhone.LogIn(phone, "reader@cherry.example", "cherry");
             Assert.True(App.Settings.IsLoggedOn);
             if (phone.Page is LoginPage) phone.Back();
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using CydaLin.Cherry.Controls;
@@ -22,39 +20,18 @@ namespace CydaLin.Cherry.Tests
     /// <summary>Reading a channel (lists, groups, pictures, topics) and the offline download.</summary>
     public class SectionJobTests : IDisposable
     {
-        readonly List<string> toasts = new List<string>();
-
-        public SectionJobTests()
-        {
-            ToastPrompt.Shown += Toasted;
-        }
+        readonly ToastLog toasts = new ToastLog();
 
         public void Dispose()
         {
-            ToastPrompt.Shown -= Toasted;
+            toasts.Dispose();
             TestServer.UseProxy();
         }
 
-        void Toasted(object sender, EventArgs e)
-        {
-            toasts.Add(((ToastPrompt)sender).Message);
-        }
-
-        /// <summary>The server can no longer be reached: the proxy points at a closed port.</summary>
-        static void ServerDown()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            WebRequest.DefaultWebProxy = new WebProxy("http://localhost:" + port + "/");
-        }
-
         /// <summary>Opens a channel as its pinned tile does and waits for its list.</summary>
-        static ListBox Open(Phone phone, string identity, string title, string id, int atLeast)
+        static ListBox Open(Phone phone, string identity, string title, int atLeast)
         {
-            phone.Navigate("/SectionPage.xaml?section_identity=" + identity + "&section_title=" + title + "&section_id=" + id);
-            var list = phone.Find<ListBox>("LbStatuses");
+            ListBox list = TestPhone.OpenChannel(phone, identity, title);
             phone.WaitFor(() => list.Items.Count >= atLeast);
             return list;
         }
@@ -76,25 +53,12 @@ namespace CydaLin.Cherry.Tests
             ((ApplicationBarMenuItem)phone.Find(appBarText)).PerformClick();
         }
 
-        /// <summary>First run: the wizard's "完成" keeps its preselected channels (with 今日热点) for offline reading.</summary>
-        static Phone StartWithWizardChannels()
-        {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
-            phone.Tap("btnInterested");
-            phone.Tap("btnComplete");
-            return phone;
-        }
-
         /// <summary>First run, signing in from the wizard to the seeded account, whose channels (a group among them) come down.</summary>
         static Phone StartLoggedIn()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
+            var phone = TestPhone.Start();
             phone.Tap("btnLogin");
-            phone.Text("phoneTxtUserNameOrEmail", "reader");
-            phone.Text("txtLoginPwd", "cherry");
-            phone.Tap("确定");
+            TestPhone.LogIn(phone, "reader", "cherry");
             Assert.True(phone.WaitFor(() => UserSectionHelper.Instance.UserSections != null
                 && UserSectionHelper.Instance.UserSections.Any(x => x.SubSections != null)));
             return phone;
@@ -118,9 +82,8 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void OpeningAChannelGetsItsArticlesThenTheNextPage()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
-            ListBox list = Open(phone, "8_8002", "体育快报", "8002", 11);
+            var phone = TestPhone.Start();
+            ListBox list = Open(phone, "8_8002", "体育快报", 11);
             List<Status> first = Statuses(list);
             Assert.Equal(10, first.Count);
             Assert.True(((Status)list.Items[0]).IsFirst);
@@ -140,15 +103,14 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void AfterARecentExitTheStoredListShowsWithoutTheServer_AndAFailedRefreshShowsTheToast()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
-            List<Status> fetched = Statuses(Open(phone, "8_8001", "国内新闻", "8001", 5));
+            var phone = TestPhone.Start();
+            List<Status> fetched = Statuses(Open(phone, "8_8001", "国内新闻", 5));
             phone.Back();
             phone.Quit();
 
-            ServerDown();
+            TestServer.Down();
             phone = Phone.Start(false);
-            ListBox list = Open(phone, "8_8001", "国内新闻", "8001", 5);
+            ListBox list = Open(phone, "8_8001", "国内新闻", 5);
             Assert.Equal(fetched.Select(s => s.ID), Statuses(list).Select(s => s.ID));
             Assert.Empty(toasts);
 
@@ -160,9 +122,8 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void FollowingAnUnfollowedChannelSubscribesItAndHidesTheButton()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
-            Open(phone, "8_8002", "体育快报", "8002", 4);
+            var phone = TestPhone.Start();
+            Open(phone, "8_8002", "体育快报", 4);
             Assert.True(phone.Page.ApplicationBar.IsVisible);
 
             phone.Tap("添加关注");
@@ -171,19 +132,18 @@ namespace CydaLin.Cherry.Tests
             Assert.True(UserSectionHelper.Instance.IsSelectedSection(App.Session.CurrentSection));
 
             phone.Back();
-            Open(phone, "8_8002", "体育快报", "8002", 4);
+            Open(phone, "8_8002", "体育快报", 4);
             Assert.Null(phone.Page.ApplicationBar);
         }
 
         [Fact]
         public void AnAuthorsTimelineChannelListsThatAuthorsPosts()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
-            User author = Statuses(Open(phone, "33_100", "今日热点", "100", 2)).First(x => x.User.UserName == "城市观察员").User;
+            var phone = TestPhone.Start();
+            User author = Statuses(Open(phone, "33_100", "今日热点", 2)).First(x => x.User.UserName == "城市观察员").User;
             phone.Back();
 
-            ListBox list = Open(phone, "41_w4_" + author.ID, author.UserName, author.ID, 3);
+            ListBox list = Open(phone, "41_w4_" + author.ID, author.UserName, 3);
             Assert.Equal(2, Statuses(list).Count);
             Assert.All(Statuses(list), x => Assert.Equal(author.ID, x.User.ID));
         }
@@ -191,9 +151,8 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void ATopicInTheDailyHotListOpensTheTopicWithItsArticlesAndMore()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
-            ListBox hot = Open(phone, "33_100", "今日热点", "100", 2);
+            var phone = TestPhone.Start();
+            ListBox hot = Open(phone, "33_100", "今日热点", 2);
             int topic = hot.Items.Cast<Status>().ToList().FindIndex(s => s.SectionType == "32");
             Assert.True(topic > 0);
 
@@ -212,8 +171,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void APictureChannelPagesBySevenLoadsMoreAtTheEndAndOpensAPicture()
         {
-            TestServer.UseProxy();
-            var phone = Phone.Start(true);
+            var phone = TestPhone.Start();
             phone.Navigate("/SectionImagePage.xaml?ID=1138207&SectionID=1138207&SectionType=8&SectionTitle=每日美图");
             var vm = ViewModelLocator.Instance.SectionImageVM;
             Assert.True(phone.WaitFor(() => vm.Statuses != null && vm.Statuses.Count > 0));
@@ -254,7 +212,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void DownloadingTheOfflineChannelsPutsTheirArticlesInTheStore()
         {
-            var phone = StartWithWizardChannels();
+            var phone = TestPhone.StartThroughWizard();
             var tips = new List<string>();
             App.Downloader.Data.PropertyChanged += (s, e) => { if (e.PropertyName == "DownloadTip") tips.Add(App.Downloader.Data.DownloadTip); };
             phone.Tap("btnOfflineDownLoad");
@@ -272,7 +230,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void TheOfflineChoiceDecidesWhatIsDownloaded_AndACancelledRunStops()
         {
-            var phone = StartWithWizardChannels();
+            var phone = TestPhone.StartThroughWizard();
             phone.Tap("btnOfflineDownLoad");
             Assert.True(phone.WaitFor(() => toasts.Contains("离线下载完成")));
             phone.Tap("下载列表");
@@ -316,7 +274,7 @@ namespace CydaLin.Cherry.Tests
             Assert.True(phone.WaitFor(() => toasts.Contains("离线下载完成"), 20));
             Assert.Contains(App.Downloader.Data.Items, i => i.Title == "国内新闻");
 
-            ServerDown();
+            TestServer.Down();
             Section news = UserSectionHelper.Instance.GetAllSubSections().First(x => x.SectionID == "8001");
             phone.Run(() => ViewModelLocator.Instance.MainVM.SectionSelectCommand.Execute(news));
             var list = phone.Find<ListBox>("LbStatuses");

@@ -1,6 +1,12 @@
 using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
 using CherryServer;
+using Xunit;
+
+// One UI dispatcher, one proxy setting and one isolated store per process: test classes take turns.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace CydaLin.Cherry.Tests
 {
@@ -42,6 +48,29 @@ namespace CydaLin.Cherry.Tests
         {
             WebRequest.DefaultWebProxy = Proxy;
             HttpClient.DefaultProxy = Proxy;
+        }
+
+        /// <summary>The server can no longer be reached: the app's proxy points at a closed port.</summary>
+        public static void Down()
+        {
+            WebRequest.DefaultWebProxy = new WebProxy("http://localhost:" + FreePort() + "/");
+        }
+
+        /// <summary>A loopback port nothing listens on.</summary>
+        public static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        /// <summary>What the server answers for a URL of any host (to see what the app left there).</summary>
+        public static string Get(string url)
+        {
+            using (var web = new WebClient { Proxy = Proxy, Encoding = Encoding.UTF8 })
+                return web.DownloadString(url);
         }
     }
 }

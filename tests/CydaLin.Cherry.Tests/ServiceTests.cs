@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.IO.IsolatedStorage;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Windows;
 using CydaLin.Cherry.Framework.Utils;
 using CydaLin.Cherry.Service;
@@ -15,29 +13,15 @@ using CydaLin.Cherry.Service.Models;
 using CydaLin.Cherry.Service.Params;
 using Xunit;
 
-// One UI dispatcher, one proxy setting and one isolated store per process: test classes take turns.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace CydaLin.Cherry.Tests
 {
     /// <summary>
-    /// The service layer's jobs, each task built and run as the app does: the request goes through
-    /// the proxy to CherryServer and the callbacks come back on the UI dispatcher.
+    /// The rules the jobs rest on in the service layer, each task built and run in the started app as it
+    /// does: the request goes through the proxy to CherryServer and the callbacks come back on the UI dispatcher.
     /// </summary>
     public class ServiceTests
     {
         static readonly StatusGetBundle News = new StatusGetBundle { Count = "10", SectionID = "8001", SectionType = "8", IsShowContent = "1" };
-
-        /// <summary>A fresh UI thread and an empty store holding the folders the app creates at start.</summary>
-        static void Start()
-        {
-            Deployment.Reset();
-            TestServer.UseProxy();
-            IsolatedStorageFile.GetUserStoreForApplication().Remove();
-            using (var store = IsolatedStorageFile.GetUserStoreForApplication())
-                foreach (string dir in new[] { Constants.StatusesDataDir, Constants.AccountDir, Constants.OthersDir })
-                    store.CreateDirectory(dir);
-        }
 
         static T Run<T>(AsyncTask<T> task, bool faults = false)
         {
@@ -54,7 +38,7 @@ namespace CydaLin.Cherry.Tests
 
         static Account Register(string name)
         {
-            name += Guid.NewGuid().ToString("N").Substring(0, 8);
+            name = TestPhone.Unique(name);
             var result = Run(new UserRegisterHttpTask(new UserRegisterBundle { Email = name + "@mail.example", NickName = name, Password = "secret1" }));
             Assert.True(result.IsSuccessed, result.Message);
             return result.Account;
@@ -63,7 +47,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void StatusList_ComesNewestFirst_AndIsKeptInTheLocalCache()
         {
-            Start();
+            TestPhone.Start();
             var statuses = Run(new GetStatusHttpTask(News));
 
             Assert.Equal(4, statuses.Count);
@@ -82,13 +66,10 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void ServerError_FaultsTheTask_WhileTheLocalCacheStillAnswers()
         {
-            Start();
+            TestPhone.Start();
             Run(new SaveStatusLocalTask(News, Run(new GetStatusHttpTask(News))));
 
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = TestServer.FreePort();
             var failing = new HttpListener();
             failing.Prefixes.Add("http://*:" + port + "/");
             failing.Start();
@@ -111,28 +92,9 @@ namespace CydaLin.Cherry.Tests
         }
 
         [Fact]
-        public void Comments_ASentCommentIsListedFirst_AndTheSameTextTwiceIsRefused()
-        {
-            Start();
-            Status status = Run(new GetStatusHttpTask(News))[0];
-            var get = new GetCommentBundle { SectionID = "8001", SectionType = "8", StatusID = status.ID, Count = 10 };
-            var before = Run(new GetCommentHttpTask(get)).Data.List;
-            Assert.Contains(before, c => c.Content == "终于下雪了！" && c.Beings.ScreenName == "北方的狼");
-
-            string text = "路上小心 " + Guid.NewGuid().ToString("N").Substring(0, 6);
-            var send = new SendCommentBundle { SectionID = "8001", SectionType = "8", StatusID = status.ID, Status = HttpUtility.UrlEncode(text) };
-            Assert.Equal(XGErrorStatus.Success, Run(new SendCommentHttpTask(send)));
-            Assert.Equal(XGErrorStatus.SendSameContent, Run(new SendCommentHttpTask(send)));
-
-            var after = Run(new GetCommentHttpTask(get)).Data.List;
-            Assert.Equal(before.Count + 1, after.Count);
-            Assert.Equal(text, after[0].Content);
-        }
-
-        [Fact]
         public void Favourites_AreToggledLocally_UploadedListedAndRemovedOnTheServer()
         {
-            Start();
+            TestPhone.Start();
             Account account = Register("fav");
             Status status = Run(new GetStatusHttpTask(News))[1];
             Assert.True(Run(new FavoriteStatusLocalTask(new List<Status> { status })));
@@ -159,7 +121,7 @@ namespace CydaLin.Cherry.Tests
         [Fact]
         public void SectionSync_UploadsTheListThenHandsItBackUntilTheVersionIsCurrent()
         {
-            Start();
+            TestPhone.Start();
             Account account = Register("sync");
             var list = new List<SectionIdentify>
             {
@@ -176,42 +138,6 @@ namespace CydaLin.Cherry.Tests
             Assert.Equal("国内新闻", synced.Data[0].SectionTitle);
 
             Assert.Empty(Run(new SyncSectionHttpTask(new SyncSectionBundle { SectionVersion = synced.SectionVersion, CydaLinAccount = account.ID })).Data);
-        }
-
-        [Fact]
-        public void RegisterAndLogin_GiveTheAccount_AndRefuseATakenEmailOrAWrongPassword()
-        {
-            Start();
-            Account account = Register("reg");
-            Assert.False(string.IsNullOrEmpty(account.ID));
-            Assert.StartsWith("reg", account.ScreenName);
-            string email = account.ScreenName + "@mail.example";
-
-            var again = Run(new UserRegisterHttpTask(new UserRegisterBundle { Email = email, NickName = account.ScreenName + "2", Password = "secret1" }));
-            Assert.False(again.IsSuccessed);
-            Assert.Equal("该邮箱已被注册", again.Message);
-
-            Account login = Run(new UserLoginHttpTask(new UserLoginBundle { UserName = email, Password = "secret1" }));
-            Assert.Equal(account.ID, login.ID);
-            Assert.Equal(account.SectionID, login.SectionID);
-            Assert.Null(Run(new UserLoginHttpTask(new UserLoginBundle { UserName = email, Password = "wrong" })));
-        }
-
-        [Fact]
-        public void Feedback_IsCreatedListedAndKeptInTheLocalCache()
-        {
-            Start();
-            Account account = Register("fb");
-            string text = "希望增加夜间模式" + Guid.NewGuid().ToString("N").Substring(0, 6);
-            var create = new CreateFeedbackBundle { Content = text, OS = Environment.OSVersion.Version.ToString(), PlatName = "Lumia", Network = 0, CydaLinAccount = account.ID };
-            Assert.True(Run(new CreateFeedbackHttpTask(create)).Results);
-
-            var items = Run(new GetFeedbackHttpTask(new GetFeedbackBundle { Count = "20", CydaLinAccount = account.ID }));
-            Assert.Equal(text, items.Single().Content);
-            Assert.Equal(account.ScreenName, items[0].User.UserName);
-
-            Assert.True(Run(new SaveFeedbackLocalTask(items)));
-            Assert.Equal(text, Run(new GetFeedbackLocalTask()).Single().Content);
         }
     }
 }

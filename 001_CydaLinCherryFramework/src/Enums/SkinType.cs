@@ -9,10 +9,5 @@ namespace CydaLin.Cherry.Framework.Enums
         /// 白色皮肤（Generic 样式）。
         /// </summary>
         public const int White = 0;
-
-        /// <summary>
-        /// 亮色皮肤，即白色皮肤。
-        /// </summary>
-        public const int Light = White;
     }
 }

@@ -236,7 +236,6 @@ namespace CydaLin.Cherry.Phone.ViewModels
             {
                 return;
             }
-            this.isLoadingSectionClassify = true;
             GetSectionClassifyLocalTask task = new GetSectionClassifyLocalTask();
             task.Completed += (s, e) =>
             {

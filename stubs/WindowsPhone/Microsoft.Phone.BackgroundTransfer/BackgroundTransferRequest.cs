@@ -27,9 +27,6 @@ namespace Microsoft.Phone.BackgroundTransfer
         public TransferPreferences TransferPreferences { get; set; }
         public TransferStatus TransferStatus { get; internal set; }
         public long StatusCode { get; internal set; }
-        public Exception TransferError { get; internal set; }
-        public long BytesReceived { get; internal set; }
-        public long TotalBytesToReceive { get; internal set; }
 
         public event EventHandler<BackgroundTransferEventArgs> TransferStatusChanged;
         public event EventHandler<BackgroundTransferEventArgs> TransferProgressChanged;

@@ -87,8 +87,7 @@ namespace Microsoft.Phone.BackgroundTransfer
                     {
                         file.Write(buffer, 0, n);
                         received += n;
-                        long now = received;
-                        Post(ui, request, () => { request.BytesReceived = now; request.TotalBytesToReceive = total; request.RaiseProgressChanged(); });
+                        Post(ui, request, request.RaiseProgressChanged);
                     }
                 }
             }
@@ -109,7 +108,6 @@ namespace Microsoft.Phone.BackgroundTransfer
                     }
                     if (request.Removed) return;
                     request.StatusCode = statusCode;
-                    request.TransferError = error;
                     request.TransferStatus = TransferStatus.Transferred;
                     request.RaiseStatusChanged();
                 });

@@ -1,4 +1,4 @@
-// Stands in for the Windows Phone Toolkit types Microsoft.Phone.Controls.GestureService and GestureListener: the element's Tap, DoubleTap and Hold reach the listener, a manipulation that ends moving is a Flick; other gestures come from Perform.
+// Stands in for the Windows Phone Toolkit types Microsoft.Phone.Controls.GestureService and GestureListener: the element's Tap, DoubleTap and Hold reach the listener, a manipulation that ends moving is a Flick; drags and pinches never come.
 using System;
 using System.Windows;
 
@@ -6,23 +6,8 @@ namespace Microsoft.Phone.Controls
 {
     public static class GestureService
     {
-        public static readonly DependencyProperty GestureListenerProperty =
-            DependencyProperty.RegisterAttached("GestureListener", typeof(GestureListener), typeof(GestureService), new PropertyMetadata(null));
-
-        public static GestureListener GetGestureListener(DependencyObject obj)
-        {
-            var listener = (GestureListener)obj.GetValue(GestureListenerProperty);
-            if (listener == null)
-            {
-                listener = new GestureListener();
-                SetGestureListener(obj, listener);
-            }
-            return listener;
-        }
-
         public static void SetGestureListener(DependencyObject obj, GestureListener value)
         {
-            obj.SetValue(GestureListenerProperty, value);
             var element = obj as UIElement;
             if (element == null || value == null) return;
             element.Tap += (s, e) => value.Perform(new GestureEventArgs { OriginalSource = e.OriginalSource });
@@ -50,14 +35,11 @@ namespace Microsoft.Phone.Controls
         public event EventHandler<PinchStartedGestureEventArgs> PinchStarted;
         public event EventHandler<PinchGestureEventArgs> PinchDelta;
 
-        /// <summary>Host-facing: raises GestureBegin, then the event that matches the arguments.</summary>
-        public void Perform(GestureEventArgs e)
+        /// <summary>Raises GestureBegin, then the event that matches the arguments (no drag or pinch comes here).</summary>
+        internal void Perform(GestureEventArgs e)
         {
             Raise(GestureBegin, e);
             if (e is FlickGestureEventArgs) Raise(Flick, (FlickGestureEventArgs)e);
-            else if (e is DragDeltaGestureEventArgs) Raise(DragDelta, (DragDeltaGestureEventArgs)e);
-            else if (e is PinchStartedGestureEventArgs) Raise(PinchStarted, (PinchStartedGestureEventArgs)e);
-            else if (e is PinchGestureEventArgs) Raise(PinchDelta, (PinchGestureEventArgs)e);
             else if (e.Kind == "DoubleTap") Raise(DoubleTap, e);
             else if (e.Kind == "Hold") Raise(Hold, e);
             else Raise(Tap, e);

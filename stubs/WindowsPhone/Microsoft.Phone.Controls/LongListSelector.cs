@@ -18,7 +18,7 @@ namespace Microsoft.Phone.Controls
 
         public LongListSelector()
         {
-            SetTemplateRoot("ScrollStates:Scrolling,NotScrolling");
+            SetTemplateRoot("ScrollStates");
         }
 
         public IList ItemsSource

@@ -21,8 +21,6 @@ namespace Microsoft.Phone.Scheduler
         }
 
         public string Description { get; set; }
-        public DateTime LastScheduledTime { get; internal set; }
-        public AgentExitReason LastExitReason { get; internal set; }
     }
 
     public sealed class PeriodicTask : ScheduledTask

@@ -50,7 +50,6 @@ namespace Microsoft.Phone.Scheduler
             bool done = false;
             ScheduledTaskAgent agent = (ScheduledTaskAgent)Activator.CreateInstance(type);
             agent.Finished = reason => { exit = reason; done = true; };
-            task.LastScheduledTime = DateTime.Now;
             Deployment.Current.Dispatcher.BeginInvoke(() =>
             {
                 try
@@ -65,7 +64,6 @@ namespace Microsoft.Phone.Scheduler
             });
             if (!Deployment.Current.Dispatcher.PumpUntil(() => done, TimeSpan.FromSeconds(25)))
                 agent.Finish(AgentExitReason.ExecutionTimeExceeded);
-            task.LastExitReason = exit;
             return exit;
         }
     }

@@ -35,11 +35,8 @@ namespace Microsoft.Phone.Shell
 
     public class ApplicationBarMenuItem
     {
-        public ApplicationBarMenuItem() { IsEnabled = true; }
-        public ApplicationBarMenuItem(string text) : this() { Text = text; }
-
         public string Text { get; set; }
-        public bool IsEnabled { get; set; }
+        public bool IsEnabled { get; set; } = true;
         public event EventHandler Click;
 
         /// <summary>Host-facing: a finger presses it (nothing happens while disabled).</summary>
@@ -51,9 +48,6 @@ namespace Microsoft.Phone.Shell
 
     public class ApplicationBarIconButton : ApplicationBarMenuItem
     {
-        public ApplicationBarIconButton() { }
-        public ApplicationBarIconButton(Uri iconUri) { IconUri = iconUri; }
-
-        public Uri IconUri { get; set; }
+        public ApplicationBarIconButton(Uri iconUri) { }
     }
 }

@@ -19,10 +19,5 @@ namespace Microsoft.Phone.Shell
         {
             element.SetValue(ProgressIndicatorProperty, progressIndicator);
         }
-
-        public static ProgressIndicator GetProgressIndicator(DependencyObject element)
-        {
-            return (ProgressIndicator)element.GetValue(ProgressIndicatorProperty);
-        }
     }
 }

@@ -7,7 +7,7 @@ namespace Microsoft.Xna.Framework.Media
     public sealed class MediaLibrary : IDisposable
     {
         /// <summary>The phone's "Saved Pictures" album: MyPictures/SavedPictures, or the temp folder when there is no MyPictures.</summary>
-        public static string SavedPicturesFolder
+        private static string SavedPicturesFolder
         {
             get
             {
@@ -22,7 +22,7 @@ namespace Microsoft.Xna.Framework.Media
             string path = Path.Combine(SavedPicturesFolder, Path.HasExtension(name) ? name : name + ".jpg");
             using (FileStream file = File.Create(path)) source.CopyTo(file);
             Microsoft.Phone.Tasks.TaskLog.Record("MediaLibrary.SavePicture: " + path + " (" + new FileInfo(path).Length + " bytes)");
-            return new Picture(name, path);
+            return new Picture();
         }
 
         public void Dispose()
@@ -32,15 +32,8 @@ namespace Microsoft.Xna.Framework.Media
 
     public sealed class Picture
     {
-        internal Picture(string name, string path)
+        internal Picture()
         {
-            Name = name;
-            Path = path;
         }
-
-        public string Name { get; private set; }
-
-        /// <summary>Not on the phone: where the picture was written.</summary>
-        public string Path { get; private set; }
     }
 }

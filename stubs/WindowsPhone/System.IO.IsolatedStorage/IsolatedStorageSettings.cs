@@ -29,41 +29,9 @@ namespace System.IO.IsolatedStorage
             set { values[key] = value; }
         }
 
-        public int Count
-        {
-            get { return values.Count; }
-        }
-
-        public void Add(string key, object value)
-        {
-            values.Add(key, value);
-        }
-
         public bool Contains(string key)
         {
             return values.ContainsKey(key);
-        }
-
-        public bool Remove(string key)
-        {
-            return values.Remove(key);
-        }
-
-        public void Clear()
-        {
-            values.Clear();
-        }
-
-        public bool TryGetValue<T>(string key, out T value)
-        {
-            object v;
-            if (values.TryGetValue(key, out v) && v is T)
-            {
-                value = (T)v;
-                return true;
-            }
-            value = default(T);
-            return false;
         }
 
         /// <summary>Writes every value (type name + DataContract XML) to the store.</summary>

@@ -41,18 +41,12 @@ namespace System.Windows.Controls.Primitives
                 newIndex = kept;
             }
             if (newIndex < -1 || newIndex >= Items.Count) throw new ArgumentOutOfRangeException("SelectedIndex");
-            object old = GetValue(SelectedItemProperty);
             object now = newIndex < 0 ? null : Items[newIndex];
             syncing = true;
             try { SetValue(SelectedItemProperty, now); }
             finally { syncing = false; }
-            for (int i = 0; i < ItemContainerGenerator.Containers.Count; i++)
-            {
-                var li = ItemContainerGenerator.Containers[i] as ListBoxItem;
-                if (li != null) li.IsSelected = i == newIndex;
-            }
             if (SelectionChanged != null)
-                SelectionChanged(this, new SelectionChangedEventArgs(old == null ? null : new[] { old }, now == null ? null : new[] { now }) { OriginalSource = this });
+                SelectionChanged(this, new SelectionChangedEventArgs { OriginalSource = this });
         }
 
         /// <summary>The index a selector keeps when asked for newIndex.</summary>

@@ -1,4 +1,4 @@
-// Stands in for the phone platform types System.Windows.Controls.Primitives.ToggleButton and System.Windows.Controls.RadioButton: a click checks, IsChecked raises Checked/Unchecked.
+// Stands in for the phone platform types System.Windows.Controls.Primitives.ToggleButton and System.Windows.Controls.RadioButton: a click checks, IsChecked raises Checked.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -17,7 +17,6 @@ namespace System.Windows.Controls.Primitives
         }
 
         public event RoutedEventHandler Checked;
-        public event RoutedEventHandler Unchecked;
 
         protected override void OnClick()
         {
@@ -32,8 +31,7 @@ namespace System.Windows.Controls.Primitives
 
         internal virtual void OnIsCheckedChanged(bool? value)
         {
-            RoutedEventHandler handler = value == true ? Checked : Unchecked;
-            if (handler != null) handler(this, new RoutedEventArgs { OriginalSource = this });
+            if (value == true && Checked != null) Checked(this, new RoutedEventArgs { OriginalSource = this });
         }
     }
 }

@@ -45,18 +45,13 @@ namespace System.Windows.Controls
             get { return TemplateRoot != null ? new[] { TemplateRoot } : LogicalChildren; }
         }
 
-        /// <summary>Gives the control a template root carrying visual state groups: "Group:State,State;Group:State".</summary>
-        internal void SetTemplateRoot(string groups)
+        /// <summary>Gives the control a template root carrying the named visual state groups.</summary>
+        internal void SetTemplateRoot(params string[] groups)
         {
             TemplateRoot = new Border { TemplatedParent = this };
             IList<VisualStateGroup> list = VisualStateManager.GetGroups(TemplateRoot);
-            foreach (string g in groups.Split(';'))
-            {
-                string[] parts = g.Split(':');
-                var group = new VisualStateGroup { Name = parts[0] };
-                foreach (string s in parts[1].Split(',')) group.States.Add(new VisualState { Name = s });
-                list.Add(group);
-            }
+            foreach (string g in groups)
+                list.Add(new VisualStateGroup { Name = g });
         }
 
         /// <summary>The one focused control: it gets GotFocus, the one before it LostFocus.</summary>

@@ -36,8 +36,6 @@ namespace System.Windows.Controls
             };
         }
 
-        public bool IsSelected { get; set; }
-
         private ListBox Owner
         {
             get

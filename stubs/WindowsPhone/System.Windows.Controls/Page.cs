@@ -16,12 +16,7 @@ namespace System.Windows.Controls
         {
         }
 
-        protected virtual void OnNavigatingFrom(NavigatingCancelEventArgs e)
-        {
-        }
-
         internal void NavigatedTo(NavigationEventArgs e) { OnNavigatedTo(e); }
         internal void NavigatedFrom(NavigationEventArgs e) { OnNavigatedFrom(e); }
-        internal void NavigatingFrom(NavigatingCancelEventArgs e) { OnNavigatingFrom(e); }
     }
 }

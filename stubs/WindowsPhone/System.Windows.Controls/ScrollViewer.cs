@@ -1,15 +1,14 @@
-// Stands in for the phone platform type System.Windows.Controls.ScrollViewer (offsets kept, no scrolling).
+// Stands in for the phone platform type System.Windows.Controls.ScrollViewer (the vertical offset kept, no scrolling).
 namespace System.Windows.Controls
 {
     public class ScrollViewer : ContentControl
     {
         public ScrollViewer()
         {
-            SetTemplateRoot("ScrollStates:Scrolling,NotScrolling;VerticalCompression:NoVerticalCompression,CompressionTop,CompressionBottom");
+            SetTemplateRoot("ScrollStates", "VerticalCompression");
         }
 
         public double VerticalOffset { get; private set; }
-        public double HorizontalOffset { get; private set; }
         public double ScrollableHeight { get; set; }
         public double ScrollableWidth { get; set; }
         public ScrollBarVisibility HorizontalScrollBarVisibility { get; set; }
@@ -22,7 +21,6 @@ namespace System.Windows.Controls
 
         public void ScrollToHorizontalOffset(double offset)
         {
-            HorizontalOffset = offset;
         }
     }
 }

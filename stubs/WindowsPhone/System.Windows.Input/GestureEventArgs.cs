@@ -5,8 +5,6 @@ namespace System.Windows.Input
 {
     public class GestureEventArgs : RoutedEventArgs
     {
-        public bool Handled { get; set; }
-
         /// <summary>Where the finger touched, relative to OriginalSource.</summary>
         internal Point At;
 

@@ -8,7 +8,6 @@ namespace System.Windows.Input
     public sealed class KeyEventArgs : RoutedEventArgs
     {
         public Key Key { get; set; }
-        public bool Handled { get; set; }
     }
 
     public enum Key

@@ -7,7 +7,6 @@ namespace System.Windows.Input
     {
         public ManipulationVelocities FinalVelocities { get; set; }
         public Point ManipulationOrigin { get; set; }
-        public bool Handled { get; set; }
     }
 
     public sealed class ManipulationVelocities

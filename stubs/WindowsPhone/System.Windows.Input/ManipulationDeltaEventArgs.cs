@@ -6,7 +6,6 @@ namespace System.Windows.Input
     public sealed class ManipulationDeltaEventArgs : RoutedEventArgs
     {
         public ManipulationDelta CumulativeManipulation { get; set; }
-        public bool Handled { get; set; }
     }
 
     public sealed class ManipulationDelta

@@ -7,6 +7,5 @@ namespace System.Windows.Input
     {
         public UIElement ManipulationContainer { get; set; }
         public Point ManipulationOrigin { get; set; }
-        public bool Handled { get; set; }
     }
 }

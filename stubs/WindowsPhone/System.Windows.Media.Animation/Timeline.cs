@@ -27,8 +27,7 @@ namespace System.Windows.Media.Animation
 
     public struct RepeatBehavior
     {
-        public RepeatBehavior(double count) : this() { Count = count; HasCount = true; }
+        public RepeatBehavior(double count) : this() { Count = count; }
         public double Count { get; private set; }
-        public bool HasCount { get; private set; }
     }
 }

@@ -101,9 +101,7 @@ namespace System.Windows.Navigation
         private bool Navigating(Uri uri, NavigationMode mode)
         {
             var e = new NavigatingCancelEventArgs(uri, mode);
-            var current = frame.Content as Page;
-            if (current != null) current.NavigatingFrom(e);
-            if (!e.Cancel) frame.RaiseNavigating(e);
+            frame.RaiseNavigating(e);
             return !e.Cancel;
         }
 

@@ -113,7 +113,8 @@ namespace System.Windows.Threading
             catch (Exception ex)
             {
                 Exception inner = ex is System.Reflection.TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex;
-                if (!Application.ReportUnhandled(inner)) throw;
+                Application.ReportUnhandled(inner);
+                throw;
             }
         }
     }

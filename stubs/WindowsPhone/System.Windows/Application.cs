@@ -51,13 +51,11 @@ namespace System.Windows
             current = null;
         }
 
-        /// <summary>Exceptions from UI-queue work go to UnhandledException; false unless handled.</summary>
-        internal static bool ReportUnhandled(Exception ex)
+        /// <summary>Exceptions from UI-queue work go to UnhandledException (then on, as nothing handles them).</summary>
+        internal static void ReportUnhandled(Exception ex)
         {
-            if (current == null || current.UnhandledException == null) return false;
-            var e = new ApplicationUnhandledExceptionEventArgs { ExceptionObject = ex };
-            current.UnhandledException(current, e);
-            return e.Handled;
+            if (current != null && current.UnhandledException != null)
+                current.UnhandledException(current, new ApplicationUnhandledExceptionEventArgs { ExceptionObject = ex });
         }
 
         public static void LoadComponent(object component, Uri resourceLocator)
@@ -108,6 +106,5 @@ namespace System.Windows
     public class ApplicationUnhandledExceptionEventArgs : EventArgs
     {
         public Exception ExceptionObject { get; set; }
-        public bool Handled { get; set; }
     }
 }

@@ -38,13 +38,6 @@ namespace System.Windows
             Changed(dp, old, value);
         }
 
-        public void ClearValue(DependencyProperty dp)
-        {
-            object old = GetValue(dp);
-            values.Remove(dp);
-            Changed(dp, old, GetValue(dp));
-        }
-
         internal bool HasLocalValue(DependencyProperty dp)
         {
             return values.ContainsKey(dp);

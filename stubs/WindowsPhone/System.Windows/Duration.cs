@@ -3,8 +3,7 @@ namespace System.Windows
 {
     public struct Duration
     {
-        public Duration(TimeSpan timeSpan) : this() { TimeSpan = timeSpan; HasTimeSpan = true; }
-        public bool HasTimeSpan { get; private set; }
+        public Duration(TimeSpan timeSpan) : this() { TimeSpan = timeSpan; }
         public TimeSpan TimeSpan { get; private set; }
 
         public static implicit operator Duration(TimeSpan timeSpan)

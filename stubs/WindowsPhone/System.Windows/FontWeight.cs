@@ -9,7 +9,5 @@ namespace System.Windows
     public static class FontWeights
     {
         public static FontWeight Normal { get { return new FontWeight { Weight = 400 }; } }
-        public static FontWeight SemiBold { get { return new FontWeight { Weight = 600 }; } }
-        public static FontWeight Bold { get { return new FontWeight { Weight = 700 }; } }
     }
 }

@@ -7,9 +7,6 @@ namespace System.Windows
 
     public static class MessageBox
     {
-        /// <summary>Host-facing: what an OKCancel box answers (default OK).</summary>
-        public static MessageBoxResult Answer { get; set; } = MessageBoxResult.OK;
-
         /// <summary>Host-facing: raised with the text and caption of each box shown.</summary>
         public static event Action<string, string> Shown;
 
@@ -22,7 +19,7 @@ namespace System.Windows
         {
             Action<string, string> shown = Shown;
             if (shown != null) shown(messageBoxText, caption);
-            return button == MessageBoxButton.OK ? MessageBoxResult.OK : Answer;
+            return MessageBoxResult.OK;
         }
     }
 }

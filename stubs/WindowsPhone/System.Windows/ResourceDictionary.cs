@@ -39,27 +39,12 @@ namespace System.Windows
             set { items[key] = value; }
         }
 
-        public int Count
-        {
-            get { return items.Count; }
-        }
-
-        public void Add(object key, object value)
-        {
-            items.Add(key, value);
-        }
-
         public bool Contains(object key)
         {
             if (items.ContainsKey(key)) return true;
             foreach (ResourceDictionary d in merged)
                 if (d.Contains(key)) return true;
             return false;
-        }
-
-        public bool Remove(object key)
-        {
-            return items.Remove(key);
         }
     }
 }

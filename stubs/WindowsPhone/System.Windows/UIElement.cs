@@ -49,7 +49,6 @@ namespace System.Windows
         public event MouseEventHandler MouseLeave;
         public event MouseEventHandler MouseMove;
         public event KeyEventHandler KeyDown;
-        public event KeyEventHandler KeyUp;
         public event RoutedEventHandler GotFocus;
         public event RoutedEventHandler LostFocus;
 
@@ -73,34 +72,34 @@ namespace System.Windows
             get { return null; }
         }
 
-        /// <summary>Host-facing: a finger taps this element (at a point of it); Tap bubbles up the tree until handled.</summary>
+        /// <summary>Host-facing: a finger taps this element (at a point of it); Tap bubbles up the tree.</summary>
         public void RaiseTap(Point at = default(Point))
         {
             var e = new GestureEventArgs { OriginalSource = this, At = at };
-            for (UIElement el = this; el != null && !e.Handled; el = el.VisualParent)
+            for (UIElement el = this; el != null; el = el.VisualParent)
                 if (el.Tap != null) el.Tap(el, e);
         }
 
-        /// <summary>Host-facing: a finger taps this element twice; DoubleTap bubbles up the tree until handled.</summary>
+        /// <summary>Host-facing: a finger taps this element twice; DoubleTap bubbles up the tree.</summary>
         public void RaiseDoubleTap()
         {
             var e = new GestureEventArgs { OriginalSource = this };
-            for (UIElement el = this; el != null && !e.Handled; el = el.VisualParent)
+            for (UIElement el = this; el != null; el = el.VisualParent)
                 if (el.DoubleTap != null) el.DoubleTap(el, e);
         }
 
-        /// <summary>Host-facing: a finger swipes dx pixels across this element (started, one delta, completed with a flick's speed); each bubbles up the tree until handled.</summary>
+        /// <summary>Host-facing: a finger swipes dx pixels across this element (started, one delta, completed with a flick's speed); each bubbles up the tree.</summary>
         public void RaiseSwipe(double dx)
         {
             var translation = new Point(dx, 0);
             var started = new ManipulationStartedEventArgs { OriginalSource = this, ManipulationContainer = this };
-            for (UIElement el = this; el != null && !started.Handled; el = el.VisualParent)
+            for (UIElement el = this; el != null; el = el.VisualParent)
                 if (el.ManipulationStarted != null) el.ManipulationStarted(el, started);
             var delta = new ManipulationDeltaEventArgs { OriginalSource = this, CumulativeManipulation = new ManipulationDelta { Translation = translation } };
-            for (UIElement el = this; el != null && !delta.Handled; el = el.VisualParent)
+            for (UIElement el = this; el != null; el = el.VisualParent)
                 if (el.ManipulationDelta != null) el.ManipulationDelta(el, delta);
             var completed = new ManipulationCompletedEventArgs { OriginalSource = this, FinalVelocities = new ManipulationVelocities { LinearVelocity = new Point(dx * 5, 0) } };
-            for (UIElement el = this; el != null && !completed.Handled; el = el.VisualParent)
+            for (UIElement el = this; el != null; el = el.VisualParent)
                 if (el.ManipulationCompleted != null) el.ManipulationCompleted(el, completed);
         }
 
@@ -114,15 +113,12 @@ namespace System.Windows
             if (MouseLeave != null) MouseLeave(this, new MouseEventArgs { OriginalSource = this, Position = to });
         }
 
-        /// <summary>Host-facing: a key pressed while this element has focus (KeyDown then KeyUp, bubbling).</summary>
+        /// <summary>Host-facing: a key pressed while this element has focus (KeyDown, bubbling).</summary>
         public void RaiseKey(Key key)
         {
             var down = new KeyEventArgs { Key = key, OriginalSource = this };
-            for (UIElement el = this; el != null && !down.Handled; el = el.VisualParent)
+            for (UIElement el = this; el != null; el = el.VisualParent)
                 if (el.KeyDown != null) el.KeyDown(el, down);
-            var up = new KeyEventArgs { Key = key, OriginalSource = this };
-            for (UIElement el = this; el != null && !up.Handled; el = el.VisualParent)
-                if (el.KeyUp != null) el.KeyUp(el, up);
         }
     }
 }

@@ -1,8 +1,6 @@
-// Stands in for the phone platform types System.Windows.VisualStateManager, VisualStateGroup, VisualState and VisualStateChangedEventArgs.
+// Stands in for the phone platform types System.Windows.VisualStateManager, VisualStateGroup, VisualState and VisualStateChangedEventArgs: groups only, no state changes.
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
-using System.Windows.Controls;
 
 namespace System.Windows
 {
@@ -22,38 +20,14 @@ namespace System.Windows
             if (list == null) obj.SetValue(GroupsProperty, list = new List<VisualStateGroup>());
             return list;
         }
-
-        /// <summary>Moves the group holding the state (on the control's template root) to it, raising Changing/Changed.</summary>
-        public static bool GoToState(Control control, string stateName, bool useTransitions)
-        {
-            FrameworkElement root = control.TemplateRoot ?? control;
-            foreach (VisualStateGroup g in GetGroups(root))
-            {
-                VisualState s = g.States.FirstOrDefault(x => x.Name == stateName);
-                if (s == null) continue;
-                g.GoTo(control, s);
-                return true;
-            }
-            return false;
-        }
     }
 
+    /// <summary>A group the code hooks; no state change happens here (nothing scrolls), so its events are never raised.</summary>
     public class VisualStateGroup : DependencyObject
     {
-        internal readonly List<VisualState> States = new List<VisualState>();
-
         public string Name { get; set; }
-        public VisualState CurrentState { get; private set; }
         public event EventHandler<VisualStateChangedEventArgs> CurrentStateChanging;
         public event EventHandler<VisualStateChangedEventArgs> CurrentStateChanged;
-
-        internal void GoTo(Control control, VisualState state)
-        {
-            var e = new VisualStateChangedEventArgs { OldState = CurrentState, NewState = state, Control = control };
-            if (CurrentStateChanging != null) CurrentStateChanging(this, e);
-            CurrentState = state;
-            if (CurrentStateChanged != null) CurrentStateChanged(this, e);
-        }
     }
 
     public class VisualState : DependencyObject
@@ -63,8 +37,6 @@ namespace System.Windows
 
     public class VisualStateChangedEventArgs : EventArgs
     {
-        public VisualState OldState { get; set; }
         public VisualState NewState { get; set; }
-        public Control Control { get; set; }
     }
 }

@@ -17,7 +17,7 @@ namespace CydaLin.Cherry.OpenAPI
         }
 
         /// <summary>
-        /// Adds the URL to the user's listwith its title and description.
+        /// Adds the URL to the user's list with its title and description.
         /// </summary>
         public void Share(string userName, string pwd, string url, string title, string description, Action<ErrorStatus> complete)
         {
