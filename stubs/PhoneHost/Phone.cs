@@ -205,7 +205,11 @@ namespace PhoneHost
 
         public void Deactivate()
         {
-            Run(() => PhoneApplicationService.Current.RaiseDeactivated());
+            Run(() =>
+            {
+                App.RootFrame.SwitchApp(true);
+                PhoneApplicationService.Current.RaiseDeactivated();
+            });
         }
 
         /// <summary>The app comes back: the same process goes on, or (tombstoned) a new one starts with what the phone
@@ -214,7 +218,11 @@ namespace PhoneHost
         {
             if (!tombstoned)
             {
-                Run(() => PhoneApplicationService.Current.RaiseActivated());
+                Run(() =>
+                {
+                    PhoneApplicationService.Current.RaiseActivated();
+                    App.RootFrame.SwitchApp(false);
+                });
                 return;
             }
             var state = PhoneApplicationService.Current.State.ToList();

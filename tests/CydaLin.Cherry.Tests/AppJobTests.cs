@@ -60,7 +60,7 @@ namespace CydaLin.Cherry.Tests
         }
 
         [Fact]
-        public void Wizard_LogIn_OpensTheLoginViewWithItsQuery_AndBackReturnsToTheWizard()
+        public void Wizard_LogIn_OpensTheLoginViewWithItsQuery_BackReturnsToTheWizard_AndTheAccountsChannelsBecomeTiles()
         {
             var phone = TestPhone.Start();
             PhoneApplicationPage main = phone.Page;
@@ -77,23 +77,29 @@ namespace CydaLin.Cherry.Tests
             Assert.True(phone.Back());
             Assert.Same(main, phone.Page);
             Assert.Equal("挑选感兴趣的内容", phone.Find<Button>("btnInterested").Content);
+
+            // the account's news channels are tiles; only picture and external channels are not
+            phone.Tap("btnLogin");
+            TestPhone.LogIn(phone, "reader", "cherry");
+            Assert.True(phone.WaitFor(() => phone.Page is MainPage && UserSectionHelper.Instance.UserSections.Count > 1));
+            Assert.Equal(new[] { "国内新闻", "体育快报", "科技", "每日美图" }, Tiles(phone));
         }
 
         [Fact]
         public void Home_PagesEightTilesWithTheHotTileCountingTwo_AndListsThemFromAToZ()
         {
-            var phone = TestPhone.StartThroughWizard(6, 7, 8, 9, 10, 11);
+            var phone = TestPhone.StartThroughWizard(6, 7, 8, 9, 10, 13);
 
             Assert.Equal(6, Tiles(phone).Count);
             Assert.Equal("page 1/2", PageShown(phone));
             phone.Swipe("ScrollContent", true);
-            Assert.Equal(new[] { "嘉人", "南方周末", "网易有态度", "中国周刊", "网事联播" }, Tiles(phone));
+            Assert.Equal(new[] { "嘉人", "南方周末", "网易有态度", "中国周刊", "钛媒体" }, Tiles(phone));
             Assert.Equal("page 2/2", PageShown(phone));
 
             phone.Tap("btnDarkMode");
             var list = phone.Find<LongListSelector>("LongListSelector");
             Assert.Equal(new[] { "F", "FT中文网", "H", "虎嗅网", "J", "今日热点", "嘉人", "M", "美文日赏", "N", "南都周刊", "南都娱乐周刊", "南方周末",
-                "W", "网易有态度", "网事联播", "Z", "中国新闻网", "中国周刊" }, Phone.Texts(list));
+                "T", "钛媒体", "W", "网易有态度", "Z", "中国新闻网", "中国周刊" }, Phone.Texts(list));
             Assert.Equal("磁贴模式", phone.Find<TextBlock>("lblDarkMode").Text);
         }
 
@@ -141,12 +147,17 @@ namespace CydaLin.Cherry.Tests
         }
 
         [Fact]
-        public void Lifetime_ATombstonedAppComesBackToItsPageAndChannels_AndClosingStampsTheExitTime()
+        public void Lifetime_AnAppComesBackToItsPageAndChannels_KeptOrTombstoned_AndClosingStampsTheExitTime()
         {
             var phone = TestPhone.StartThroughWizard(0);
             phone.Tap("borderHotSection");
             Assert.IsType<SectionPage>(phone.Page);
+            var list = phone.Find<ListBox>("LbStatuses");
+            int shown = list.Items.Count;
 
+            phone.Deactivate();
+            phone.Activate();
+            Assert.True(shown > 0 && phone.WaitFor(() => list.Items.Count == shown));
             phone.Deactivate();
             Assert.True(IsolatedStorageFileUtils.FileExists(Constants.Path_User_Session));
             phone.Activate(true);

@@ -38,7 +38,7 @@ namespace CydaLin.Cherry.Tests
         /// <summary>国内新闻 as a channel tile opens it, then the reader taps the article of that title.</summary>
         static void OpenArticle(Phone phone, string title)
         {
-            ListBox list = TestPhone.OpenChannel(phone, "8_8001", "国内新闻");
+            ListBox list = TestPhone.OpenChannel(phone, "0_8001", "国内新闻");
             Assert.True(phone.WaitFor(() => list.Items.Cast<Status>().Any(s => s.LinkContent != null && s.LinkContent.Title == title)));
             phone.Select("LbStatuses", list.Items.Cast<Status>().ToList().FindIndex(s => s.LinkContent != null && s.LinkContent.Title == title));
             Assert.True(phone.WaitFor(() => Paragraphs(phone).Count > 1));
@@ -93,7 +93,7 @@ namespace CydaLin.Cherry.Tests
         {
             var phone = TestPhone.Start();
             phone.Run(() => { App.Settings.Download.IsEnableFullText = false; App.Settings.Basic.IsEnableTextMode = true; });
-            ListBox list = TestPhone.OpenChannel(phone, "8_8001", "国内新闻");
+            ListBox list = TestPhone.OpenChannel(phone, "0_8001", "国内新闻");
             Assert.True(phone.WaitFor(() => list.Items.Count > 3));
             var status = list.Items.Cast<Status>().First(s => s.LinkContent != null && s.LinkContent.Title == Market);
             Assert.True(string.IsNullOrEmpty(status.LinkContent.Content));

@@ -83,7 +83,7 @@ namespace CydaLin.Cherry.Tests
         public void OpeningAChannelGetsItsArticlesThenTheNextPage()
         {
             var phone = TestPhone.Start();
-            ListBox list = Open(phone, "8_8002", "体育快报", 11);
+            ListBox list = Open(phone, "0_8002", "体育快报", 11);
             List<Status> first = Statuses(list);
             Assert.Equal(10, first.Count);
             Assert.True(((Status)list.Items[0]).IsFirst);
@@ -104,13 +104,13 @@ namespace CydaLin.Cherry.Tests
         public void AfterARecentExitTheStoredListShowsWithoutTheServer_AndAFailedRefreshShowsTheToast()
         {
             var phone = TestPhone.Start();
-            List<Status> fetched = Statuses(Open(phone, "8_8001", "国内新闻", 5));
+            List<Status> fetched = Statuses(Open(phone, "0_8001", "国内新闻", 5));
             phone.Back();
             phone.Quit();
 
             TestServer.Down();
             phone = Phone.Start(false);
-            ListBox list = Open(phone, "8_8001", "国内新闻", 5);
+            ListBox list = Open(phone, "0_8001", "国内新闻", 5);
             Assert.Equal(fetched.Select(s => s.ID), Statuses(list).Select(s => s.ID));
             Assert.Empty(toasts);
 
@@ -123,7 +123,7 @@ namespace CydaLin.Cherry.Tests
         public void FollowingAnUnfollowedChannelSubscribesItAndHidesTheButton()
         {
             var phone = TestPhone.Start();
-            Open(phone, "8_8002", "体育快报", 4);
+            Open(phone, "0_8002", "体育快报", 4);
             Assert.True(phone.Page.ApplicationBar.IsVisible);
 
             phone.Tap("添加关注");
@@ -132,7 +132,7 @@ namespace CydaLin.Cherry.Tests
             Assert.True(UserSectionHelper.Instance.IsSelectedSection(App.Session.CurrentSection));
 
             phone.Back();
-            Open(phone, "8_8002", "体育快报", 4);
+            Open(phone, "0_8002", "体育快报", 4);
             Assert.Null(phone.Page.ApplicationBar);
         }
 
@@ -172,7 +172,7 @@ namespace CydaLin.Cherry.Tests
         public void APictureChannelPagesBySevenLoadsMoreAtTheEndAndOpensAPicture()
         {
             var phone = TestPhone.Start();
-            phone.Navigate("/SectionImagePage.xaml?ID=1138207&SectionID=1138207&SectionType=8&SectionTitle=每日美图");
+            phone.Navigate("/SectionImagePage.xaml?ID=1138207&SectionID=1138207&SectionType=0&SectionTitle=每日美图");
             var vm = ViewModelLocator.Instance.SectionImageVM;
             Assert.True(phone.WaitFor(() => vm.Statuses != null && vm.Statuses.Count > 0));
             Assert.Equal(21, vm.Statuses.Count);

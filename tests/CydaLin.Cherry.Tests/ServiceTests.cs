@@ -21,7 +21,7 @@ namespace CydaLin.Cherry.Tests
     /// </summary>
     public class ServiceTests
     {
-        static readonly StatusGetBundle News = new StatusGetBundle { Count = "10", SectionID = "8001", SectionType = "8", IsShowContent = "1" };
+        static readonly StatusGetBundle News = new StatusGetBundle { Count = "10", SectionID = "8001", SectionType = "0", IsShowContent = "1" };
 
         static T Run<T>(AsyncTask<T> task, bool faults = false)
         {
@@ -55,7 +55,7 @@ namespace CydaLin.Cherry.Tests
             Assert.Equal("全国多地迎来今冬首场降雪", statuses[0].LinkContent.Title);
             Assert.Contains("<p>", statuses[0].LinkContent.Content);
             Assert.True(long.Parse(statuses[0].Time) > long.Parse(statuses[1].Time));
-            var newer = Run(new GetStatusHttpTask(new StatusGetBundle { Count = "10", SectionID = "8001", SectionType = "8", IsShowContent = "0", SinceID = statuses[1].Time }));
+            var newer = Run(new GetStatusHttpTask(new StatusGetBundle { Count = "10", SectionID = "8001", SectionType = "0", IsShowContent = "0", SinceID = statuses[1].Time }));
             Assert.Equal(statuses[0].ID, newer.Single().ID);
 
             Assert.True(Run(new SaveStatusLocalTask(News, statuses)));
@@ -125,7 +125,7 @@ namespace CydaLin.Cherry.Tests
             Account account = Register("sync");
             var list = new List<SectionIdentify>
             {
-                new SectionIdentify { SectionID = "8001", SectionType = "8", ParentID = "0" },
+                new SectionIdentify { SectionID = "8001", SectionType = "0", ParentID = "0" },
                 new SectionIdentify { SectionID = "2001", SectionType = "1", ParentID = "0" }
             };
             var upload = new SyncSectionBundle { SectionVersion = "", IDList = TextUtils.ToBase64String(JsonHelper.Serialize(list)), CydaLinAccount = account.ID };

@@ -1,4 +1,4 @@
-using System.Text;
+using System.Globalization;
 
 namespace CydaLin.Cherry.Phone.Helper
 {
@@ -7,11 +7,10 @@ namespace CydaLin.Cherry.Phone.Helper
     /// </summary>
     public static class ChineseHelper
     {
-        private static Encoding gb2312;
-
-        // GB2312 一级汉字按拼音排序，每个首字母的起始区位码（I、U、V 无汉字）
-        private static readonly int[] areaCodes = { 0xB0A1, 0xB0C5, 0xB2C1, 0xB4EE, 0xB6EA, 0xB7A2, 0xB8C1, 0xB9FE, 0xBBF7, 0xBFA6, 0xC0AC, 0xC2E8, 0xC4C3, 0xC5B6, 0xC5BE, 0xC6DA, 0xC8BB, 0xC8F6, 0xCBFA, 0xCDDA, 0xCEF4, 0xD1B9, 0xD4D1, 0xD7FA };
+        // 按 zh-CN 的拼音排序规则，每个首字母下排在最前的字（I、U、V 无汉字）
+        private const string firstChars = "阿丷嚓咑妸发旮哈丌咔垃呣嗯喔妑七呥仨他屲夕丫帀";
         private const string letters = "ABCDEFGHJKLMNOPQRSTWXYZ";
+        private static readonly CompareInfo pinyinOrder = new CultureInfo("zh-CN").CompareInfo;
 
         public static bool IsCharChinese(char c)
         {
@@ -36,20 +35,9 @@ namespace CydaLin.Cherry.Phone.Helper
             {
                 return '#';
             }
-            if (gb2312 == null)
+            for (int i = letters.Length - 1; i >= 0; i--)
             {
-                Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
-                gb2312 = Encoding.GetEncoding("GB2312");
-            }
-            byte[] bytes = gb2312.GetBytes(c.ToString());
-            if (bytes.Length < 2)
-            {
-                return '#';
-            }
-            int code = bytes[0] * 256 + bytes[1];
-            for (int i = 0; i < letters.Length; i++)
-            {
-                if (code >= areaCodes[i] && code < areaCodes[i + 1])
+                if (pinyinOrder.Compare(c.ToString(), firstChars[i].ToString()) >= 0)
                 {
                     return letters[i];
                 }

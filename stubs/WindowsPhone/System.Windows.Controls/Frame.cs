@@ -48,6 +48,12 @@ namespace System.Windows.Controls
             NavigationService.RestoreBackStack(sources);
         }
 
+        /// <summary>Host-facing: the app is left (Start, a launcher) or, kept in memory, comes back: the shown page is told, as on the phone.</summary>
+        public void SwitchApp(bool leaving)
+        {
+            NavigationService.SwitchApp(leaving);
+        }
+
         internal void RaiseNavigated(NavigationEventArgs e)
         {
             if (Navigated != null) Navigated(this, e);

@@ -98,6 +98,14 @@ namespace System.Windows.Navigation
             return entry;
         }
 
+        internal void SwitchApp(bool leaving)
+        {
+            var page = frame.Content as Page;
+            if (page == null) return;
+            if (leaving) page.NavigatedFrom(new NavigationEventArgs(null, new Uri("app://external/")) { NavigationMode = NavigationMode.New });
+            else page.NavigatedTo(new NavigationEventArgs(page, CurrentSource) { NavigationMode = NavigationMode.Back });
+        }
+
         private bool Navigating(Uri uri, NavigationMode mode)
         {
             var e = new NavigatingCancelEventArgs(uri, mode);
