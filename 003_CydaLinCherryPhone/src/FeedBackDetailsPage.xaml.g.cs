@@ -9,6 +9,8 @@ namespace CydaLin.Cherry.Phone {
         
         internal System.Windows.Controls.Grid gridFeedBackDetails;
         
+        internal System.Windows.Controls.ItemsControl lbReplies;
+        
         internal System.Windows.Controls.Grid MaskPanel;
         
         private bool _contentLoaded;
@@ -25,6 +27,7 @@ namespace CydaLin.Cherry.Phone {
             System.Windows.Application.LoadComponent(this, new System.Uri("/CydaLin.Cherry.Phone;component/FeedBackDetailsPage.xaml", System.UriKind.Relative));
             this.LayoutRoot = ((System.Windows.Controls.Grid)(this.FindName("LayoutRoot")));
             this.gridFeedBackDetails = ((System.Windows.Controls.Grid)(this.FindName("gridFeedBackDetails")));
+            this.lbReplies = ((System.Windows.Controls.ItemsControl)(this.FindName("lbReplies")));
             this.MaskPanel = ((System.Windows.Controls.Grid)(this.FindName("MaskPanel")));
         }
     }

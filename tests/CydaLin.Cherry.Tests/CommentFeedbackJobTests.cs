@@ -135,9 +135,12 @@ namespace CydaLin.Cherry.Tests
         }
 
         [Fact]
-        public void SentFeedbackHeadsTheListAndComesBackFromTheServer()
+        public void SentFeedbackHeadsTheListAndComesBackFromTheServer_AndAThreadShowsItsReplies()
         {
             var phone = TestPhone.Start();
+            phone.Tap("btnLogin");
+            TestPhone.LogIn(phone, "reader", "cherry");
+            Assert.True(phone.WaitFor(() => phone.Page is MainPage));
             ListBox list = OpenFeedback(phone);
             phone.Tap("新反馈");
             string text = TestPhone.Unique("希望能调整正文行距");
@@ -155,6 +158,13 @@ namespace CydaLin.Cherry.Tests
             phone.Select("lbFeedBackItems", 1);
             Assert.IsType<FeedBackDetailsPage>(phone.Page);
             Assert.Contains(text, Phone.Texts(phone.Find<System.Windows.DependencyObject>("gridFeedBackDetails")));
+            Assert.Empty(phone.Find<ItemsControl>("lbReplies").Items);
+
+            phone.Back();
+            FeedbackItem answered = Threads(list).Single(f => f.Reply != null && f.Reply.Count > 0);
+            phone.Select("lbFeedBackItems", list.Items.IndexOf(answered));
+            Assert.Equal(new[] { "果果", "在首页底部的“离线下载”里可以看到已下载的频道。", answered.Reply[0].ShowTime },
+                Phone.Texts(phone.Find<ItemsControl>("lbReplies")));
         }
 
         /// <summary>Whether the local task has written the feedback list with this text.</summary>

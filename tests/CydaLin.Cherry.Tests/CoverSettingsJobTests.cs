@@ -168,8 +168,13 @@ namespace CydaLin.Cherry.Tests
             Assert.True(App.Settings.Download.IsEnableTile);
         }
 
+        static string ModeImage(Phone phone)
+        {
+            return ((BitmapImage)phone.Find<System.Windows.Controls.Image>("imageMode").Source).UriSource.OriginalString;
+        }
+
         [Fact]
-        public void Settings_SkinCountAndBrightness_ShowAgainAfterARestart()
+        public void Settings_SkinCountAndBrightness_ShowAgainAfterARestart_AndTheSkinGoesBackToWhite()
         {
             var phone = TestPhone.Start();
             phone.Tap("btnSettings");
@@ -186,6 +191,7 @@ namespace CydaLin.Cherry.Tests
             Assert.Contains("/Skin/Black/", Application.Current.Resources.MergedDictionaries.Single().Source.OriginalString);
             phone.Back();
             Assert.IsType<MainPage>(phone.Page);
+            Assert.StartsWith("/Assets/Images/Black/", ModeImage(phone));
             phone.Quit();
 
             phone = Phone.Start(false);
@@ -194,6 +200,14 @@ namespace CydaLin.Cherry.Tests
             Assert.Equal(1, phone.Find<ListPicker>("lpOfflineCount").SelectedIndex);
             Assert.Equal(40, App.Settings.Download.Count);
             Assert.Equal("当前屏幕亮度为：低", phone.Find<TextBlock>("lblLuminanceTips").Text);
+
+            phone.Select("lpSkin", 0);
+            Assert.Equal(0, phone.Find<ListPicker>("lpSkin").SelectedIndex);
+            phone.Back();
+            Assert.StartsWith("/Assets/Images/Generic/", ModeImage(phone));
+            phone.Quit();
+            phone = Phone.Start(false);
+            Assert.StartsWith("/Assets/Images/Generic/", ModeImage(phone));
         }
 
         /// <summary>The words a tile picture shows (the stand-in keeps them as the JPEG's comment).</summary>

@@ -21,5 +21,7 @@ namespace System.Windows.Data
         public BindingMode Mode { get; set; } = BindingMode.OneWay;
         public IValueConverter Converter { get; set; }
         public object ConverterParameter { get; set; }
+        public object FallbackValue { get; set; }
+        public object TargetNullValue { get; set; }
     }
 }

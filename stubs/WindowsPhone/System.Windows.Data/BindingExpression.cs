@@ -82,9 +82,10 @@ namespace System.Windows.Data
                 value = resolved ? leafProperty.GetValue(value, null) : null;
             }
             if (binding.Mode == BindingMode.OneTime) foreach (INotifyPropertyChanged n in hooked) n.PropertyChanged -= SourceChanged;
-            // an unresolved path gives the property's default, without the converter (as on the phone)
+            // an unresolved path gives the fallback or the property's default, without the converter (as on the phone)
             if (binding.Converter != null && resolved)
                 value = binding.Converter.Convert(value, TargetType, binding.ConverterParameter, CultureInfo.CurrentCulture);
+            if (value == null) value = resolved ? binding.TargetNullValue : binding.FallbackValue;
             object converted;
             if (!XamlValues.TryCoerce(value, TargetType, out converted)) return;
             updating = true;

@@ -357,6 +357,8 @@ namespace System.Windows.Markup
                     case "Converter": if (Value(kv.Value, typeof(IValueConverter), ctx, out v)) b.Converter = (IValueConverter)v; break;
                     case "ConverterParameter": if (Value(kv.Value, typeof(object), ctx, out v)) b.ConverterParameter = v; break;
                     case "Source": if (Value(kv.Value, typeof(object), ctx, out v)) b.Source = v; break;
+                    case "FallbackValue": b.FallbackValue = kv.Value; break;
+                    case "TargetNullValue": b.TargetNullValue = kv.Value; break;
                 }
             }
             FieldInfo f = null;
