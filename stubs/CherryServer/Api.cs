@@ -1,6 +1,6 @@
 // Stand-in for the app's backend (Constants.Api_Base_Url + "/i/....json") and the scheduled
-// agent's live-tile endpoint: one case per endpoint of gaps/35-server-api.md, each answer
-// computed from the Store and the request.
+// agent's live-tile endpoint: one case per endpoint that a task of the service layer (005) or
+// the agent calls, each answer computed from the Store and the request.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -60,7 +60,6 @@ namespace CherryServer
             switch (path)
             {
                 // Catalogue ---------------------------------------------------------------------
-                case "/i/section/showall":
                 case "/i/subscriber/showall":
                     if (q["sectionversion"] == Version)
                         return Reply.Text("\"ok\"");
@@ -79,12 +78,6 @@ namespace CherryServer
                     return Reply.Json(O("sectionversion", Version,
                         "data", s.Catalog.Where(x => x.Recommend).Select(x => SectionJson(x, Has(key, x))).ToList(),
                         "recommend", s.Catalog.Where(x => !Has(key, x)).OrderByDescending(Subscribers).Select(x => SectionJson(x, false)).ToList()));
-                case "/i/section/public":
-                    return Reply.Json(s.Catalog.Where(x => x.Public).Select(x => SectionJson(x, true)).ToList());
-                case "/i/section/currentuser":
-                    if (!s.Lists.TryGetValue(key, out var mine) || mine.List.Count == 0)
-                        return Reply.Json(s.Catalog.Where(x => x.Public).Select(x => SectionJson(x, true)).ToList());
-                    return Reply.Json(Tree(mine, null, (x, type) => { var d = SectionJson(x, true); d["section_type"] = type; return d; }, "SubSection", c => c));
                 case "/i/user/recommend":
                     return Reply.Json(s.Catalog.Where(x => x.Recommend).Select(LiteJson).ToList());
                 case "/i/section/syncsections":
@@ -98,7 +91,6 @@ namespace CherryServer
                     return UserDefined(q);
                 // Accounts ----------------------------------------------------------------------
                 case "/i/user/login":
-                case "/i/section/login":
                     {
                         string user = q["username"], password = q["password"];
                         var a = s.Accounts.FirstOrDefault(x => (x.Email == user || x.Nick == user) && !string.IsNullOrEmpty(password) && x.Password == password);
@@ -120,6 +112,8 @@ namespace CherryServer
                             a = s.NewAccount(null, who.Item2, null);
                             a.SnsKey = who.Item1.Owner;
                             a.Sns = who.Item1;
+                            // the service's channel is the account's from the start: the first sync hands it back merged
+                            s.Lists[a.Id] = new Synced { List = { new[] { who.Item1.Id, who.Item1.Type, "0" } }, Version = 1 };
                         }
                         s.Devices[q["udid"] ?? ""] = a;
                         return Reply.Json(AccountJson(a));
@@ -144,8 +138,6 @@ namespace CherryServer
                     }
                 case "/i/status/hometimeline":
                     return Paged(Timeline(q), q);
-                case "/i/status/publicline":
-                    return Paged(s.Items.Values.OrderByDescending(i => i.Time), q);
                 case "/i/trends/hotstatus":
                     // the day's hot posts, with each topic's newest post among them (it opens the topic)
                     return Paged(Find(HotId).Items.Concat(s.Catalog.Where(x => x.Type == "32" && x.Items.Count > 0).Select(x => x.Items[0]))
@@ -154,13 +146,6 @@ namespace CherryServer
                     {
                         string tag = q["subtag"];
                         return Paged((Find(q["sectionid"])?.Items ?? none).Where(i => string.IsNullOrEmpty(tag) || i.Tag == tag), q);
-                    }
-                case "/i/trends/list":
-                    {
-                        int.TryParse(q["count"], out int count);
-                        Func<Section, long> latest = x => x.Items.Select(i => i.Time).FirstOrDefault();
-                        var topics = s.Catalog.Where(x => x.Type == "32").OrderByDescending(latest);
-                        return Reply.Json(Page(topics, x => x.Order, latest, q["sinceid"], q["maxid"], count).Select(TopicJson).ToList());
                     }
                 case "/i/trends/detail":
                     {
@@ -188,8 +173,6 @@ namespace CherryServer
                         return Reply.Json(s.Apps.Skip(Math.Max(pi, 0) * count).Take(count).Select(a => O("app_id", (string)a["id"], "app_name", (string)a["name"],
                             "description", (string)a["description"], "download_url", (string)a["url"], "avatar", Pictures.Url("app/" + (string)a["id"], 99, 99))).ToList());
                     }
-                case "/i/views/showads":
-                    return Failed;
                 case "/i/views/livetile":
                     {
                         var it = Find(q["sectionid"])?.Items.FirstOrDefault();
@@ -197,7 +180,6 @@ namespace CherryServer
                     }
                 // Comments ----------------------------------------------------------------------
                 case "/i/comments/show":
-                case "/i/statuses/comments":
                     {
                         var list = ItemById(q["status_id"])?.Comments ?? new List<Comment>();
                         int.TryParse(q["next"], out int from);
@@ -302,7 +284,6 @@ namespace CherryServer
                 case "/i/reader/articlelistwithfolder":
                     return Reply.Json(PageItems(ReaderItems(q), q["sinceid"] ?? q["timestamp"], q["maxid"] ?? q["continue"], q["count"])
                         .Select(i => s.ArticleJson(i, Full(q), key)).ToList());
-                case "/i/reader/allfolder":
                 case "/i/reader/cydalinfeed":
                     return Reply.Json(Folders("1"));
                 case "/i/reader/googlefeed":
@@ -340,7 +321,7 @@ namespace CherryServer
                 if (synced == null)
                     s.Lists[key] = synced = new Synced();
                 synced.List = merge ? synced.List.Concat(uploaded.Where(e => !synced.List.Any(o => o[0] == e[0]))).ToList() : uploaded;
-                synced.Version++;
+                synced.Version = (int)s.NextId(); // apart from every other list's versions
                 s.CatalogVersion++;
                 if (!merge)
                     return Reply.Json(O("sectionversion", synced.Version.ToString(), "data", new List<object>()));

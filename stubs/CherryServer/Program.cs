@@ -1,8 +1,10 @@
 // CherryServer: stands in for everything the Cherry reader reaches over the network: its backend
-// (Constants.Api_Base_Url, every /i/... endpoint of gaps/35-server-api.md, see Api.cs), the
+// (Constants.Api_Base_Url, every /i/... endpoint the service layer's tasks call, see Api.cs), the
 // live-tile endpoint of the scheduled agent (/i/views/livetile.json), the image hosts and proxies
 // (Pictures.cs), article pages, and the sign-in and bookmark services (SignIn.cs). The client
 // reaches it through its HTTP proxy setting, so requests arrive for any host; routing is by path.
+// With --data FOLDER, the requests that change what it keeps go to FOLDER/changes.jsonl with
+// their times and are handled again at the next start; without it, every start is the seed.
 //
 // Sign-in and bookmark stand-in, any host, {p} = sina | tencent | renren | douban | youdao |
 // evernote | yinxiang | google | instapaper | pocket | huaban; parameters in the query or in a
@@ -33,8 +35,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Linq;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.Json.Nodes;
 using System.Threading;
 
 namespace CherryServer
@@ -44,10 +48,13 @@ namespace CherryServer
         public static void Main(string[] args)
         {
             int port = 0;
+            string data = null;
             for (int i = 0; i + 1 < args.Length; i++)
                 if (args[i] == "--port")
                     port = int.Parse(args[i + 1]);
-            using (var server = Server.Start(port))
+                else if (args[i] == "--data")
+                    data = args[i + 1];
+            using (var server = Server.Start(port, data))
             {
                 Console.WriteLine("CherryServer listening on http://127.0.0.1:" + server.Port + "/");
                 var done = new ManualResetEventSlim();
@@ -60,16 +67,45 @@ namespace CherryServer
 
     public sealed class Server : IDisposable
     {
+        /// <summary>The backend's reads: what they answer is not kept in the data folder.</summary>
+        static readonly HashSet<string> reads = new HashSet<string>(("subscriber/showall subscriber/top subscriber/recommend user/recommend status/get " +
+            "status/hometimeline trends/hotstatus trends/get trends/detail trends/hot status/update views/coverpages views/apprecommend views/livetile " +
+            "comments/show favorites/getfavorites feedback/get reader/articlelistwithfolder reader/cydalinfeed reader/googlefeed").Split(' ').Select(x => "/i/" + x));
         readonly HttpListener listener;
         readonly Store store = new Store();
-        readonly SignIn signIn = new SignIn();
+        readonly SignIn signIn;
         readonly Api api;
+        readonly string changes; // the data folder's file of the requests that change what is kept; null: kept in memory only
 
-        Server(HttpListener listener, int port)
+        Server(HttpListener listener, int port, string data)
         {
             this.listener = listener;
             Port = port;
+            List<string> kept = new List<string>();
+            if (data != null)
+            {
+                Directory.CreateDirectory(data);
+                changes = System.IO.Path.Combine(data, "changes.jsonl");
+                if (!File.Exists(changes))
+                    File.WriteAllText(changes, Store.Write(Store.O("seed", Environment.TickCount)) + "\n");
+                kept.AddRange(File.ReadAllLines(changes));
+            }
+            // the tokens the sign-in stand-in grants follow the seed, so that a replay grants the same ones
+            signIn = new SignIn(kept.Count > 0 ? (int)JsonNode.Parse(kept[0])["seed"] : Environment.TickCount);
             api = new Api(store, signIn);
+            foreach (string line in kept.Skip(1))
+            {
+                var n = JsonNode.Parse(line);
+                Store.Clock = (long)n["time"];
+                try
+                {
+                    Handle(new Req((string)n["method"], (string)n["url"], (string)n["host"], (string)n["body"]), false);
+                }
+                catch (Exception)
+                {
+                }
+            }
+            Store.Clock = null;
         }
 
         public int Port { get; }
@@ -80,8 +116,9 @@ namespace CherryServer
             get { lock (store.Gate) return store.Behaviors.ConvertAll(b => b.ToJsonString()).ToArray(); }
         }
 
-        /// <summary>Listens on http://*:port/ (any host name, as a proxy sees them); 0 picks a free port.</summary>
-        public static Server Start(int port = 0)
+        /// <summary>Listens on http://*:port/ (any host name, as a proxy sees them); 0 picks a free port. With a data
+        /// folder, what clients change is kept there and comes back at the next start; without one, each start is the seed.</summary>
+        public static Server Start(int port = 0, string data = null)
         {
             for (int attempt = 0; ; attempt++)
             {
@@ -104,7 +141,7 @@ namespace CherryServer
                     listener.Close();
                     continue;
                 }
-                var server = new Server(listener, p);
+                var server = new Server(listener, p, data);
                 new Thread(server.Loop) { IsBackground = true, Name = "CherryServer" }.Start();
                 return server;
             }
@@ -135,16 +172,10 @@ namespace CherryServer
             try
             {
                 var q = new Req(context.Request);
-                Reply r;
-                if (q.Path.StartsWith("/i/"))
-                    lock (store.Gate)
-                        r = api.Handle(q);
-                else if (q.Path.StartsWith("/oauth/") || q.Path.StartsWith("/static/share/youdao/"))
-                    lock (store.Gate)
-                        r = signIn.Handle(q);
-                else if (Pictures.IsPicture(q.Path))
+                Reply r = Handle(q, true);
+                if (r == null && Pictures.IsPicture(q.Path))
                     r = new Reply { Type = "image/png", Bytes = Pictures.For(q.Path, q) };
-                else
+                else if (r == null)
                     lock (store.Gate)
                         r = Page(q);
                 response.StatusCode = r.Status;
@@ -170,6 +201,23 @@ namespace CherryServer
             finally
             {
                 try { response.Close(); } catch (Exception) { }
+            }
+        }
+
+        /// <summary>The backend and the sign-in services; null for any other path. A request that may change what
+        /// is kept goes to the data folder (keep), with its time, to be handled again at the next start.</summary>
+        Reply Handle(Req q, bool keep)
+        {
+            bool backend = q.Path.StartsWith("/i/");
+            if (!backend && !q.Path.StartsWith("/oauth/") && !q.Path.StartsWith("/static/share/youdao/"))
+                return null;
+            lock (store.Gate)
+            {
+                Reply r = backend ? api.Handle(q) : signIn.Handle(q);
+                bool read = reads.Contains(q.Path.Replace(".json", "")) || q.Path.EndsWith("/list") || q.Path.Contains("callback");
+                if (keep && changes != null && !read)
+                    File.AppendAllText(changes, Store.Write(Store.O("time", Store.Now(), "method", q.Method, "url", q.Url, "host", q.Host, "body", q.Body)) + "\n");
+                return r;
             }
         }
 
@@ -214,13 +262,19 @@ namespace CherryServer
 
         readonly Dictionary<string, string> raw = new Dictionary<string, string>();
         readonly HashSet<string> fromBody = new HashSet<string>();
-        public readonly string Method, Host, Path;
+        public readonly string Method, Host, Path, Url, Body;
 
         public Req(HttpListenerRequest r)
+            : this(r.HttpMethod, r.RawUrl, r.Headers["Host"], r.HasEntityBody ? new StreamReader(r.InputStream, r.ContentEncoding ?? Encoding.UTF8).ReadToEnd() : null)
         {
-            Method = r.HttpMethod;
-            string url = r.RawUrl;
-            Host = (r.Headers["Host"] ?? "localhost").Split(':')[0];
+        }
+
+        public Req(string method, string url, string host, string body)
+        {
+            Method = method;
+            Url = url;
+            Body = body;
+            Host = (host ?? "localhost").Split(':')[0];
             if (url.StartsWith("http://") || url.StartsWith("https://"))
             {
                 int slash = url.IndexOf('/', url.IndexOf("//") + 2);
@@ -232,9 +286,8 @@ namespace CherryServer
             bool strict = Path.StartsWith("/i/");
             if (mark >= 0)
                 Parse(url.Substring(mark + 1), strict, false);
-            if (r.HasEntityBody)
-                using (var reader = new StreamReader(r.InputStream, r.ContentEncoding ?? Encoding.UTF8))
-                    Parse(reader.ReadToEnd(), strict, true);
+            if (body != null)
+                Parse(body, strict, true);
         }
 
         void Parse(string s, bool strict, bool body)

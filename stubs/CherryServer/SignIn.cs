@@ -16,7 +16,15 @@ namespace CherryServer
         readonly Dictionary<string, Grant> refreshes = new Dictionary<string, Grant>();
         readonly HashSet<string> revoked = new HashSet<string>();
         readonly Dictionary<string, List<object>> saved = new Dictionary<string, List<object>>();
+        readonly Random random;
         int issued;
+
+        public SignIn(int seed)
+        {
+            random = new Random(seed);
+        }
+
+        string Hex() => random.Next().ToString("x8") + random.Next(0x10000).ToString("x4");
 
         public Grant Live(string token) => token != null && tokens.TryGetValue(token, out var g) ? g : null;
 
@@ -39,8 +47,7 @@ namespace CherryServer
             var g = new Grant
             {
                 Provider = provider, Account = string.IsNullOrEmpty(account) ? provider + "_user" + n : account,
-                Token = "tok" + n + Guid.NewGuid().ToString("N").Substring(0, 12), Secret = "sec" + Guid.NewGuid().ToString("N").Substring(0, 12),
-                Refresh = "ref" + n + Guid.NewGuid().ToString("N").Substring(0, 12), Uid = (20000 + n).ToString()
+                Token = "tok" + n + Hex(), Secret = "sec" + Hex(), Refresh = "ref" + n + Hex(), Uid = (20000 + n).ToString()
             };
             tokens[g.Token] = g;
             refreshes[g.Refresh] = g;

@@ -1,5 +1,5 @@
 // Stand-in for the backend's data: the seed (seed.json, embedded) plus everything clients post,
-// kept in memory, and the JSON shapes of the client's models (member names of its DataMembers).
+// kept in memory (and in the data folder, see Program.cs), and the JSON shapes of the client's models (member names of its DataMembers).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +13,7 @@ namespace CherryServer
     sealed class Section
     {
         public string Id, Type, Title, Description, Folder, Owner;
-        public bool Public, Recommend;
+        public bool Recommend;
         public int Order;
         public List<Tag> Tags = new List<Tag>();
         public List<Item> Items = new List<Item>(); // newest first
@@ -70,7 +70,10 @@ namespace CherryServer
         public int CatalogVersion = 1;
         long lastId = 100000;
 
-        public static long Now() => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        /// <summary>The time a kept request was first handled, while it is handled again at start.</summary>
+        public static long? Clock;
+
+        public static long Now() => Clock ?? DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         public long NextId() => ++lastId;
 
         public Store()
@@ -81,7 +84,6 @@ namespace CherryServer
             foreach (var n in seed["sections"].AsArray())
             {
                 var sec = AddSection((string)n["id"], (string)n["type"], (string)n["title"], (string)n["description"]);
-                sec.Public = (bool?)n["public"] == true;
                 sec.Recommend = (bool?)n["recommend"] == true;
                 sec.Folder = (string)n["folder"];
                 foreach (var t in n["tags"]?.AsArray() ?? new JsonArray())

@@ -5,7 +5,9 @@ cd "$(dirname "$0")/../.."
 dotnet build stubs/CherryServer/CherryServer.csproj -v q -nologo >/dev/null
 dotnet build stubs/PhoneHost/PhoneHost.csproj -v q -nologo >/dev/null
 fifo=$(mktemp -u); mkfifo "$fifo"; log=$(mktemp)
-dotnet stubs/CherryServer/bin/Debug/net10.0/CherryServer.dll <"$fifo" >"$log" 2>&1 &
+# the server keeps what clients change beside the app's isolated store, so both outlive a start
+data="${XDG_DATA_HOME:-$HOME/.local/share}/CherryServer"
+dotnet stubs/CherryServer/bin/Debug/net10.0/CherryServer.dll --data "$data" <"$fifo" >"$log" 2>&1 &
 server=$!
 exec 3>"$fifo"
 trap 'exec 3>&-; wait $server 2>/dev/null; rm -f "$fifo" "$log"' EXIT
