@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
 using CydaLin.Cherry.Controls;
+using CydaLin.Cherry.Framework.Utils;
 using CydaLin.Cherry.Phone;
 using CydaLin.Cherry.Phone.Helper;
 using CydaLin.Cherry.Service;
@@ -63,7 +64,7 @@ namespace CydaLin.Cherry.Tests
         }
 
         [Fact]
-        public void Register_SignOut_AndLogIn_BringTheAccountAndItsChannelsBack()
+        public void Register_SignOutAfterTheConfirm_AndLogIn_BringTheAccountAndItsChannelsBack()
         {
             var phone = TestPhone.StartThroughWizard();
             int channels = UserSectionHelper.Instance.UserSections.Count;
@@ -75,10 +76,14 @@ namespace CydaLin.Cherry.Tests
             Assert.Equal(nick, phone.Find<TextBlock>("lblUserName").Text);
             string id = App.Settings.Account.ID;
 
+            var messages = new MessageLog();
             phone.Tap("btnAccount");
+            messages.Dispose();
+            Assert.Equal(new[] { "退出登录" }, messages.Captions);
             Assert.False(App.Settings.IsLoggedOn);
             Assert.Empty(UserSectionHelper.Instance.UserSections);
             Assert.NotNull(phone.Find("lblWelcome"));
+            Assert.True(PersistData.GetValueOrDefault("IsEnterUserWizard", false));
 
             phone.Tap("btnAccount");
             TestPhone.LogIn(phone, email, "secret123");
@@ -111,15 +116,19 @@ namespace CydaLin.Cherry.Tests
         }
 
         [Fact]
-        public void SinaSignIn_LogsInAsTheWeiboAccount_WithItsChannel()
+        public void SinaSignIn_LogsInAsTheWeiboAccount_WithItsChannel_AndLeavesSinaBound()
         {
-            var phone = TestPhone.Start();
+            var phone = TestPhone.StartThroughWizard();
             phone.Tap("btnAccount");
             phone.Tap("btnSinaLogin");
-            Assert.True(phone.WaitFor(() => phone.Page is MainPage));
+            Assert.True(phone.WaitFor(() => phone.Page is MainPage && App.Settings.IsThirdPartyBind(ThirdPartyBindType.SinaWeibo)));
             Assert.True(App.Settings.IsLoggedOn);
             Assert.Equal(App.Settings.Account.ScreenName, phone.Find<TextBlock>("lblUserName").Text);
             Assert.Contains(UserSectionHelper.Instance.UserSections, s => s.SectionID == App.Settings.Account.SnsSectionID && s.SectionType == "4");
+
+            OpenArticle(phone);
+            Share(phone, "新浪微博");
+            Assert.IsType<SocialSharePage>(phone.Page);
         }
 
         [Fact]

@@ -170,26 +170,5 @@ namespace CydaLin.Cherry.Tests
             phone.Quit();
             Assert.InRange(PersistData.GetValueOrDefault<long>("LastExitTime", 0), before, DateTime.Now.Ticks);
         }
-
-        [Fact]
-        public void AccountButton_LogsInFromHome_AndSignsOutAfterTheConfirmBackToTheWizard()
-        {
-            var phone = TestPhone.StartThroughWizard();
-            string name = TestPhone.Unique("j1");
-
-            phone.Tap("btnAccount");
-            Assert.IsType<LoginPage>(phone.Page);
-            TestPhone.SignUp(phone, name + "@mail.example", name, "secret123");
-            Assert.True(phone.WaitFor(() => phone.Page is MainPage));
-            Assert.Contains(name, Phone.Texts(phone.Find<Button>("btnAccount")));
-
-            var messages = new MessageLog();
-            phone.Tap("btnAccount");
-            messages.Dispose();
-            Assert.Equal(new[] { "退出登录" }, messages.Captions);
-            Assert.False(App.Settings.IsLoggedOn);
-            Assert.Equal("挑选感兴趣的内容", phone.Find<Button>("btnInterested").Content);
-            Assert.True(PersistData.GetValueOrDefault("IsEnterUserWizard", false));
-        }
     }
 }

@@ -19,6 +19,7 @@ using CydaLin.Cherry.Phone.Helper;
 using CydaLin.Cherry.Controls;
 using Microsoft.Phone.Tasks;
 using System.Windows.Documents;
+using Image = System.Windows.Controls.Image;
 
 namespace CydaLin.Cherry.Phone.Controls
 {
@@ -39,11 +40,11 @@ namespace CydaLin.Cherry.Phone.Controls
         private MenuItem menuItemUnBind;
 
         private Border borderImage;
-        private System.Windows.Controls.Image imageAvatar;
+        private Image imageAvatar;
         private Line line;
 
         private Grid Root;
-        private System.Windows.Controls.Image imageBindItem;
+        private Image imageBindItem;
         private TextBlock lblBindTitle;
         private TextBlock lblBindState;
 

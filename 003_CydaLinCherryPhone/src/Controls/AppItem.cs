@@ -12,6 +12,7 @@ using CydaLin.Cherry.Service.Models;
 using CydaLin.Cherry.Service.Settings;
 using CydaLin.Cherry.Framework.Utils;
 using System.Windows.Media.Imaging;
+using Image = System.Windows.Controls.Image;
 
 namespace CydaLin.Cherry.Phone.Controls
 {
@@ -23,7 +24,7 @@ namespace CydaLin.Cherry.Phone.Controls
         #region UI
 
         private Grid Root;
-        private System.Windows.Controls.Image imageAvatar;
+        private Image imageAvatar;
         private TextBlock lblAppName;
         private TextBlock lblDescription;
         private Line line;
@@ -47,7 +48,7 @@ namespace CydaLin.Cherry.Phone.Controls
             Root.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(0, GridUnitType.Auto) });
             Root.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
 
-            imageAvatar = new System.Windows.Controls.Image()
+            imageAvatar = new Image()
             {
                 Width = 62,
                 Height = 62,

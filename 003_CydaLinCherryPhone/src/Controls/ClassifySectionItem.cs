@@ -10,6 +10,7 @@ using CydaLin.Cherry.Framework.Phone;
 using CydaLin.Cherry.Phone.Controls;
 using CydaLin.Cherry.Phone.Helper;
 using CydaLin.Cherry.Service.Models;
+using Image = System.Windows.Controls.Image;
 
 namespace CydaLin.Cherry.Phone.Controls
 {
@@ -28,8 +29,8 @@ namespace CydaLin.Cherry.Phone.Controls
         #region UI
 
         protected Canvas Root;
-        protected System.Windows.Controls.Image imageTip;
-        protected System.Windows.Controls.Image imageSection;
+        protected Image imageTip;
+        protected Image imageSection;
         protected TextBlock lblSectionTitle;
 
         /// <summary>
@@ -73,7 +74,7 @@ namespace CydaLin.Cherry.Phone.Controls
             CherryTiltEffect.SetIsTiltEnabled(canvas, true);
             canvas.Tap += new EventHandler<GestureEventArgs>(canvasContent_Tap);
 
-            imageSection = new System.Windows.Controls.Image()
+            imageSection = new Image()
             {
                 Width = 72,
                 Height = 72,
@@ -84,7 +85,7 @@ namespace CydaLin.Cherry.Phone.Controls
             // The white skin adds a divider image; other skins dim the section icon instead.
             if (App.Settings.IsWhiteSkin())
             {
-                imageTip = new System.Windows.Controls.Image()
+                imageTip = new Image()
                 {
                     Width = 480,
                     HorizontalAlignment = HorizontalAlignment.Center,

@@ -9,6 +9,7 @@ using CydaLin.Cherry.Phone.Helper;
 using System.Windows.Media.Imaging;
 using Microsoft.Phone.Shell;
 using System.Windows.Controls.Primitives;
+using Image = System.Windows.Controls.Image;
 
 namespace CydaLin.Cherry.Phone.Controls
 {
@@ -22,12 +23,12 @@ namespace CydaLin.Cherry.Phone.Controls
         private Grid Root;
 
         private StackPanel spRefresh;
-        private System.Windows.Controls.Image imageRefreshArrow;
+        private Image imageRefreshArrow;
         private TextBlock lblRefreshTip;
         
         private Grid gridComment;
         private Border borderAvatar;
-        private System.Windows.Controls.Image imageAvatar;
+        private Image imageAvatar;
         private TextBlock lblName;
         private TextBlock lblTime;       
         private TextBlock lblContent;
@@ -118,7 +119,7 @@ namespace CydaLin.Cherry.Phone.Controls
                 Margin = new Thickness(0,-45,0,10)
             };
 
-            imageRefreshArrow = new System.Windows.Controls.Image()
+            imageRefreshArrow = new Image()
             {
                 Width = 36,
                 Height = 36,

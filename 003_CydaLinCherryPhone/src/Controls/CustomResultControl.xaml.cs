@@ -41,7 +41,7 @@ namespace CydaLin.Cherry.Phone.Controls
             // The keyword is URL-encoded before it goes into the request bundle.
             UserDefinedBundle bundle = new UserDefinedBundle()
             {
-                Keyword = System.Net.HttpUtility.UrlEncode(keyword),
+                Keyword = HttpUtility.UrlEncode(keyword),
                 SectionID = sectionID,
                 Type = type,
                 Page = page,

@@ -6,6 +6,7 @@ using System.Windows.Shapes;
 using CydaLin.Cherry.Service.Models;
 using System.Windows.Media.Imaging;
 using CydaLin.Cherry.Service.Settings;
+using Image = System.Windows.Controls.Image;
 
 namespace CydaLin.Cherry.Phone.Controls
 {
@@ -35,7 +36,7 @@ namespace CydaLin.Cherry.Phone.Controls
             };
 
             // This small dialog-tail image sits above the bordered box.
-            System.Windows.Controls.Image imageDot = new System.Windows.Controls.Image()
+            Image imageDot = new Image()
             {
                 HorizontalAlignment = HorizontalAlignment.Left,
                 Width = 13,

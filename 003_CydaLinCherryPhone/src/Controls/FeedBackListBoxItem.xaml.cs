@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using CydaLin.Cherry.Service.Models;
 using System.Windows.Media.Imaging;
+using Image = System.Windows.Controls.Image;
 
 namespace CydaLin.Cherry.Phone.Controls
 {
@@ -51,19 +52,19 @@ namespace CydaLin.Cherry.Phone.Controls
         private Grid Root;
         
         private StackPanel spRefresh;
-        private System.Windows.Controls.Image imageRefreshArrow;
+        private Image imageRefreshArrow;
         private TextBlock lblRefreshTip;
 
         private StackPanel spRootContent;
         private Border borderImage;
-        private System.Windows.Controls.Image imageAvatar;
+        private Image imageAvatar;
         private StackPanel spContent;
         private TextBlock lblTime;
         private TextBlock lblFeedbackContent;
         private TextBlock lblTips_0;
         private StackPanel spTip;
         private TextBlock lblTips;
-        private System.Windows.Controls.Image imageTip;
+        private Image imageTip;
 
 
 
@@ -116,7 +117,7 @@ namespace CydaLin.Cherry.Phone.Controls
                 Margin = new Thickness(0, -75, 0, 0),
             };
 
-            this.imageRefreshArrow = new System.Windows.Controls.Image()
+            this.imageRefreshArrow = new Image()
             {
                 Width = 36,
                 Height = 36,

@@ -7,6 +7,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using CydaLin.Cherry.Service.Models;
 using System.Windows.Media.Imaging;
+using Image = System.Windows.Controls.Image;
 
 namespace CydaLin.Cherry.Phone.Controls
 {
@@ -19,11 +20,11 @@ namespace CydaLin.Cherry.Phone.Controls
 
         #region Views
         StackPanel Root;
-        System.Windows.Controls.Image imageUpLine;
-        System.Windows.Controls.Image imageDowmLine;
-        System.Windows.Controls.Image imageFolder;
+        Image imageUpLine;
+        Image imageDowmLine;
+        Image imageFolder;
         TextBlock lblFolderTitle;
-        System.Windows.Controls.Image imageArrow;
+        Image imageArrow;
         Line line;
         #endregion
 
@@ -43,7 +44,7 @@ namespace CydaLin.Cherry.Phone.Controls
             {
                 if (isWhiteSkin)
                 {
-                    imageUpLine = new System.Windows.Controls.Image()
+                    imageUpLine = new Image()
                     {
                         Opacity=0.5,
                         Height=10,
@@ -60,7 +61,7 @@ namespace CydaLin.Cherry.Phone.Controls
                 Margin=new Thickness(24,0,0,0),
                 Orientation=Orientation.Horizontal,
             };
-            imageFolder = new System.Windows.Controls.Image()
+            imageFolder = new Image()
             {
                 Width=48,
                 Height=48,
@@ -74,7 +75,7 @@ namespace CydaLin.Cherry.Phone.Controls
                 VerticalAlignment=VerticalAlignment.Center,
                 Foreground=Application.Current.Resources["CherryMiddleBlackBrush"] as SolidColorBrush,
             };
-            imageArrow = new System.Windows.Controls.Image()
+            imageArrow = new Image()
             {
                 Width=24,
                 Height=24,
@@ -91,7 +92,7 @@ namespace CydaLin.Cherry.Phone.Controls
             {
                 if (Data.IsLastItem)
                 {
-                    imageDowmLine = new System.Windows.Controls.Image()
+                    imageDowmLine = new Image()
                     {
                         Height=1,
                         HorizontalAlignment=HorizontalAlignment.Center,

@@ -5,6 +5,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using CydaLin.Cherry.Service.Models;
+using Image = System.Windows.Controls.Image;
 
 
 namespace CydaLin.Cherry.Phone.Controls
@@ -16,9 +17,9 @@ namespace CydaLin.Cherry.Phone.Controls
     {
         #region 视图
         Grid Root;
-        System.Windows.Controls.Image imageBg;
-        System.Windows.Controls.Image imageSection;
-        System.Windows.Controls.Image imageSelect;
+        Image imageBg;
+        Image imageSection;
+        Image imageSelect;
 
         TextBlock lblTitle;
         #endregion
@@ -34,14 +35,14 @@ namespace CydaLin.Cherry.Phone.Controls
             };
             // A tap anywhere on the tile toggles selection.
             Root.Tap += Root_Tap;
-            imageBg = new System.Windows.Controls.Image()
+            imageBg = new Image()
             {
                 Width = 99,
                 Height = 99,
                 HorizontalAlignment = HorizontalAlignment.Center,
                 VerticalAlignment = VerticalAlignment.Top,
             };
-            imageSection = new System.Windows.Controls.Image()
+            imageSection = new Image()
             {
                 Width = 73,
                 Height = 73,
@@ -49,7 +50,7 @@ namespace CydaLin.Cherry.Phone.Controls
                 VerticalAlignment = VerticalAlignment.Top,
                 HorizontalAlignment = HorizontalAlignment.Center,
             };
-            imageSelect = new System.Windows.Controls.Image()
+            imageSelect = new Image()
             {
                 Width = 28,
                 Height = 28,

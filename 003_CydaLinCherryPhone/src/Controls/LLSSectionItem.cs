@@ -10,6 +10,7 @@ using CydaLin.Cherry.Framework.Utils;
 using CydaLin.Cherry.Service.Models;
 using System.Linq;
 using Microsoft.Phone.Controls;
+using Image = System.Windows.Controls.Image;
 
 namespace CydaLin.Cherry.Phone.Controls
 {
@@ -27,7 +28,7 @@ namespace CydaLin.Cherry.Phone.Controls
         private StackPanel Root;
 
         private Border borderSectionSmall;
-        private System.Windows.Controls.Image imageSectionSmall;
+        private Image imageSectionSmall;
         private TextBlock lblSectionTitle;
 
         public LLSSectionItem()
@@ -59,7 +60,7 @@ namespace CydaLin.Cherry.Phone.Controls
                 BorderThickness = new Thickness(1)
             };
 
-            imageSectionSmall = new System.Windows.Controls.Image()
+            imageSectionSmall = new Image()
             {
                 Width = 72,
                 Height = 72,
@@ -215,7 +216,7 @@ namespace CydaLin.Cherry.Phone.Controls
             LoadImages();
         }
 
-        private bool IsVisible(System.Windows.Controls.Image image)
+        private bool IsVisible(Image image)
         {
             // Position of the image relative to the list. It counts as visible when any part lies
             // between 0 and the page height; for example, a top of -50 with height 72 ends at 22,

@@ -13,6 +13,7 @@ using System;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using CydaLin.Cherry.Phone.Helper;
+using Image = System.Windows.Controls.Image;
 
 namespace CydaLin.Cherry.Phone.Controls
 {
@@ -26,12 +27,12 @@ namespace CydaLin.Cherry.Phone.Controls
         protected StackPanel Root;
 
         protected Canvas canvasContent;
-        protected System.Windows.Controls.Image imageTip;
-        protected System.Windows.Controls.Image imageSection;
+        protected Image imageTip;
+        protected Image imageSection;
 
         private Border borderTitle;
         protected TextBlock lblSectionTitle;
-        protected System.Windows.Controls.Image imageSectionState;
+        protected Image imageSectionState;
 
 
         protected override void BuildUI()
@@ -62,7 +63,7 @@ namespace CydaLin.Cherry.Phone.Controls
 
             cav.Tap += canvasContent_Tap;
 
-            imageSection = new System.Windows.Controls.Image()
+            imageSection = new Image()
             {
                 Width = 72,
                 Height = 72,
@@ -73,7 +74,7 @@ namespace CydaLin.Cherry.Phone.Controls
 
             if (App.Settings.IsWhiteSkin())
             {
-                imageTip = new System.Windows.Controls.Image()
+                imageTip = new Image()
                 {
                     Width = 432,
                     Height = 1,
@@ -112,7 +113,7 @@ namespace CydaLin.Cherry.Phone.Controls
 
             borderTitle.Child = lblSectionTitle;
 
-            imageSectionState = new System.Windows.Controls.Image()
+            imageSectionState = new Image()
             {
                 Width = 36,
                 Height = 36,
@@ -245,7 +246,7 @@ namespace CydaLin.Cherry.Phone.Controls
             bindingSectionSelectState.Mode = BindingMode.OneWay;
             bindingSectionSelectState.Converter = new IsSelectToImageConverter();
 
-            imageSectionState.SetBinding(System.Windows.Controls.Image.SourceProperty, bindingSectionSelectState);
+            imageSectionState.SetBinding(Image.SourceProperty, bindingSectionSelectState);
         }
 
         protected virtual void UpdateBg()

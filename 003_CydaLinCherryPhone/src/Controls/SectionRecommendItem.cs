@@ -21,6 +21,7 @@ using CydaLin.Cherry.Phone.Converters;
 using CydaLin.Cherry.Phone.Helper;
 using CydaLin.Cherry.Service;
 using CydaLin.Cherry.Service.Models;
+using Image = System.Windows.Controls.Image;
 
 namespace CydaLin.Cherry.Phone.Controls
 {
@@ -47,14 +48,14 @@ namespace CydaLin.Cherry.Phone.Controls
         private StackPanel Root;
 
         private Canvas canvasContent;
-        private System.Windows.Controls.Image imageTip;
-        private System.Windows.Controls.Image imageSection;
+        private Image imageTip;
+        private Image imageSection;
         private TextBlock lblSectionTitle;
-        private System.Windows.Controls.Image imageSectionState;
+        private Image imageSectionState;
 
         private Canvas canvasHeader;
-        private System.Windows.Controls.Image imageNew;
-        private System.Windows.Controls.Image imageOld;
+        private Image imageNew;
+        private Image imageOld;
         private List<Ellipse> ellipses;
         #endregion
 
@@ -119,14 +120,14 @@ namespace CydaLin.Cherry.Phone.Controls
 
             // imageOld is the incoming picture and fades from 0 to 1, while imageNew holds the
             // current picture and fades out; after each fade the two swap roles.
-            imageOld = new System.Windows.Controls.Image
+            imageOld = new Image
             {
                 Width = 480,
                 Height = 168,
                 Stretch = Stretch.UniformToFill
             };
 
-            imageNew = new System.Windows.Controls.Image
+            imageNew = new Image
             {
                 Width = 480,
                 Height = 168,
@@ -155,7 +156,7 @@ namespace CydaLin.Cherry.Phone.Controls
             CherryTiltEffect.SetIsTiltEnabled(canvasContent, true);
             canvasContent.Tap += new EventHandler<GestureEventArgs>(canvasContent_Tap);
 
-            imageSection = new System.Windows.Controls.Image
+            imageSection = new Image
             {
                 Width = 72,
                 Height = 72
@@ -167,7 +168,7 @@ namespace CydaLin.Cherry.Phone.Controls
             // opacity instead.
             if (App.Settings.IsWhiteSkin())
             {
-                imageTip = new System.Windows.Controls.Image
+                imageTip = new Image
                 {
                     Width = 432,
                     Height = 1,
@@ -192,7 +193,7 @@ namespace CydaLin.Cherry.Phone.Controls
             Canvas.SetLeft(lblSectionTitle, 112);
             Canvas.SetTop(lblSectionTitle, 30);
 
-            imageSectionState = new System.Windows.Controls.Image
+            imageSectionState = new Image
             {
                 Width = 36,
                 Height = 36,
@@ -580,7 +581,7 @@ namespace CydaLin.Cherry.Phone.Controls
                 Mode = BindingMode.OneWay,
                 Converter = new IsSelectToImageConverter()
             };
-            imageSectionState.SetBinding(System.Windows.Controls.Image.SourceProperty, binding);
+            imageSectionState.SetBinding(Image.SourceProperty, binding);
         }
 
 

@@ -10,6 +10,7 @@ using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
 using CydaLin.Cherry.Phone.Converters;
 using CydaLin.Cherry.Service.Models;
+using Image = System.Windows.Controls.Image;
 
 namespace CydaLin.Cherry.Phone.Controls
 {
@@ -19,7 +20,7 @@ namespace CydaLin.Cherry.Phone.Controls
 
 		private StackPanel spRefresh;
 
-		private System.Windows.Controls.Image imageRefreshArrow;
+		private Image imageRefreshArrow;
 
 		private TextBlock lblRefreshTip;
 
@@ -29,7 +30,7 @@ namespace CydaLin.Cherry.Phone.Controls
 
 		private StackPanel spAvatar;
 
-		private System.Windows.Controls.Image imageAvatar;
+		private Image imageAvatar;
 
 		private TextBlock lblUserName;
 
@@ -39,7 +40,7 @@ namespace CydaLin.Cherry.Phone.Controls
 
 		private TextBlock lblTitle;
 
-		private System.Windows.Controls.Image image;
+		private Image image;
 
 		private Line line;
 
@@ -83,12 +84,12 @@ namespace CydaLin.Cherry.Phone.Controls
 			// comes into view when the list is pulled past its top.
 			stackPanel3.Margin = new Thickness(0.0, -75.0, 0.0, 0.0);
 			StackPanel stackPanel4 = stackPanel3;
-			imageRefreshArrow = new System.Windows.Controls.Image();
+			imageRefreshArrow = new Image();
 			imageRefreshArrow.Width = 36.0;
 			imageRefreshArrow.Height = 36.0;
 			imageRefreshArrow.Margin = new Thickness(0.0, 0.0, 12.0, 0.0);
 			imageRefreshArrow.Source = new BitmapImage(new Uri("/Assets/Images/Generic/upA.png", UriKind.Relative));
-			System.Windows.Controls.Image element = imageRefreshArrow;
+			Image element = imageRefreshArrow;
 			lblRefreshTip = new TextBlock();
 			lblRefreshTip.FontSize = (double)Application.Current.Resources["CherryExtraNormalFontSize"];
 			lblRefreshTip.Foreground = (Application.Current.Resources["CherryRefreshPanelForground"] as SolidColorBrush);

@@ -12,6 +12,7 @@ using CydaLin.Cherry.Framework.Phone;
 using CydaLin.Cherry.Service;
 using CydaLin.Cherry.Service.Models;
 using System.Windows.Media.Imaging;
+using Image = System.Windows.Controls.Image;
 
 namespace CydaLin.Cherry.Phone.Controls
 {
@@ -26,15 +27,15 @@ namespace CydaLin.Cherry.Phone.Controls
 
         Grid Root;
         StackPanel spRefresh;
-        System.Windows.Controls.Image imageRefreshArrow;
+        Image imageRefreshArrow;
         TextBlock lblRefreshTip;
         
         Grid gridContent;
         TextBlock lblTitle;
         TextBlock lblUserName;
-        protected System.Windows.Controls.Image imageTopic;
+        protected Image imageTopic;
         Border borderImage;
-        System.Windows.Controls.Image imageCover;
+        Image imageCover;
         #endregion
 
         bool showImage;
@@ -167,7 +168,7 @@ namespace CydaLin.Cherry.Phone.Controls
             // The negative top margin lifts the panel 75 units above its row, so it shows above
             // the list while the user pulls down.
             panel.Margin = new Thickness(0, -75, 0, 0);
-            imageRefreshArrow = new System.Windows.Controls.Image()
+            imageRefreshArrow = new Image()
             {
                 Width = 36,
                 Height = 36,
@@ -234,7 +235,7 @@ namespace CydaLin.Cherry.Phone.Controls
             Grid.SetRow(lblUserName, 1);
             Grid.SetColumn(lblUserName, 0);
 
-            imageTopic = new System.Windows.Controls.Image()
+            imageTopic = new Image()
             {
                 Width = 40,
                 Height = 18,
@@ -254,7 +255,7 @@ namespace CydaLin.Cherry.Phone.Controls
                 HorizontalAlignment = HorizontalAlignment.Right,
                 VerticalAlignment = VerticalAlignment.Top,
             };
-            imageCover = new System.Windows.Controls.Image()
+            imageCover = new Image()
             {
                 VerticalAlignment= VerticalAlignment.Center,
                 HorizontalAlignment= HorizontalAlignment.Center,

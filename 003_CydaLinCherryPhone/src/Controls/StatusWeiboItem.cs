@@ -10,6 +10,7 @@ using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
 using CydaLin.Cherry.Phone.Converters;
 using CydaLin.Cherry.Service.Models;
+using Image = System.Windows.Controls.Image;
 
 namespace CydaLin.Cherry.Phone.Controls
 {
@@ -23,7 +24,7 @@ namespace CydaLin.Cherry.Phone.Controls
 
 		private StackPanel spRefresh;
 
-		private System.Windows.Controls.Image imageRefreshArrow;
+		private Image imageRefreshArrow;
 
 		private TextBlock lblRefreshTip;
 
@@ -33,7 +34,7 @@ namespace CydaLin.Cherry.Phone.Controls
 
 		private Border borderAvatar;
 
-		private System.Windows.Controls.Image imageAvatar;
+		private Image imageAvatar;
 
 		private TextBlock lblUserName;
 
@@ -45,9 +46,9 @@ namespace CydaLin.Cherry.Phone.Controls
 
 		private TextBlock lblRetweetedContent;
 
-		private System.Windows.Controls.Image imageRetweeted;
+		private Image imageRetweeted;
 
-		private System.Windows.Controls.Image image;
+		private Image image;
 
 		private Line line;
 
@@ -97,12 +98,12 @@ namespace CydaLin.Cherry.Phone.Controls
 			StackPanel stackPanel3 = stackPanel2;
 			stackPanel3.Margin = new Thickness(0.0, -75.0, 0.0, 0.0);
 			StackPanel stackPanel4 = stackPanel3;
-			imageRefreshArrow = new System.Windows.Controls.Image();
+			imageRefreshArrow = new Image();
 			imageRefreshArrow.Width = 36.0;
 			imageRefreshArrow.Height = 36.0;
 			imageRefreshArrow.Margin = new Thickness(0.0, 0.0, 12.0, 0.0);
 			imageRefreshArrow.Source = new BitmapImage(new Uri("/Assets/Images/Generic/upA.png", UriKind.Relative));
-			System.Windows.Controls.Image element = imageRefreshArrow;
+			Image element = imageRefreshArrow;
 			lblRefreshTip = new TextBlock();
 			lblRefreshTip.FontSize = (double)Application.Current.Resources["CherryExtraNormalFontSize"];
 			lblRefreshTip.Foreground = (Application.Current.Resources["CherryRefreshPanelForground"] as SolidColorBrush);
@@ -143,9 +144,9 @@ namespace CydaLin.Cherry.Phone.Controls
 			borderAvatar.BorderBrush = (Application.Current.Resources["CherryDefaultBorderBrush"] as SolidColorBrush);
 			Grid element = grid3;
 			Border element2 = borderAvatar;
-			imageAvatar = new System.Windows.Controls.Image();
+			imageAvatar = new Image();
 			borderAvatar.Child = imageAvatar;
-			System.Windows.Controls.Image element3 = imageAvatar;
+			Image element3 = imageAvatar;
 			lblUserName = new TextBlock();
 			lblUserName.Margin = new Thickness(12.0, 0.0, 0.0, 0.0);
 			lblUserName.VerticalAlignment = VerticalAlignment.Center;
@@ -183,7 +184,7 @@ namespace CydaLin.Cherry.Phone.Controls
 			lblRetweetedContent.FontSize = (double)Application.Current.Resources["CherryMiddleFontSize"];
 			lblRetweetedContent.TextWrapping = TextWrapping.Wrap;
 			lblRetweetedContent.LineHeight = 36.0;
-			imageRetweeted = new System.Windows.Controls.Image();
+			imageRetweeted = new Image();
 			imageRetweeted.MaxHeight = 120.0;
 			imageRetweeted.MaxWidth = 120.0;
 			imageRetweeted.Stretch = Stretch.Uniform;
@@ -191,7 +192,7 @@ namespace CydaLin.Cherry.Phone.Controls
 			imageRetweeted.HorizontalAlignment = HorizontalAlignment.Left;
 			spRetweeted.Children.Add(lblRetweetedContent);
 			spRetweeted.Children.Add(imageRetweeted);
-			image = new System.Windows.Controls.Image();
+			image = new Image();
 			image.MaxHeight = 120.0;
 			image.MaxWidth = 120.0;
 			image.Margin = new Thickness(54.0, 12.0, 0.0, 0.0);

@@ -10,6 +10,7 @@ using System.Windows.Media.Imaging;
 using CydaLin.Cherry.Service.Models;
 using CydaLin.Cherry.Service;
 using CydaLin.Cherry.Framework.Phone;
+using Image = System.Windows.Controls.Image;
 
 namespace CydaLin.Cherry.Phone.Controls
 {
@@ -90,7 +91,7 @@ namespace CydaLin.Cherry.Phone.Controls
         /// reads that local file and gets no StoreUrl, so nothing is written back. On a miss it
         /// downloads a resized image for the content width and stores it at the same path.
         /// </summary>
-        private void LoadImage(string url, System.Windows.Controls.Image image)
+        private void LoadImage(string url, Image image)
         {
             ImageTask task = new ImageTask();
             task.State = image;
@@ -117,7 +118,7 @@ namespace CydaLin.Cherry.Phone.Controls
         /// </summary>
         void task_Complated(object sender, DLoadComplateEventArgs e)
         {
-            System.Windows.Controls.Image image = (sender as ImageTask).State as System.Windows.Controls.Image;
+            Image image = (sender as ImageTask).State as Image;
             if (image.Equals(imageStatus))
             {
                 imageStatus.Source = e.DLoadSource;
@@ -145,12 +146,12 @@ namespace CydaLin.Cherry.Phone.Controls
 
         private void image_ManipulationStarted(object sender, ManipulationStartedEventArgs e)
         {
-            (sender as System.Windows.Controls.Image).Opacity = 0.8;
+            (sender as Image).Opacity = 0.8;
         }
 
         private void image_ManipulationCompleted(object sender, ManipulationCompletedEventArgs e)
         {
-            (sender as System.Windows.Controls.Image).Opacity = 1;
+            (sender as Image).Opacity = 1;
         }
     }
 }

@@ -138,7 +138,7 @@ namespace CydaLin.Cherry.Phone.Helper
                 if (value != null)
                 {
                     text = value.Replace("\n", "").Replace("\r", "").Replace("’", "'").Replace("‘", "'");
-                    text = System.Net.HttpUtility.HtmlDecode(text);
+                    text = HttpUtility.HtmlDecode(text);
                 }
                 else
                 {

@@ -294,7 +294,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
                 SectionID = id,
                 SectionType = type,
                 StatusID = App.Session.CurrentStatus.ID,
-                Status = System.Net.HttpUtility.UrlEncode(content)
+                Status = HttpUtility.UrlEncode(content)
             };
 
             SendCommentHttpTask sendCommentHttpTask = new SendCommentHttpTask(sendCommentBundle);

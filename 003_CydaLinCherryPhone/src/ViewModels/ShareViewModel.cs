@@ -876,7 +876,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
         {
             // The content is URL-encoded here, before it goes into the bundle; the 140-character
             // limit in IsShareContentOK applies to the text before encoding.
-            string status = System.Net.HttpUtility.UrlEncode(this.ShareContent);
+            string status = HttpUtility.UrlEncode(this.ShareContent);
             string picurl = this.IsShareImage ? this.ShareImageUrl : string.Empty; //图片，可选
             var task = new SocialShareHttpTask(new SocialShareBundle
                 {
@@ -932,7 +932,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
         private void DouBanBroadcastShare()
         {
             // Same encoding as SocialShare; DouBan takes the bind item's AccessToken as Secret.
-            string status = System.Net.HttpUtility.UrlEncode(this.ShareContent);
+            string status = HttpUtility.UrlEncode(this.ShareContent);
             string picurl = this.IsShareImage ? this.ShareImageUrl : string.Empty; //图片，可选
             var bindItem = CurrentBindItem as DouBanBroadcastBindItem;
 
