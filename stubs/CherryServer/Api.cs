@@ -330,21 +330,21 @@ namespace CherryServer
                 return Reply.Text("null");
             if (!merge && q["sectionversion"] == synced.Version.ToString())
                 return Reply.Json(O("sectionversion", synced.Version.ToString(), "data", new List<object>()));
-            return Reply.Json(O("sectionversion", synced.Version.ToString(), "data",
-                Tree(synced, null, (x, type) => { var d = LiteJson(x); d["sectiontype"] = type; return d; }, "SubSection", c => O("data", c))));
+            return Reply.Json(O("sectionversion", synced.Version.ToString(), "data", Tree(synced, null)));
         }
 
         /// <summary>The stored list as a tree: entries whose parentid names another entry nest under it.</summary>
-        List<Dictionary<string, object>> Tree(Synced list, string parent, Func<Section, string, Dictionary<string, object>> json, string member, Func<List<Dictionary<string, object>>, object> wrap)
+        List<Dictionary<string, object>> Tree(Synced list, string parent)
         {
             bool top(string[] e) => string.IsNullOrEmpty(e[2]) || e[2] == "0" || !list.List.Any(o => o[0] == e[2]);
             var result = new List<Dictionary<string, object>>();
             foreach (var e in list.List.Where(e => parent == null ? top(e) : e[2] == parent && e[0] != parent))
             {
-                var d = json(Find(e[0]) ?? new Section { Id = e[0], Type = e[1], Title = s.Folders.FirstOrDefault(f => f[0] == e[0])?[1] ?? e[0], Description = "" }, e[1]);
-                var children = parent == null ? Tree(list, e[0], json, member, wrap) : new List<Dictionary<string, object>>();
+                var d = LiteJson(Find(e[0]) ?? new Section { Id = e[0], Type = e[1], Title = s.Folders.FirstOrDefault(f => f[0] == e[0])?[1] ?? e[0], Description = "" });
+                d["sectiontype"] = e[1];
+                var children = parent == null ? Tree(list, e[0]) : new List<Dictionary<string, object>>();
                 if (children.Count > 0)
-                    d[member] = wrap(children);
+                    d["SubSection"] = O("data", children);
                 result.Add(d);
             }
             return result;

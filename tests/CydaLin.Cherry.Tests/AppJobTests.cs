@@ -79,9 +79,7 @@ namespace CydaLin.Cherry.Tests
             Assert.Equal("挑选感兴趣的内容", phone.Find<Button>("btnInterested").Content);
 
             // the account's news channels are tiles; only picture and external channels are not
-            phone.Tap("btnLogin");
-            TestPhone.LogIn(phone, "reader", "cherry");
-            Assert.True(phone.WaitFor(() => phone.Page is MainPage && UserSectionHelper.Instance.UserSections.Count > 1));
+            TestPhone.LogInAsReader(phone);
             Assert.Equal(new[] { "国内新闻", "体育快报", "科技", "每日美图" }, Tiles(phone));
         }
 

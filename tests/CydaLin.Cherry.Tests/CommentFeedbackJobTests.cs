@@ -138,9 +138,7 @@ namespace CydaLin.Cherry.Tests
         public void SentFeedbackHeadsTheListAndComesBackFromTheServer_AndAThreadShowsItsReplies()
         {
             var phone = TestPhone.Start();
-            phone.Tap("btnLogin");
-            TestPhone.LogIn(phone, "reader", "cherry");
-            Assert.True(phone.WaitFor(() => phone.Page is MainPage));
+            TestPhone.LogInAsReader(phone);
             ListBox list = OpenFeedback(phone);
             phone.Tap("新反馈");
             string text = TestPhone.Unique("希望能调整正文行距");

@@ -53,14 +53,11 @@ namespace CydaLin.Cherry.Tests
             ((ApplicationBarMenuItem)phone.Find(appBarText)).PerformClick();
         }
 
-        /// <summary>First run, signing in from the wizard to the seeded account, whose channels (a group among them) come down.</summary>
+        /// <summary>First run, signed in from the wizard to the seeded account.</summary>
         static Phone StartLoggedIn()
         {
             var phone = TestPhone.Start();
-            phone.Tap("btnLogin");
-            TestPhone.LogIn(phone, "reader", "cherry");
-            Assert.True(phone.WaitFor(() => UserSectionHelper.Instance.UserSections != null
-                && UserSectionHelper.Instance.UserSections.Any(x => x.SubSections != null)));
+            TestPhone.LogInAsReader(phone);
             return phone;
         }
 

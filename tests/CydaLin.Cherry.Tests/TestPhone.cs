@@ -2,7 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
+using System.Linq;
 using CydaLin.Cherry.Controls;
+using CydaLin.Cherry.Phone;
+using CydaLin.Cherry.Phone.Helper;
+using Xunit;
 
 namespace CydaLin.Cherry.Tests
 {
@@ -26,6 +30,15 @@ namespace CydaLin.Cherry.Tests
             foreach (int i in toggled) phone.Tap("interestedItem#" + i);
             phone.Tap("btnComplete");
             return phone;
+        }
+
+        /// <summary>From the wizard, signing in to the seeded account, whose channels (a group among them) come down and show at home.</summary>
+        public static void LogInAsReader(Phone phone)
+        {
+            phone.Tap("btnLogin");
+            LogIn(phone, "reader", "cherry");
+            Assert.True(phone.WaitFor(() => phone.Page is MainPage && UserSectionHelper.Instance.UserSections != null
+                && UserSectionHelper.Instance.UserSections.Any(x => x.SubSections != null)));
         }
 
         /// <summary>Opens a channel as its pinned tile does (the id is the identity's last part); its list.</summary>
