@@ -265,8 +265,16 @@ namespace CherryServer
         public readonly string Method, Host, Path, Url, Body;
 
         public Req(HttpListenerRequest r)
-            : this(r.HttpMethod, r.RawUrl, r.Headers["Host"], r.HasEntityBody ? new StreamReader(r.InputStream, r.ContentEncoding ?? Encoding.UTF8).ReadToEnd() : null)
+            : this(r.HttpMethod, r.RawUrl, r.Headers["Host"], BodyOf(r))
         {
+        }
+
+        static string BodyOf(HttpListenerRequest r)
+        {
+            if (!r.HasEntityBody)
+                return null;
+            using (var reader = new StreamReader(r.InputStream, r.ContentEncoding ?? Encoding.UTF8))
+                return reader.ReadToEnd();
         }
 
         public Req(string method, string url, string host, string body)
