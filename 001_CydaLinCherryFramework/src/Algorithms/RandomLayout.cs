@@ -39,7 +39,6 @@ namespace CydaLin.Cherry.Framework.Algorithms
             int seq;
             int j;
             Guid newGuid;
-            DateTime t;
             int i;
 
             switch (orientation)
@@ -65,11 +64,8 @@ namespace CydaLin.Cherry.Framework.Algorithms
                     // with it, so points come out row by row.
                     foreach (double y in ty)
                     {
-                        t = DateTime.Now;
-                        // The seed comes from the low 32 bits of the clock ticks, shifted left one
-                        // bit and then inverted. Example: low bits 5 give 5 << 1 = 10 and ~10 =
-                        // -11.
-                        int r = ~((int)t.Ticks << 1);
+                        // The seed comes from a fresh Guid hash, so each row gets its own seed.
+                        int r = System.Guid.NewGuid().GetHashCode();
                         j = new Random(r).Next(xSet.Count);
                         seq = 0;
                         foreach (var xx in xSet)
@@ -106,7 +102,7 @@ namespace CydaLin.Cherry.Framework.Algorithms
 
                     foreach (double x in tx)
                     {
-                        int r = ~((int)DateTime.Now.Ticks << 1);
+                        int r = System.Guid.NewGuid().GetHashCode();
                         i = new Random(r).Next(ySet.Count);
                         seq = 0;
                         foreach (var yy in ySet)
@@ -173,6 +169,8 @@ namespace CydaLin.Cherry.Framework.Algorithms
             {
                 FrameworkElement container = itemsControl
                     .ItemContainerGenerator.ContainerFromIndex(i) as FrameworkElement;
+                if (container == null)
+                    continue;
 
                 // X is the width and Y is the height.
                 container.Width = points[i].X;
