@@ -24,10 +24,12 @@ namespace CydaLin.Cherry.Framework
         public ApplicationFrameNavigationService(PhoneApplicationFrame frame)
         {
             this.frame = frame;
-            // Both handlers keep isNavigating in step with the frame, and Navigate and GoBack are
+            // These handlers keep isNavigating in step with the frame, and Navigate and GoBack are
             // refused while it is set.
             this.frame.Navigating += frame_Navigating;
             this.frame.Navigated += frame_Navigated;
+            this.frame.NavigationFailed += (s, e) => isNavigating = false;
+            this.frame.NavigationStopped += (s, e) => isNavigating = false;
         }
 
         /// <summary>

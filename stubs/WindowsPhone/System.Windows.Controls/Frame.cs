@@ -31,6 +31,7 @@ namespace System.Windows.Controls
         public event NavigatedEventHandler Navigated;
         public event NavigatingCancelEventHandler Navigating;
         public event NavigationFailedEventHandler NavigationFailed;
+        public event NavigationStoppedEventHandler NavigationStopped;
 
         public bool Navigate(Uri source)
         {
@@ -67,6 +68,11 @@ namespace System.Windows.Controls
         internal void RaiseNavigationFailed(NavigationFailedEventArgs e)
         {
             if (NavigationFailed != null) NavigationFailed(this, e);
+        }
+
+        internal void RaiseNavigationStopped(NavigationEventArgs e)
+        {
+            if (NavigationStopped != null) NavigationStopped(this, e);
         }
     }
 }

@@ -9,6 +9,7 @@ namespace System.Windows.Navigation
     public delegate void NavigatedEventHandler(object sender, NavigationEventArgs e);
     public delegate void NavigatingCancelEventHandler(object sender, NavigatingCancelEventArgs e);
     public delegate void NavigationFailedEventHandler(object sender, NavigationFailedEventArgs e);
+    public delegate void NavigationStoppedEventHandler(object sender, NavigationEventArgs e);
 
     public class NavigationEventArgs : EventArgs
     {

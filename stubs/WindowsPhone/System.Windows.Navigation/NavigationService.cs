@@ -48,7 +48,12 @@ namespace System.Windows.Navigation
             int ticket = ++pending;
             frame.Dispatcher.BeginInvoke(() =>
             {
-                if (ticket != pending) return;
+                // a newer navigation stops this one, as on the phone
+                if (ticket != pending)
+                {
+                    frame.RaiseNavigationStopped(new NavigationEventArgs(null, source));
+                    return;
+                }
                 Type t = PageType(source);
                 if (t == null)
                 {
