@@ -61,7 +61,7 @@ namespace CydaLin.Cherry.Framework.Configuration
                 {
                     // Every element named appSetting is read at any depth; a repeated key keeps
                     // the last value.
-                    if ( reader.Name == "appSetting" )
+                    if ( reader.NodeType == XmlNodeType.Element && reader.Name == "appSetting" )
                     {
                         settings[ reader.GetAttribute( "key" ) ] = reader.GetAttribute( "value" );
                     }
