@@ -47,6 +47,8 @@ namespace CydaLin.Cherry.Framework.Utils
             var element = obj as UIElement;
             if (element != null)
             {
+                element.ManipulationStarted -= element_ManipulationStarted;
+                element.ManipulationCompleted -= element_ManipulationCompleted;
                 element.ManipulationStarted += element_ManipulationStarted;
                 element.ManipulationCompleted += element_ManipulationCompleted;
             }
