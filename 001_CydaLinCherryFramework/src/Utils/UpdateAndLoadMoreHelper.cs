@@ -65,10 +65,10 @@ namespace CydaLin.Cherry.Framework.Utils
                     sv.MouseMove += (sender_, e_) =>
                     {
                         hasMove = true;
-                        // Positive means the finger moved down and negative means it moved up. For
-                        // example, a start of 100, a position of 150 and an offset of 0 give 50,
-                        // which is a pull-down.
-                        actualOffset = e_.GetPosition(page).Y - startOffset - reletiveOffset;;
+                        // Positive means the finger moved down and negative means it moved up,
+                        // less what the list scrolled meanwhile. For example, a start of 100, a
+                        // position of 150 and no scrolling give 50, which is a pull-down.
+                        actualOffset = e_.GetPosition(page).Y - startOffset - (reletiveOffset - sv.VerticalOffset);
                     };
 
                     sv.MouseLeave += (s, ex) =>
