@@ -10,6 +10,6 @@ namespace Hammock.Silverlight.Compat
     {
         Deflate = 2,
         GZip = 4,
-        None = 6,
+        None = 0,
     }
 }
