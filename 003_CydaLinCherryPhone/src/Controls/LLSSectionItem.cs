@@ -169,9 +169,9 @@ namespace CydaLin.Cherry.Phone.Controls
                     {
 
                         // The row may have been recycled to another section while the download
-                        // ran; the image is applied only when the stored path still matches the
-                        // section's path.
-                        if (task.StoreUrl.Equals(Phone.Helper.SectionHelper.GetSectionCoverLocalSmallImage(section)))
+                        // ran; the image is applied only when the cover path still matches the
+                        // path of the row's current section.
+                        if (String.Equals(url, Phone.Helper.SectionHelper.GetSectionCoverLocalSmallImage(Data)))
                         {
 
                             imageSectionSmall.Source = e.DLoadSource;
