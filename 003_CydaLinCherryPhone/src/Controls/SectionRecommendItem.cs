@@ -211,14 +211,15 @@ namespace CydaLin.Cherry.Phone.Controls
         #region 控件事件
         private void canvasHeader_Tap(object sender, GestureEventArgs e)
         {
-            if (Data.SubSections == null)
+            int pollingIndex = ViewModelLocator.Instance.SectionCenterVM.CurrentPollingSectionIndex;
+            if (Data.SubSections == null || pollingIndex < 0 || pollingIndex >= Data.SubSections.Count)
             {
                 return;
             }
 
             // The shared polling index is used, so a tap opens the sub-section whose cover is
-            // currently shown. Before the first tick the index can still be -1.
-            var section = Data.SubSections[ViewModelLocator.Instance.SectionCenterVM.CurrentPollingSectionIndex] as Section;
+            // currently shown. Before the first tick the index is still -1 and the tap is ignored.
+            var section = Data.SubSections[pollingIndex] as Section;
             App.Session.CurrentSection = section;
 
             var nav_url = SectionHelper.GetNavUrl(section);
