@@ -215,6 +215,10 @@ namespace CydaLin.Cherry.Phone.Controls
 			{
 				lblTitle.Text = status.LinkContent.Title;
 			}
+			else
+			{
+				lblTitle.Text = string.Empty;
+			}
 			// Returns early when there is no picture. That is the last step, so nothing else is
 			// skipped.
 			if (string.IsNullOrEmpty(status.ImageUrl))
