@@ -59,8 +59,7 @@ namespace CydaLin.Cherry.Phone.Core
         {
             get
             {
-                // Capacity is reached at five items or more, so a list still over five while an
-                // earlier flush is pending keeps reporting full.
+                // Capacity is reached at five items or more; a flush empties the list as it starts.
                 if (items.Count < capacityCount)
                 {
                     return false;
@@ -75,25 +74,26 @@ namespace CydaLin.Cherry.Phone.Core
             {
                 // The whole list is serialized to JSON and then Base64, and the same string serves
                 // both the upload and the saved file.
-                var inputString = ConverToBase64(items);
+                var batch = new List<BehaviorItem>(items);
+                items.Clear();
+                var inputString = ConverToBase64(batch);
 
                 //网络正常则直接上传，否则保存到本地
                 if (PhoneInfoHelper.IsNetworkAvailable())
                 {
                     UploadSingle(inputString, () =>
                     {
-                        // The list is cleared only when the upload completes, not at the moment it
-                        // starts; items added in between are cleared too, without having been
-                        // sent.
-                        items.Clear();
+                        // The list was emptied when the upload started; only the sent batch is
+                        // released here, so items added in between stay buffered.
+                        batch.Clear();
                     });
                 }
                 else
                 {
                     SaveToLocal(inputString, () =>
                     {
-                        // Likewise cleared only after the background write finishes.
-                        items.Clear();
+                        // Likewise only the written batch is released after the background write finishes.
+                        batch.Clear();
                     });
                 }
             }
