@@ -122,8 +122,8 @@ namespace CydaLin.Cherry.Phone.Core
             }
             else if (type == ShareSourceType.StatusNoArticle)
             {
-                // Throws if status.User is null.
-                subject = "[分享自]" + status.User.UserName;
+                // Without a user, the subject carries no name.
+                subject = "[分享自]" + (status.User != null ? status.User.UserName : string.Empty);
                 context += status.Content;
             }
             context += "\n\n----------------\n";
