@@ -544,6 +544,7 @@ namespace CydaLin.Cherry.Phone.Core
 			{
 				this.data.FinishMessage = "";
 			}
+			this.ClearTransferRequest();
 			this.ResetValue();
 			this.OnDownLoaded(this, new EventArgs());
 		}
@@ -824,6 +825,10 @@ namespace CydaLin.Cherry.Phone.Core
 			BackgroundTransferRequest btr = e.Request;
 			string requestID = btr.RequestId;
 			string tag = btr.Tag;
+			if (this.status != DownloadStatus.Runing)
+			{
+				return;
+			}
 			switch (e.Request.TransferStatus)
 			{
 				// An image transfer that is waiting saves what the section already merged, then
