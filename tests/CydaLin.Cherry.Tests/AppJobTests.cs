@@ -7,8 +7,10 @@ using CydaLin.Cherry.Controls;
 using CydaLin.Cherry.Framework.Phone;
 using CydaLin.Cherry.Framework.Utils;
 using CydaLin.Cherry.Phone;
+using CydaLin.Cherry.Phone.Core;
 using CydaLin.Cherry.Phone.Helper;
 using CydaLin.Cherry.Service;
+using CydaLin.Cherry.Service.Models;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
 using Xunit;
@@ -135,6 +137,7 @@ namespace CydaLin.Cherry.Tests
             Assert.Equal(new[] { "FT中文网", "虎嗅网", "中国新闻网", "南都娱乐周刊" }, Tiles(phone));
             phone.Tap("pin to start#3");
             Assert.Contains(ShellTile.ActiveTiles, t => t.NavigationUri.OriginalString.Contains("section_identity=0_1116054"));
+            Assert.Null(LiveTileUtils.GetTile(new Section { SectionType = "0", SectionID = "111605" }));
             phone.Tap("pin to start#3");
             Assert.Contains("已经固定到桌面", toasts);
 

@@ -89,7 +89,7 @@ namespace CydaLin.Cherry.Phone.Core
             string tileIdentify = string.Empty;
             if (SectionHelper.IsTopicSection(section))
             {
-                tileIdentify = string.Format("/TopicDetailsPage.xaml?SectionID={0}", section.SectionID);
+                tileIdentify = string.Format("/TopicDetailsPage.xaml?SectionID={0}&", section.SectionID);
             }
             else if (SectionHelper.IsRecommandSection(section))
             {
@@ -97,14 +97,13 @@ namespace CydaLin.Cherry.Phone.Core
             }
             else if (SectionHelper.IsImageSection(section))
             {
-                tileIdentify = string.Format("/SectionImagePage.xaml?ID={0}&SectionID={1}&SectionType={2}&SectionTitle={3}", section.ID, section.SectionID, section.SectionType, section.Title);
+                tileIdentify = string.Format("/SectionImagePage.xaml?ID={0}&SectionID={1}&SectionType={2}&SectionTitle={3}&", section.ID, section.SectionID, section.SectionType, section.Title);
             }
             else
             {
-                tileIdentify = string.Format("/SectionPage.xaml?section_identity={0}", section.SectionIdentity);
+                tileIdentify = string.Format("/SectionPage.xaml?section_identity={0}&", section.SectionIdentity);
             }
-            // Substring matching can also hit a tile whose URI merely contains this key, such as a
-            // longer identity value.
+            // Each key ends with "&", so a tile whose URI holds a longer identity value doesn't match.
             var oTile = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.OriginalString.Contains(tileIdentify));
             return oTile;
         }
