@@ -251,7 +251,11 @@ namespace CydaLin.Cherry.Phone.Core
                 // Stops without sending anything if the user signs out while the list is being
                 // built.
                 if(!App.Settings.IsLoggedOn)
+                {
+                    if (complate != null)
+                        complate();
                     return;
+                }
                 // Items that are not article links are filed under the currently open section;
                 // articles, or any item when no section is open, go under the account's own
                 // section.
@@ -287,8 +291,13 @@ namespace CydaLin.Cherry.Phone.Core
             var httpTask = new SyncFavoriteHttpTask(bundle);
             httpTask.Completed += (sender, e) =>
             {
-                // The callback runs only on completion, so if the upload faults, the fetch chained
-                // after it in LoginSyncFavorites does not start.
+                // The callback runs on completion or fault, so the fetch chained after it in
+                // LoginSyncFavorites always starts.
+                if (complate != null)
+                    complate();
+            };
+            httpTask.Faulted += (sender, e) =>
+            {
                 if (complate != null)
                     complate();
             };
@@ -332,8 +341,8 @@ namespace CydaLin.Cherry.Phone.Core
         /// </summary>
         public void GetFavorites(System.Action complate = null)
         {
-            // The page buffer survives across the recursive calls below and is reset to null only
-            // in GetFavoritesComplate, so each sign-in fetch starts from an empty buffer.
+            // The page buffer survives across the recursive calls below and is reset to null when
+            // the fetch ends, so each sign-in fetch starts from an empty buffer.
             if (tempFavoriteStatus == null)
             {
                 tempFavoriteStatus = new ObservableCollection<Status>();
@@ -343,6 +352,7 @@ namespace CydaLin.Cherry.Phone.Core
                 if (complate != null)
                     complate();
                 // Signing out mid-sync also releases the busy flag.
+                tempFavoriteStatus = null;
                 IsSyncingFavotites = false;
                 return;
             }
@@ -373,8 +383,8 @@ namespace CydaLin.Cherry.Phone.Core
                     if (e.Result.Count > 0)
                     {
                         // Requests another page after every non-empty page; the loop ends only on
-                        // an empty or null page or a fault, which all finish through
-                        // GetFavoritesComplate.
+                        // an empty or null page, which finishes through GetFavoritesComplate, or
+                        // a fault.
                         GetFavorites(complate);
                     }
                     else
@@ -391,11 +401,12 @@ namespace CydaLin.Cherry.Phone.Core
                         complate();
                 }
             };
-            // A failed page still finishes the sync with whatever was buffered, so the busy flag
+            // A failed page keeps the local favourites and drops the buffer, so the busy flag
             // and indicator are always released.
             httpTask.Faulted += (sender, e) =>
             {
-                GetFavoritesComplate();
+                tempFavoriteStatus = null;
+                IsSyncingFavotites = false;
                 if (complate != null)
                     complate();
             };
