@@ -9,6 +9,8 @@ namespace CydaLin.Cherry.Phone
 {
     public partial class FeedBackDetailsPage : PhoneApplicationPage
     {
+        private System.Windows.UIElement detailsPanel;
+
         /// <summary>
         /// Shows one feedback thread; it relies on FeedBackVM.CurrentFeedBack having been set
         /// before navigation.
@@ -34,7 +36,12 @@ namespace CydaLin.Cherry.Phone
                 ViewModelLocator.Instance.FeedBackVM.CurrentFeedBack = curStatus;
             }
             var stackPanel = FeedBackDetails.GetFeedBackDetailsSP(ViewModelLocator.Instance.FeedBackVM.CurrentFeedBack);
-            // The details panel is added on every navigation to this page.
+            // The details panel is rebuilt on every navigation to this page, replacing the previous one.
+            if (detailsPanel != null)
+            {
+                gridFeedBackDetails.Children.Remove(detailsPanel);
+            }
+            detailsPanel = stackPanel;
             gridFeedBackDetails.Children.Add(stackPanel);
             base.OnNavigatedTo(e);
         }

@@ -163,6 +163,9 @@ namespace CydaLin.Cherry.Tests
             phone.Select("lbFeedBackItems", list.Items.IndexOf(answered));
             Assert.Equal(new[] { "果果", "在首页底部的“离线下载”里可以看到已下载的频道。", answered.Reply[0].ShowTime },
                 Phone.Texts(phone.Find<ItemsControl>("lbReplies")));
+            phone.Deactivate();
+            phone.Activate();
+            Assert.Single(Phone.Texts(phone.Find<System.Windows.DependencyObject>("gridFeedBackDetails")), t => t == answered.Content);
         }
 
         /// <summary>Whether the local task has written the feedback list with this text.</summary>
