@@ -71,9 +71,9 @@ namespace CydaLin.Cherry.Phone.Helper
             }
             else
             {
-                // The captured address is inserted without URL encoding and with a fixed width of
+                // The captured address is inserted URL-encoded and with a fixed width of
                 // 276.
-                regContent = regex.Replace(content, "<img src=\"" + Constants.Img_Proxy_Url + "?w=276&u=$1\"/>");
+                regContent = regex.Replace(content, m => "<img src=\"" + Constants.Img_Proxy_Url + "?w=276&u=" + System.Net.HttpUtility.UrlEncode(m.Groups[1].Value) + "\"/>");
             }
             return regContent;
         }
@@ -123,8 +123,8 @@ namespace CydaLin.Cherry.Phone.Helper
             if (index >= 3)
             {
                 string source = string.Empty;
-                // The part after "&u=" is returned as is, without URL decoding.
-                source = url.Substring(index, url.Length - index);
+                // The part after "&u=" is returned URL-decoded.
+                source = System.Net.HttpUtility.UrlDecode(url.Substring(index, url.Length - index));
                 return source;
             }
             return url;

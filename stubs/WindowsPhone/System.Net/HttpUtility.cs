@@ -8,6 +8,11 @@ namespace System.Net
             return WebUtility.UrlEncode(url);
         }
 
+        public static string UrlDecode(string url)
+        {
+            return WebUtility.UrlDecode(url);
+        }
+
         public static string HtmlDecode(string html)
         {
             return WebUtility.HtmlDecode(html);
