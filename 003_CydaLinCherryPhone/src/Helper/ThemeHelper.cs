@@ -49,7 +49,7 @@ namespace CydaLin.Cherry.Phone.Helper
             // 清除全部后退栈
             PhoneApplicationFrame frame = Application.Current.RootVisual as PhoneApplicationFrame;
             // Back-stack pages were built with the old skin, so all of them are removed. A failed
-            // removal is ignored and the loop tries again.
+            // removal stops the loop.
             while (frame.BackStack.Any())
             {
                 try
@@ -58,6 +58,7 @@ namespace CydaLin.Cherry.Phone.Helper
                 }
                 catch (Exception)
                 {
+                    break;
                 }
             }
 
@@ -67,7 +68,7 @@ namespace CydaLin.Cherry.Phone.Helper
         public static void RefreshCurrentPage()
         {
             // The URI is toggled so it always differs from the current one and forces navigation:
-            // a query is added when none exists, and an existing query is removed.
+            // a query is added when none exists, and an existing query gets the refresh parameter added or removed.
             string url = (Application.Current.RootVisual as System.Windows.Controls.Frame).CurrentSource.ToString();
             int index = url.IndexOf("?");
             if (index == -1)
@@ -76,7 +77,7 @@ namespace CydaLin.Cherry.Phone.Helper
             }
             else
             {
-                url = url.Substring(0, index);
+                url = url.Contains("refreshIndex=0") ? url.Replace("&refreshIndex=0", "").Replace("?refreshIndex=0", "") : url + "&refreshIndex=0";
             }
             (Application.Current.RootVisual as System.Windows.Controls.Frame).Source = new Uri(url, UriKind.Relative);
 
