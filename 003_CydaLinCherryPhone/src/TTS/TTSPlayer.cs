@@ -231,7 +231,7 @@ namespace CydaLin.Cherry.Phone.TTS
             string title = CommonUtils.GetStatusTitle(status);
             if (title != null)
             {
-                contents += title;
+                contents += EscapeSsmlText(title);
             }
 
             string sourceTime = status.ShowTime;
@@ -239,10 +239,15 @@ namespace CydaLin.Cherry.Phone.TTS
             {
                 // Adds pauses of 500 ms and 300 ms around the spoken label before the time, e.g.
                 // "Title<break 500ms/>时间<break 300ms/>10:30".
-                contents += "<break time='500ms' />时间<break time='300ms' />" + sourceTime;
+                contents += "<break time='500ms' />时间<break time='300ms' />" + EscapeSsmlText(sourceTime);
             }
 
             return contents;
+        }
+
+        private static string EscapeSsmlText(string text)
+        {
+            return text.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;").Replace("'", "&apos;");
         }
 
         private void PlayStatus(Status status)
@@ -283,7 +288,7 @@ namespace CydaLin.Cherry.Phone.TTS
                         }
                         if (!string.IsNullOrEmpty(value))
                         {
-                            currentPlayTextList.Enqueue(value);
+                            currentPlayTextList.Enqueue(EscapeSsmlText(value));
                         }
                     }
                 }
@@ -298,15 +303,28 @@ namespace CydaLin.Cherry.Phone.TTS
 
         private void PlayNextText()
         {
+            if (synth == null)
+                return;
+
             // An empty queue means the article is done, which starts the closing "finished"
             // notice.
-            if (currentPlayTextList == null || currentPlayTextList.Count == 0)
+            var list = currentPlayTextList;
+            string nextText = null;
+            if (list != null)
+            {
+                lock (list)
+                {
+                    if (list.Count > 0)
+                        nextText = list.Dequeue();
+                }
+            }
+            if (nextText == null)
             {
                 ComplateCurrentStatusPlay();
                 return;
             }
 
-            string playText = string.Format(InitializeSpeech.SpeakSsmlFormat, playLanguage, currentPlayTextList.Dequeue(), MARK_TEXT_PLAY_COMPLATE);
+            string playText = string.Format(InitializeSpeech.SpeakSsmlFormat, playLanguage, nextText, MARK_TEXT_PLAY_COMPLATE);
             // Not awaited; the next chunk is started by the bookmark event rather than by this
             // call completing.
             Do(playText, "");
@@ -351,7 +369,10 @@ namespace CydaLin.Cherry.Phone.TTS
         {
             try
             {
-                await synth.SpeakSsmlAsync(playText, state);
+                var currentSynth = synth;
+                if (currentSynth == null)
+                    return;
+                await currentSynth.SpeakSsmlAsync(playText, state);
             }
             catch (OperationCanceledException) { }
             catch (ObjectDisposedException) { }
