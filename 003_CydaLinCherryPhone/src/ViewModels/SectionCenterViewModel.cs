@@ -63,6 +63,10 @@ namespace CydaLin.Cherry.Phone.ViewModels
                 //更新推荐列表
                 this.UpdateSectionRecommend();
             };
+            task.Faulted += (s, e) =>
+            {
+                this.isLoadingSectionRecommend = false;
+            };
             task.Execute();
         }
 
@@ -286,16 +290,16 @@ namespace CydaLin.Cherry.Phone.ViewModels
             // The raw JSON is kept alongside the parsed object so LoaderClassifySubSections can
             // parse it again after Reset has cleared jo.
             this.allSectionClassifyData = data;
-            this.jo = JObject.Parse(this.allSectionClassifyData);
-            ShowAllSection classifySession = new ShowAllSection()
-            {
-                Data = new ObservableCollection<Section>(),
-                SectionVersion = this.jo["sectionversion"].ToString()
-            };
             IList<JToken> parentSections;
             Section section;
             try
             {
+                this.jo = JObject.Parse(this.allSectionClassifyData);
+                ShowAllSection classifySession = new ShowAllSection()
+                {
+                    Data = new ObservableCollection<Section>(),
+                    SectionVersion = this.jo["sectionversion"].ToString()
+                };
                 parentSections = this.jo["data"].Children().ToList();
                 if (parentSections == null)
                 {
@@ -341,12 +345,12 @@ namespace CydaLin.Cherry.Phone.ViewModels
                 return null;
             }
             // jo is cleared by Reset, so this reparses from the stored JSON text.
-            if (this.jo == null)
-            {
-                this.jo = JObject.Parse(this.allSectionClassifyData);
-            }
             try
             {
+                if (this.jo == null)
+                {
+                    this.jo = JObject.Parse(this.allSectionClassifyData);
+                }
                 IList<JToken> parentSections = this.jo["data"].Children().ToList();
                 if (parentSections == null) return null;
                 IList<JToken> sections = null;
