@@ -34,6 +34,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
         private bool isLoadingStatus;
         private AsyncHttpTask<ObservableCollection<Status>> loadMoreStatusTask;
         private AsyncHttpTask<ObservableCollection<Status>> loadNewStatusTask;
+        private Status oldestLoadedStatus;
 
         public SectionImageViewModel(INavigationService nav)
             : base(nav)
@@ -118,6 +119,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
             statuses = null;
             currentPageIndex = 1;
             totalPageNum = 1;
+            oldestLoadedStatus = null;
 
             SectionTitle = App.Session.CurrentSection.Title;
         }
@@ -230,6 +232,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
             }
 
             isLoadingStatus = true;
+            oldestLoadedStatus = null;
 
             // "0" is sent as the since-ID when there is no cache. Otherwise the ID comes from the
             // first, newest cached post.
@@ -347,8 +350,9 @@ namespace CydaLin.Cherry.Phone.ViewModels
             string lastStatusID = "0";
             if (statuses != null && statuses.Count > 0)
             {
-                // Paging continues from the ID of the last, oldest post in the list.
-                lastStatusID = StatusHelper.GetSinceOrMaxID(App.Session.CurrentSection.SectionType, statuses[statuses.Count - 1], false);
+                // Paging continues from the ID of the last post in the list, or from past a batch
+                // that held no whole page of pictures.
+                lastStatusID = StatusHelper.GetSinceOrMaxID(App.Session.CurrentSection.SectionType, oldestLoadedStatus ?? statuses[statuses.Count - 1], false);
             }
 
             if (App.Session.CurrentSection.SectionType.StartsWith(((int)SectionType.CydaLinRSS).ToString())
@@ -381,7 +385,11 @@ namespace CydaLin.Cherry.Phone.ViewModels
                     }
 
                     var localStatus = e.Result;
+                    Status lastOfBatch = localStatus.Count > 0 ? localStatus[localStatus.Count - 1] : null;
                     StatusFilter(ref localStatus);
+                    // A batch that the filter empties moves the cursor past it; otherwise paging
+                    // goes on from the last post kept, so trimmed posts come again.
+                    oldestLoadedStatus = localStatus.Count == 0 ? lastOfBatch : null;
                     // The count comes from the filtered list, but items are read from e.Result.
                     // StatusFilter removes items from that same collection in place, so both names
                     // refer to one list.
@@ -503,6 +511,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
             this.statuses = null;
 
             this.isLoadingStatus = false;
+            this.oldestLoadedStatus = null;
 
             this.currentPageIndex = 1;
             this.totalPageNum = 1;
