@@ -409,12 +409,21 @@ namespace CydaLin.Cherry.Phone.ViewModels
             {
                 UpdateShowTime(OriginalStatuses);
 
-                foreach (Status status in e.Result)
+                if (OriginalStatuses == null)
                 {
-                    this.OriginalStatuses.Add(status);
-                    // Appended items go to both lists directly, keeping the placeholder offset
-                    // instead of rebuilding through StatusAdapter.
-                    this.StatusesShow.Add(status);
+                    this.InitializeLBTemplate(e.Result[0]);
+                    OriginalStatuses = e.Result;
+                    StatusesShow = this.StatusAdapter(this.OriginalStatuses);
+                }
+                else
+                {
+                    foreach (Status status in e.Result)
+                    {
+                        this.OriginalStatuses.Add(status);
+                        // Appended items go to both lists directly, keeping the placeholder offset
+                        // instead of rebuilding through StatusAdapter.
+                        this.StatusesShow.Add(status);
+                    }
                 }
             }
 
