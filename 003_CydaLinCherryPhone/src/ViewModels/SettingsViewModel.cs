@@ -229,8 +229,11 @@ namespace CydaLin.Cherry.Phone.ViewModels
 
             string fileName = string.Empty;
             // Takes the first entry whose image file exists in isolated storage, so the list order
-            // decides which cover counts as newest. If the cache holds no list, statusList is null
-            // and the foreach throws.
+            // decides which cover counts as newest. If the cache holds no list, no cover is found.
+            if (statusList == null)
+            {
+                return fileName;
+            }
             foreach (var coverStatus in statusList)
             {
 
