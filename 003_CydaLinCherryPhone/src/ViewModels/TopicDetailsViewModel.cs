@@ -184,7 +184,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
             {
                 return;
             }
-            if (CurrentTopic == null)
+            if (CurrentTopic == null || CurrentTopic.TopicTags == null)
             {
                 return;
             }
