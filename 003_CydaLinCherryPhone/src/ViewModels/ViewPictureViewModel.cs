@@ -233,7 +233,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
             {
                 CurrentOriginalImageUrl = originalUrl;
             }
-            CurrentLocalUrl = ImageHelper.GetImageStoreUrl(Constants.StatusesOriginalDir + Constants.DirectorySeparatorChar + App.Session.CurrentSection.SectionIdentity, CurrentOriginalImageUrl);
+            CurrentLocalUrl = ImageHelper.GetImageStoreUrl(App.Session.CurrentSection == null ? Constants.StatusesOriginalDir : Constants.StatusesOriginalDir + Constants.DirectorySeparatorChar + App.Session.CurrentSection.SectionIdentity, CurrentOriginalImageUrl);
 
             // A cached file completes at once; otherwise the busy indicator stays on until the
             // download finishes.
