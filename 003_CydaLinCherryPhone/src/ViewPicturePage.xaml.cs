@@ -155,11 +155,11 @@ namespace CydaLin.Cherry.Phone
             {
                 isInitialized = true;
                 // A saved tombstone URL takes precedence over the query string. The query value is
-                // lowercased before use.
+                // used as given.
                 var strUrl = Tombstoning.Load<string>("ViewPictureUrl");
                 if (strUrl == null && this.NavigationContext.QueryString.Keys.Contains("url"))
                 {
-                    strUrl = this.NavigationContext.QueryString["url"].ToLower();
+                    strUrl = this.NavigationContext.QueryString["url"];
                 }
                 ViewModelLocator.Instance.ViewPictureVM.Initialize(strUrl);
             }
