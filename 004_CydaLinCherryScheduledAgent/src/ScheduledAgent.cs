@@ -190,7 +190,7 @@ namespace CydaLin.Cherry.ScheduledAgent
                     // Only the last response across all tiles ends the agent.
                     if (responseCount == updateCount)
                     {
-                        NotifyComplete();
+                        Deployment.Current.Dispatcher.BeginInvoke(() => NotifyComplete());
                     }
                 }
             };
