@@ -39,6 +39,8 @@ namespace CydaLin.Cherry.Service.Async
             {
                 if (e.Cancelled)
                 {
+                    if (this.IsLongRunning)
+                        Deployment.Current.Dispatcher.BeginInvoke(() => GlobalIndicator.Instance.StopBusy());
                     if (!this.isCanceled)
                     {
                         this.isCanceled = true;
@@ -60,7 +62,22 @@ namespace CydaLin.Cherry.Service.Async
                     this.isCompleted = true;
                     ThreadPool.QueueUserWorkItem((object obj) =>
                         {
-                            TResult result = this.GetResult(e.Result);
+                            TResult result;
+                            try
+                            {
+                                result = this.GetResult(e.Result);
+                            }
+                            catch (Exception ex)
+                            {
+                                this.isFaulted = true;
+                                Deployment.Current.Dispatcher.BeginInvoke(() =>
+                                {
+                                    if (this.IsLongRunning)
+                                        GlobalIndicator.Instance.StopBusy();
+                                    this.OnFault(new FaultEventArgs(ex));
+                                });
+                                return;
+                            }
                             Deployment.Current.Dispatcher.BeginInvoke(() =>
                             {
                                 if (this.IsLongRunning)
