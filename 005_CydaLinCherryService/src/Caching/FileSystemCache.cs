@@ -24,6 +24,11 @@ namespace CydaLin.Cherry.Service.Caching
 
         public void Add<T>(string key, T value, bool isSaveAsXml)
         {
+            if (!isSaveAsXml)
+            {
+                this.Add<T>(key, value);
+                return;
+            }
             using (IsolatedStorageFile iso = IsolatedStorageFile.GetUserStoreForApplication())
             {
                 string file = this.ResolveFile(key);
@@ -43,6 +48,12 @@ namespace CydaLin.Cherry.Service.Caching
             if (!IsolatedStorageFileUtils.FileExists(this.ResolveFile(key)))
                 return default(T);
             string json = IsolatedStorageFileUtils.ReadFile(this.ResolveFile(key));
+            if (json != null && json.TrimStart('\uFEFF').StartsWith("<"))
+            {
+                XmlSerializer xs = new XmlSerializer(typeof(T));
+                using (StringReader reader = new StringReader(json.TrimStart('\uFEFF')))
+                    return (T)xs.Deserialize(reader);
+            }
             return CydaLin.Cherry.Framework.Utils.JsonHelper.Deserialize<T>(json);
         }
 
