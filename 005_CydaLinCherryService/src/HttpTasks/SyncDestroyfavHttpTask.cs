@@ -36,17 +36,28 @@ namespace CydaLin.Cherry.Service.HttpTasks
 
             this.client.UploadStringCompleted += (sender, e) =>
                 {
-                    // Only an error counts as a fault here; a cancelled upload reaches GetResult,
-                    // where reading e.Result throws.
-                    if (e.Error != null)
+                    // An error or a cancelled upload counts as a fault here; e.Result is read only
+                    // after a successful upload.
+                    if (e.Error != null || e.Cancelled)
                     {
                         this.isFaulted = true;
-                        this.OnFault(new Async.FaultEventArgs(e.Error));
+                        this.OnFault(new Async.FaultEventArgs(e.Error ?? new OperationCanceledException()));
                     }                    
                     else
                     {
+                        Result result;
+                        try
+                        {
+                            result = this.GetResult(e.Result);
+                        }
+                        catch (Exception ex)
+                        {
+                            this.isFaulted = true;
+                            this.OnFault(new Async.FaultEventArgs(ex));
+                            return;
+                        }
                         this.isCompleted = true;
-                        this.OnCompleted(new CompleteEventArgs<Result>(this.GetResult(e.Result)));
+                        this.OnCompleted(new CompleteEventArgs<Result>(result));
                     }
                 };
 
@@ -60,8 +71,8 @@ namespace CydaLin.Cherry.Service.HttpTasks
         }
 
         /// <summary>
-        /// Empty reply gives null; malformed JSON is not caught here and propagates from the
-        /// completed handler.
+        /// Empty reply gives null; malformed JSON is not caught here and the completed handler
+        /// reports it through OnFault.
         /// </summary>
         protected override Result GetResult(string value)
         {
