@@ -48,7 +48,7 @@ namespace CydaLin.Cherry.Service.HttpTasks
 
             this.client.UploadStringCompleted += (sender, e) =>
             {
-                // Cancellation is not checked, so only a network or server error goes to OnFault.
+                // Cancellation is not checked; a network, server or reply parse error goes to OnFault.
                 if (e.Error != null)
                 {
                     this.isFaulted = true;
@@ -56,8 +56,19 @@ namespace CydaLin.Cherry.Service.HttpTasks
                 }               
                 else
                 {
+                    Result result;
+                    try
+                    {
+                        result = this.GetResult(e.Result);
+                    }
+                    catch (Exception ex)
+                    {
+                        this.isFaulted = true;
+                        this.OnFault(new Async.FaultEventArgs(ex));
+                        return;
+                    }
                     this.isCompleted = true;
-                    this.OnCompleted(new CompleteEventArgs<Result>(this.GetResult(e.Result)));
+                    this.OnCompleted(new CompleteEventArgs<Result>(result));
                 }
             };
 
@@ -72,8 +83,8 @@ namespace CydaLin.Cherry.Service.HttpTasks
         }
 
         /// <summary>
-        /// Null on empty reply; a deserialise failure is not caught and surfaces from the completed
-        /// handler.
+        /// Null on empty reply; a deserialise failure is not caught here and the completed
+        /// handler reports it through OnFault.
         /// </summary>
         protected override Result GetResult(string value)
         {
