@@ -30,7 +30,7 @@ namespace CydaLin.Cherry.Service.Models
             set
             {
                 this.sections = value;
-                OnPropertyChanged(m => m.sections);
+                OnPropertyChanged(m => m.Sections);
             }
         }
 
