@@ -101,9 +101,7 @@ namespace CydaLin.Cherry.Service.Models
             set
             {
                 source = value;
-                // The expression names the field "source", not the property "Source", so the
-                // notification may carry a name that bindings to Source do not match.
-                OnPropertyChanged(m => m.source);
+                OnPropertyChanged(m => m.Source);
             }
         }
  
