@@ -48,10 +48,8 @@ namespace CydaLin.Cherry.Phone.Controls
 		{
 			Root = new Grid();
 			Root.Width = 432.0;
-			RowDefinition item = new RowDefinition();
-			Root.RowDefinitions.Add(item);
-			RowDefinition item2 = new RowDefinition();
-			Root.RowDefinitions.Add(item2);
+			Root.RowDefinitions.Add(new RowDefinition());
+			Root.RowDefinitions.Add(new RowDefinition());
 			spRefresh = BuildRefreshPanel() as StackPanel;
 			spContent = BuildSPContent();
 			Grid.SetRow(spRefresh, 0);
@@ -77,28 +75,23 @@ namespace CydaLin.Cherry.Phone.Controls
 		{
 			StackPanel stackPanel = new StackPanel();
 			stackPanel.Orientation = Orientation.Horizontal;
-			StackPanel stackPanel2 = stackPanel;
-			stackPanel2.HorizontalAlignment = HorizontalAlignment.Center;
-			StackPanel stackPanel3 = stackPanel2;
+			stackPanel.HorizontalAlignment = HorizontalAlignment.Center;
 			// The negative top margin of 75 lifts the tip above the item's own bounds, so it only
 			// comes into view when the list is pulled past its top.
-			stackPanel3.Margin = new Thickness(0.0, -75.0, 0.0, 0.0);
-			StackPanel stackPanel4 = stackPanel3;
+			stackPanel.Margin = new Thickness(0.0, -75.0, 0.0, 0.0);
 			imageRefreshArrow = new Image();
 			imageRefreshArrow.Width = 36.0;
 			imageRefreshArrow.Height = 36.0;
 			imageRefreshArrow.Margin = new Thickness(0.0, 0.0, 12.0, 0.0);
 			imageRefreshArrow.Source = new BitmapImage(new Uri("/Assets/Images/Generic/upA.png", UriKind.Relative));
-			Image element = imageRefreshArrow;
 			lblRefreshTip = new TextBlock();
 			lblRefreshTip.FontSize = (double)Application.Current.Resources["CherryExtraNormalFontSize"];
 			lblRefreshTip.Foreground = (Application.Current.Resources["CherryRefreshPanelForground"] as SolidColorBrush);
 			lblRefreshTip.VerticalAlignment = VerticalAlignment.Center;
 			lblRefreshTip.Text = "松开可以刷新";
-			TextBlock element2 = lblRefreshTip;
-			stackPanel4.Children.Add(element);
-			stackPanel4.Children.Add(element2);
-			return stackPanel4;
+			stackPanel.Children.Add(imageRefreshArrow);
+			stackPanel.Children.Add(lblRefreshTip);
+			return stackPanel;
 		}
 
 		/// <summary>
@@ -209,8 +202,7 @@ namespace CydaLin.Cherry.Phone.Controls
 			binding.Source = Data;
 			binding.Mode = BindingMode.OneWay;
 			binding.Converter = new StatusIsReadConverter();
-			Binding binding2 = binding;
-			lblContent.SetBinding(TextBlock.ForegroundProperty, binding2);
+			lblContent.SetBinding(TextBlock.ForegroundProperty, binding);
 			if (status.LinkContent != null)
 			{
 				lblTitle.Text = status.LinkContent.Title;

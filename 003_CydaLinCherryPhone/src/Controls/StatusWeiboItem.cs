@@ -66,10 +66,8 @@ namespace CydaLin.Cherry.Phone.Controls
 			// 432 wide equals the 44 + 260 + 128 header columns and the separator line length, so
 			// all rows line up.
 			Root.Width = 432.0;
-			RowDefinition item = new RowDefinition();
-			Root.RowDefinitions.Add(item);
-			RowDefinition item2 = new RowDefinition();
-			Root.RowDefinitions.Add(item2);
+			Root.RowDefinitions.Add(new RowDefinition());
+			Root.RowDefinitions.Add(new RowDefinition());
 			spRefresh = BuildRefreshPanel();
 			spContent = BuildSPContent();
 			Grid.SetRow(spRefresh, 0);
@@ -93,80 +91,59 @@ namespace CydaLin.Cherry.Phone.Controls
 		{
 			StackPanel stackPanel = new StackPanel();
 			stackPanel.Orientation = Orientation.Horizontal;
-			StackPanel stackPanel2 = stackPanel;
-			stackPanel2.HorizontalAlignment = HorizontalAlignment.Center;
-			StackPanel stackPanel3 = stackPanel2;
-			stackPanel3.Margin = new Thickness(0.0, -75.0, 0.0, 0.0);
-			StackPanel stackPanel4 = stackPanel3;
+			stackPanel.HorizontalAlignment = HorizontalAlignment.Center;
+			stackPanel.Margin = new Thickness(0.0, -75.0, 0.0, 0.0);
 			imageRefreshArrow = new Image();
 			imageRefreshArrow.Width = 36.0;
 			imageRefreshArrow.Height = 36.0;
 			imageRefreshArrow.Margin = new Thickness(0.0, 0.0, 12.0, 0.0);
 			imageRefreshArrow.Source = new BitmapImage(new Uri("/Assets/Images/Generic/upA.png", UriKind.Relative));
-			Image element = imageRefreshArrow;
 			lblRefreshTip = new TextBlock();
 			lblRefreshTip.FontSize = (double)Application.Current.Resources["CherryExtraNormalFontSize"];
 			lblRefreshTip.Foreground = (Application.Current.Resources["CherryRefreshPanelForground"] as SolidColorBrush);
 			lblRefreshTip.VerticalAlignment = VerticalAlignment.Center;
 			lblRefreshTip.Text = "松开可以刷新";
-			TextBlock element2 = lblRefreshTip;
-			stackPanel4.Children.Add(element);
-			stackPanel4.Children.Add(element2);
-			return stackPanel4;
+			stackPanel.Children.Add(imageRefreshArrow);
+			stackPanel.Children.Add(lblRefreshTip);
+			return stackPanel;
 		}
 
 		private StackPanel BuildSPContent()
 		{
 			StackPanel stackPanel = new StackPanel();
 			stackPanel.Width = 432.0;
-			StackPanel stackPanel2 = stackPanel;
-			stackPanel2.Margin = new Thickness(0.0, 0.0, 0.0, 0.0);
-			StackPanel stackPanel3 = stackPanel2;
+			stackPanel.Margin = new Thickness(0.0, 0.0, 0.0, 0.0);
 			spHeader = new Grid();
-			Grid grid = spHeader;
-			grid.Margin = new Thickness(0.0, 0.0, 0.0, 12.0);
-			Grid grid2 = grid;
-			ColumnDefinition item = new ColumnDefinition();
+			spHeader.Margin = new Thickness(0.0, 0.0, 0.0, 12.0);
 			// The 44 column fits the 42 avatar border plus its 1-pixel border on each side.
-			item.Width = new GridLength(44.0);
-			grid2.ColumnDefinitions.Add(item);
-			ColumnDefinition item2 = new ColumnDefinition();
-			item2.Width = new GridLength(260.0);
-			grid2.ColumnDefinitions.Add(item2);
-			ColumnDefinition item3 = new ColumnDefinition();
-			item3.Width = new GridLength(128.0);
-			grid2.ColumnDefinitions.Add(item3);
-			Grid grid3 = grid2;
+			spHeader.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(44.0) });
+			spHeader.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(260.0) });
+			spHeader.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(128.0) });
 			borderAvatar = new Border();
 			borderAvatar.Width = 42.0;
 			borderAvatar.Height = 42.0;
 			borderAvatar.BorderThickness = new Thickness(1.0);
 			borderAvatar.BorderBrush = (Application.Current.Resources["CherryDefaultBorderBrush"] as SolidColorBrush);
-			Grid element = grid3;
-			Border element2 = borderAvatar;
 			imageAvatar = new Image();
 			borderAvatar.Child = imageAvatar;
-			Image element3 = imageAvatar;
 			lblUserName = new TextBlock();
 			lblUserName.Margin = new Thickness(12.0, 0.0, 0.0, 0.0);
 			lblUserName.VerticalAlignment = VerticalAlignment.Center;
 			lblUserName.HorizontalAlignment = HorizontalAlignment.Left;
 			lblUserName.FontSize = (double)Application.Current.Resources["CherryNormalFontSize"];
 			lblUserName.Foreground = (Application.Current.Resources["CherryMiddleBlackBrush"] as SolidColorBrush);
-			TextBlock element4 = lblUserName;
 			lblTime = new TextBlock();
 			lblTime.Margin = new Thickness(0.0, 0.0, 12.0, 0.0);
 			lblTime.VerticalAlignment = VerticalAlignment.Center;
 			lblTime.HorizontalAlignment = HorizontalAlignment.Right;
 			lblTime.Foreground = (Application.Current.Resources["CherryLightBlackBrush"] as SolidColorBrush);
 			lblTime.FontSize = (double)Application.Current.Resources["CherrySmallFontSize"];
-			TextBlock element5 = lblTime;
-			Grid.SetColumn(element2, 0);
-			Grid.SetColumn(element4, 1);
-			Grid.SetColumn(element5, 2);
-			grid3.Children.Add(element2);
-			grid3.Children.Add(element4);
-			grid3.Children.Add(element5);
+			Grid.SetColumn(borderAvatar, 0);
+			Grid.SetColumn(lblUserName, 1);
+			Grid.SetColumn(lblTime, 2);
+			spHeader.Children.Add(borderAvatar);
+			spHeader.Children.Add(lblUserName);
+			spHeader.Children.Add(lblTime);
 			lblContent = new TextBlock();
 			lblContent.VerticalAlignment = VerticalAlignment.Top;
 			lblContent.TextWrapping = TextWrapping.Wrap;
@@ -198,28 +175,22 @@ namespace CydaLin.Cherry.Phone.Controls
 			image.Margin = new Thickness(54.0, 12.0, 0.0, 0.0);
 			image.HorizontalAlignment = HorizontalAlignment.Left;
 			image.Stretch = Stretch.Uniform;
-			StatusWeiboItem statusWeiboItem = this;
-			Line line = new Line();
-			((Shape)line).Stroke = (Application.Current.Resources["CherryExtraLightGrayBrush"] as SolidColorBrush);
-			((Shape)line).StrokeThickness = 2.0;
-			Line line2 = line;
-			DoubleCollection doubleCollection = new DoubleCollection();
+			line = new Line();
+			line.Stroke = (Application.Current.Resources["CherryExtraLightGrayBrush"] as SolidColorBrush);
+			line.StrokeThickness = 2.0;
 			// A dash pattern of 2,2 with thickness 2 draws square dots two wide with two-wide
 			// gaps.
-			doubleCollection.Add(2.0);
-			doubleCollection.Add(2.0);
-			((Shape)line2).StrokeDashArray = doubleCollection;
+			line.StrokeDashArray = new DoubleCollection { 2.0, 2.0 };
 			line.X1 = 0.0;
 			line.X2 = 432.0;
 			line.Width = 432.0;
 			line.Margin = new Thickness(0.0, 24.0, 0.0, 24.0);
-			statusWeiboItem.line = line;
-			stackPanel3.Children.Add(spHeader);
-			stackPanel3.Children.Add(lblContent);
-			stackPanel3.Children.Add(spRetweeted);
-			stackPanel3.Children.Add(image);
-			stackPanel3.Children.Add(this.line);
-			return stackPanel3;
+			stackPanel.Children.Add(spHeader);
+			stackPanel.Children.Add(lblContent);
+			stackPanel.Children.Add(spRetweeted);
+			stackPanel.Children.Add(image);
+			stackPanel.Children.Add(line);
+			return stackPanel;
 		}
 
 		protected override void UpdateData(Status t, Status status)
@@ -253,8 +224,7 @@ namespace CydaLin.Cherry.Phone.Controls
 			binding.Source = Data;
 			binding.Mode = BindingMode.OneWay;
 			binding.Converter = new StatusIsReadConverter();
-			Binding binding2 = binding;
-			lblContent.SetBinding(TextBlock.ForegroundProperty, binding2);
+			lblContent.SetBinding(TextBlock.ForegroundProperty, binding);
 			if (status.RetweetedStatus == null)
 			{
 				spRetweeted.Visibility = Visibility.Collapsed;
