@@ -23,10 +23,10 @@ namespace CydaLin.Cherry.Phone.Controls
 			{
 				return;
 			}
-			int num = ViewModelLocator.Instance.SectionCenterVM.SubSections.IndexOf(Data);
+			int index = ViewModelLocator.Instance.SectionCenterVM.SubSections.IndexOf(Data);
 			// IndexOf returns -1 when Data is not in the list, and -1 % 2 is -1 in C#, so such an
 			// item gets the deep brush.
-			if (num % 2 == 0)
+			if (index % 2 == 0)
 			{
 				canvasContent.Background = (Application.Current.Resources["CherryShareLightBrush"] as SolidColorBrush);
 			}
@@ -45,7 +45,7 @@ namespace CydaLin.Cherry.Phone.Controls
 			case SubSectionType.SocialSection:
 				// A tile that is already selected toggles through SetUserSection, and that call's
 				// result becomes the new selection state.
-				if (base.Data.IsSelect)
+				if (Data.IsSelect)
 				{
 					Data.IsSelect = UserSectionHelper.Instance.SetUserSection(Data);
 					break;
@@ -80,24 +80,24 @@ namespace CydaLin.Cherry.Phone.Controls
 		/// </summary>
 		private string GetBindUrl()
 		{
-			string text = string.Empty;
+			string url = string.Empty;
 			if (Data.SectionType == 3.ToString())
 			{
-				text = "/LoginPage.xaml";
+				url = "/LoginPage.xaml";
 			}
 			else if (Data.SectionType == 4.ToString())
 			{
-				text = "/OpenAccountLogin.xaml?AuthorizeType=" + AuthorizeType.SinaWeibo;
+				url = "/OpenAccountLogin.xaml?AuthorizeType=" + AuthorizeType.SinaWeibo;
 			}
 			else if (Data.SectionType == 5.ToString())
 			{
-				text = "/OpenAccountLogin.xaml?AuthorizeType=" + AuthorizeType.TencentWeibo;
+				url = "/OpenAccountLogin.xaml?AuthorizeType=" + AuthorizeType.TencentWeibo;
 			}
 			else if (Data.SectionType == 9.ToString())
 			{
-				text = "/OpenAccountLogin.xaml?AuthorizeType=" + AuthorizeType.Renren;
+				url = "/OpenAccountLogin.xaml?AuthorizeType=" + AuthorizeType.Renren;
 			}
-			return text;
+			return url;
 		}
 
 		/// <summary>
@@ -122,31 +122,31 @@ namespace CydaLin.Cherry.Phone.Controls
 			{
 				if (App.Settings.IsThirdPartyBind(ThirdPartyBindType.SinaWeibo))
 				{
-					Section section2 = new Section();
-					section2.Title = App.Settings.Social.SinaWeibo.BindTitle;
-					section2.SectionID = App.Settings.Social.SinaWeibo.SectionID;
-					section2.SectionType = App.Settings.Social.SinaWeibo.SectionType;
-					result = section2;
+					Section section = new Section();
+					section.Title = App.Settings.Social.SinaWeibo.BindTitle;
+					section.SectionID = App.Settings.Social.SinaWeibo.SectionID;
+					section.SectionType = App.Settings.Social.SinaWeibo.SectionType;
+					result = section;
 				}
 			}
 			else if (Data.SectionType == 5.ToString())
 			{
 				if (App.Settings.IsThirdPartyBind(ThirdPartyBindType.TencentWeibo))
 				{
-					Section section3 = new Section();
-					section3.Title = App.Settings.Social.TencentWeibo.BindTitle;
-					section3.SectionID = App.Settings.Social.TencentWeibo.SectionID;
-					section3.SectionType = App.Settings.Social.TencentWeibo.SectionType;
-					result = section3;
+					Section section = new Section();
+					section.Title = App.Settings.Social.TencentWeibo.BindTitle;
+					section.SectionID = App.Settings.Social.TencentWeibo.SectionID;
+					section.SectionType = App.Settings.Social.TencentWeibo.SectionType;
+					result = section;
 				}
 			}
 			else if (Data.SectionType == 9.ToString() && App.Settings.IsThirdPartyBind(ThirdPartyBindType.RenRen))
 			{
-				Section section4 = new Section();
-				section4.Title = App.Settings.Social.Renren.BindTitle;
-				section4.SectionID = App.Settings.Social.Renren.SectionID;
-				section4.SectionType = App.Settings.Social.Renren.SectionType;
-				result = section4;
+				Section section = new Section();
+				section.Title = App.Settings.Social.Renren.BindTitle;
+				section.SectionID = App.Settings.Social.Renren.SectionID;
+				section.SectionType = App.Settings.Social.Renren.SectionType;
+				result = section;
 			}
 			return result;
 		}
