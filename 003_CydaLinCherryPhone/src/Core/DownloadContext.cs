@@ -23,8 +23,8 @@ namespace CydaLin.Cherry.Phone.Core
 	{
 		public event EventHandler DownLoaded
 		{
-			add { this.ep += value; }
-			remove { this.ep -= value; }
+			add { this.downLoaded += value; }
+			remove { this.downLoaded -= value; }
 		}
 
 		public DownloadStatus status = DownloadStatus.Finished;
@@ -51,7 +51,7 @@ namespace CydaLin.Cherry.Phone.Core
 
 		private Queue<ImageDownLoadItem> currentSectionImageItems;
 
-		private EventHandler ep;
+		private EventHandler downLoaded;
 
 		private DownloadData data;
 
@@ -79,7 +79,6 @@ namespace CydaLin.Cherry.Phone.Core
 		{
 			if (isEnabled)
 			{
-				isEnabled = true;
 				try
 				{
 					PhoneApplicationService.Current.ApplicationIdleDetectionMode = IdleDetectionMode.Enabled;
@@ -88,7 +87,6 @@ namespace CydaLin.Cherry.Phone.Core
 			}
 			else
 			{
-				isEnabled = false;
 				PhoneApplicationService.Current.ApplicationIdleDetectionMode = IdleDetectionMode.Disabled;
 			}
 		}
@@ -296,9 +294,7 @@ namespace CydaLin.Cherry.Phone.Core
 		private void ChangeItemState(int state)
 		{
 			string sectionIdentity = this.currentDownLoadSection.SectionIdentity;
-			DownloadItem downloadItem = (from d in this.data.Items
-			where d.Identity == sectionIdentity
-			select d).FirstOrDefault<DownloadItem>();
+			DownloadItem downloadItem = this.data.Items.FirstOrDefault(d => d.Identity == sectionIdentity);
 			if (downloadItem != null)
 			{
 				downloadItem.State = state;
@@ -311,23 +307,23 @@ namespace CydaLin.Cherry.Phone.Core
 		/// </summary>
 		private void ChangeItemDownloadPersent(int downloadImageCount)
 		{
-			double num = 0.0;
+			double percent = 0.0;
 			if (this.currentSectionImageCount == 0)
 			{
-				num = 100.0;
+				percent = 100.0;
 			}
 			else
 			{
-				num = Math.Round((double)(downloadImageCount * 100) / (double)this.currentSectionImageCount, 2);
+				percent = Math.Round((double)(downloadImageCount * 100) / this.currentSectionImageCount, 2);
 			}
 			// On the download page the property is set. Elsewhere only the backing field is
 			// written.
 			if (ThemeHelper.GetCurrentPageSource().Equals("/DownloadPage.xaml"))
 			{
-				this.data.CurrentPercent = num;
+				this.data.CurrentPercent = percent;
 				return;
 			}
-			this.data.currentPercent = num;
+			this.data.currentPercent = percent;
 		}
 
 		/// <summary>
@@ -346,8 +342,8 @@ namespace CydaLin.Cherry.Phone.Core
 			{
 				if (this.currentSectionType.StartsWith(1.ToString()))
 				{
-					ObservableCollection<Article> observableCollection = JsonHelper.Deserialize<ObservableCollection<Article>>(json);
-					if (observableCollection != null)
+					ObservableCollection<Article> articles = JsonHelper.Deserialize<ObservableCollection<Article>>(json);
+					if (articles != null)
 					{
 						if (this.currentSectionStatus == null)
 						{
@@ -355,29 +351,29 @@ namespace CydaLin.Cherry.Phone.Core
 						}
 						// Walking backwards and inserting at 0 keeps the server's order ahead of
 						// what is already held. Server [A,B,C] with existing [X] gives [A,B,C,X].
-						for (int i = observableCollection.Count - 1; i >= 0; i--)
+						for (int i = articles.Count - 1; i >= 0; i--)
 						{
 							Status status = new Status
 							{
-								ID = observableCollection[i].ArticleID,
+								ID = articles[i].ArticleID,
 								User = new User
 								{
-									UserName = observableCollection[i].FeedName
+									UserName = articles[i].FeedName
 								},
-								Time = observableCollection[i].CreateTime,
-								Description = observableCollection[i].Description,
-								IsFav = observableCollection[i].IsFav,
+								Time = articles[i].CreateTime,
+								Description = articles[i].Description,
+								IsFav = articles[i].IsFav,
 								LinkContent = new LinkContent
 								{
-									Title = observableCollection[i].Title,
-									Content = observableCollection[i].Content,
-									ImageList = observableCollection[i].ImageList,
-									OriginalUrl = observableCollection[i].OriginalUrl
+									Title = articles[i].Title,
+									Content = articles[i].Content,
+									ImageList = articles[i].ImageList,
+									OriginalUrl = articles[i].OriginalUrl
 								},
 								Image = new Service.Models.Image
 								{
-									OriginalUrl = observableCollection[i].ThumbnailUrl,
-									Url = observableCollection[i].Url
+									OriginalUrl = articles[i].ThumbnailUrl,
+									Url = articles[i].Url
 								}
 							};
 							this.currentSectionStatus.Insert(0, status);
@@ -389,8 +385,8 @@ namespace CydaLin.Cherry.Phone.Core
 				}
 				else
 				{
-					ObservableCollection<Status> observableCollection2 = JsonHelper.Deserialize<ObservableCollection<Status>>(json);
-					if (observableCollection2 != null)
+					ObservableCollection<Status> statuses = JsonHelper.Deserialize<ObservableCollection<Status>>(json);
+					if (statuses != null)
 					{
 						if (this.currentSectionStatus == null)
 						{
@@ -398,10 +394,10 @@ namespace CydaLin.Cherry.Phone.Core
 						}
 						// Same reverse walk as above, so the server's order is preserved at the
 						// front.
-						for (int i = observableCollection2.Count - 1; i >= 0; i--)
+						for (int i = statuses.Count - 1; i >= 0; i--)
 						{
-							this.currentSectionStatus.Insert(0, observableCollection2[i]);
-							this.updatedStatus.Add(observableCollection2[i].GetHashCode().ToString());
+							this.currentSectionStatus.Insert(0, statuses[i]);
+							this.updatedStatus.Add(statuses[i].GetHashCode().ToString());
 						}
 					}
 				}
@@ -451,9 +447,7 @@ namespace CydaLin.Cherry.Phone.Core
 		{
 			if (statuses != null && statuses.Count > 0)
 			{
-				Status[] array = new Status[statuses.Count];
-				statuses.CopyTo(array, 0);
-				ObservableCollection<Status> newStatus = new ObservableCollection<Status>(array);
+				ObservableCollection<Status> newStatus = new ObservableCollection<Status>(statuses);
 				SaveStatusLocalTask saveStatusLocalTask = new SaveStatusLocalTask(new StatusGetBundle
 				{
 					SectionID = sectionID,
@@ -551,9 +545,9 @@ namespace CydaLin.Cherry.Phone.Core
 
 		public void OnDownLoaded(object sender, EventArgs e)
 		{
-			if (this.ep != null)
+			if (this.downLoaded != null)
 			{
-				this.ep(sender, e);
+				this.downLoaded(sender, e);
 			}
 		}
 
@@ -613,14 +607,15 @@ namespace CydaLin.Cherry.Phone.Core
 				}
 				else
 				{
-					GetReaderArticleBundle readerArticleBundle = new GetReaderArticleBundle();
-					readerArticleBundle.Timestamp = sinceID;
-					readerArticleBundle.Count = App.Settings.Download.Count.ToString();
-					readerArticleBundle.SectionID = section.SectionID;
-					readerArticleBundle.SectionType = section.SectionType.ToCharArray()[0].ToString();
-					readerArticleBundle.FolderID = section.SectionID;
-					readerArticleBundle.Flag = "2";
-					bundle = readerArticleBundle;
+					bundle = new GetReaderArticleBundle
+					{
+						Timestamp = sinceID,
+						Count = App.Settings.Download.Count.ToString(),
+						SectionID = section.SectionID,
+						SectionType = section.SectionType.ToCharArray()[0].ToString(),
+						FolderID = section.SectionID,
+						Flag = "2"
+					};
 				}
 			}
 			else if (section.SectionType == 41.ToString() || section.SectionType == 51.ToString())
@@ -670,13 +665,7 @@ namespace CydaLin.Cherry.Phone.Core
 
 		private Uri ResolveUri(BundleBase bundle)
 		{
-			string url = string.Format(DownloadContext.urlPattern, new object[]
-			{
-				Constants.Api_Base_Url,
-				Constants.Url_Get_Status,
-				Constants.Api_Format,
-				bundle.ToString()
-			});
+			string url = string.Format(DownloadContext.urlPattern, Constants.Api_Base_Url, Constants.Url_Get_Status, Constants.Api_Format, bundle.ToString());
 			return new Uri(url);
 		}
 
@@ -721,20 +710,20 @@ namespace CydaLin.Cherry.Phone.Core
 				}
 				if (current.LinkContent != null && current.LinkContent.ImageList != null)
 				{
-					foreach (Service.Models.Image current2 in current.LinkContent.ImageList)
+					foreach (Service.Models.Image image in current.LinkContent.ImageList)
 					{
-						if (!string.IsNullOrEmpty(current2.OriginalUrl))
+						if (!string.IsNullOrEmpty(image.OriginalUrl))
 						{
-							fileName = ImageHelper.GetImageStoreFileName(current2.OriginalUrl);
+							fileName = ImageHelper.GetImageStoreFileName(image.OriginalUrl);
 							targetFile = Constants.StatusesOriginalDir + Constants.DirectorySeparatorChar + this.currentDownLoadSection.SectionIdentity + Constants.DirectorySeparatorChar + fileName;
 							if (!IsolatedStorageFileUtils.FileExists(targetFile))
 							{
 								this.currentSectionImageItems.Enqueue(new ImageDownLoadItem
 								{
-									DownloadUrl = ImageHelper.GetTarget(current2.OriginalUrl.Replace(DownloadContext.OriginalUrl, ""), ImageHelper.ContentImageWidth),
+									DownloadUrl = ImageHelper.GetTarget(image.OriginalUrl.Replace(DownloadContext.OriginalUrl, ""), ImageHelper.ContentImageWidth),
 									StoreUrl = targetFile,
 									StoreFileName = fileName,
-									OriginalUrl = current2.OriginalUrl,
+									OriginalUrl = image.OriginalUrl,
 									RelateStatus = current
 								});
 								if (!this.updatedStatus.Contains(current.GetHashCode().ToString()))
@@ -773,10 +762,10 @@ namespace CydaLin.Cherry.Phone.Core
 				ImageDownLoadItem imageDownLoadItem = this.currentSectionImageItems.Dequeue();
 				// Images download into the download directory under their store file name. The Tag
 				// keeps that temporary path so the handler can move the file to StoreUrl.
-				string text = DownloadContext.downloadDiretory + Constants.DirectorySeparatorChar + imageDownLoadItem.StoreFileName;
-				BackgroundTransferRequest backgroundTransferRequest = new BackgroundTransferRequest(new Uri(imageDownLoadItem.DownloadUrl), new Uri(text, UriKind.Relative));
+				string downloadFile = DownloadContext.downloadDiretory + Constants.DirectorySeparatorChar + imageDownLoadItem.StoreFileName;
+				BackgroundTransferRequest backgroundTransferRequest = new BackgroundTransferRequest(new Uri(imageDownLoadItem.DownloadUrl), new Uri(downloadFile, UriKind.Relative));
 				backgroundTransferRequest.Method = "GET";
-				backgroundTransferRequest.Tag = text;
+				backgroundTransferRequest.Tag = downloadFile;
 				// The RequestId is stored on the item so the completion handler can find it among
 				// downLoadingItems.
 				imageDownLoadItem.ID = backgroundTransferRequest.RequestId;
