@@ -145,7 +145,7 @@ namespace CydaLin.Cherry.Phone.Controls
 
         private void AccountManagerItem_Loaded(object sender, RoutedEventArgs e)
         {
-            // Bookmark and StatusChange entries never get the long-press menu, even when bound;
+            // Bookmark and CydaLin entries never get the long-press menu, even when bound;
             // they are changed by tapping, as their bind texts say.
             if (isBinded && (Data.AccountType != ThirdPartyBindType.Bookmark) && (Data.AccountType != ThirdPartyBindType.CydaLin))
             {
@@ -202,7 +202,7 @@ namespace CydaLin.Cherry.Phone.Controls
         {
             if (Data.AccountType == ThirdPartyBindType.CydaLin)
             {                
-                // StatusChange maps to the numeric value of SectionType.Status as text, which
+                // CydaLin maps to the numeric value of SectionType.CydaLinDoings as text, which
                 // matches the string SectionType carried by the other bind items.
                 sectionType = ((int)SectionType.CydaLinDoings).ToString();
                 return true;
@@ -258,7 +258,7 @@ namespace CydaLin.Cherry.Phone.Controls
 
             }
 
-            // StatusChange is the app's own login, so unbinding clears App.Settings.Account and
+            // CydaLin is the app's own login, so unbinding clears App.Settings.Account and
             // resets the sections instead of calling ClearBind.
             if (Data.AccountType == ThirdPartyBindType.CydaLin)
             {
@@ -281,7 +281,7 @@ namespace CydaLin.Cherry.Phone.Controls
         {
             string userName = string.Empty;
 
-            // StatusChange shows a round avatar from the logged-in account; all other types show a
+            // CydaLin shows a round avatar from the logged-in account; all other types show a
             // fixed relative icon from Data.ImageUrl.
             if (Data.AccountType == ThirdPartyBindType.CydaLin)
             {

@@ -167,8 +167,8 @@ namespace CydaLin.Cherry.Phone.Helper
         }
 
         /// <summary>
-        /// A null SectionType throws. Weibo and Miaobo types use a packaged default image instead
-        /// of a cached one.
+        /// A null SectionType throws. Sina and Tencent Weibo types use a packaged default image
+        /// instead of a cached one.
         /// </summary>
         public static string GetSectionCoverLocalSmallImage(Section section)
         {
@@ -206,8 +206,8 @@ namespace CydaLin.Cherry.Phone.Helper
             }
         }
         /// <summary>
-        /// This follows the local small-cover rule, but Weibo and Miaobo also go through the URL
-        /// template. A null SectionType throws.
+        /// This follows the local small-cover rule, but Sina and Tencent Weibo also go through the
+        /// URL template. A null SectionType throws.
         /// </summary>
         public static string GetSectionCoverSmallImage(Section section)
         {

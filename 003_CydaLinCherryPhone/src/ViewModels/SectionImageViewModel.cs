@@ -242,8 +242,8 @@ namespace CydaLin.Cherry.Phone.ViewModels
                 lastStatusID = StatusHelper.GetSinceOrMaxID(App.Session.CurrentSection.SectionType, localStatus[0], true);
             }
 
-            // Readface and ReadLog section types are matched by prefix. Facebook and Twitter must
-            // match exactly and also pass the section's ID.
+            // CydaLinRSS and GoogleRSS section types are matched by prefix. SinaWeiboUserDefined and
+            // TecentWeiboUserDefined must match exactly and also pass the section's ID.
             if (App.Session.CurrentSection.SectionType.StartsWith(((int)SectionType.CydaLinRSS).ToString())
                 || App.Session.CurrentSection.SectionType.StartsWith(((int)SectionType.GoogleRSS).ToString()))
             {

@@ -44,10 +44,10 @@ namespace CydaLin.Cherry.Service.HttpTasks
                     item.IsSelect = true;
                 }
                 // This section ID is always taken out of the list before it is cached or returned.
-                var iteme04 = rlt.FirstOrDefault(s => s.SectionID == "1000002");
-                if (iteme04 != null)
+                var excluded = rlt.FirstOrDefault(s => s.SectionID == "1000002");
+                if (excluded != null)
                 {
-                    rlt.Remove(iteme04);
+                    rlt.Remove(excluded);
                 }
                 // Writes to the same cache key as the user sections task, so whichever finishes
                 // last wins.

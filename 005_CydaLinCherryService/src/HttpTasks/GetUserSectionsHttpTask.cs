@@ -43,10 +43,10 @@ namespace CydaLin.Cherry.Service.HttpTasks
                     item.IsSelect = true;
                 }
                 // The same section ID removed in the public sections task is dropped here too.
-                var iteme04 = rlt.FirstOrDefault(s => s.SectionID == "1000002");
-                if (iteme04 != null)
+                var excluded = rlt.FirstOrDefault(s => s.SectionID == "1000002");
+                if (excluded != null)
                 {
-                    rlt.Remove(iteme04);
+                    rlt.Remove(excluded);
                 }
                 // Shares this cache key with the public sections task; the later write replaces
                 // the earlier one.
