@@ -259,7 +259,7 @@ namespace CydaLin.Cherry.Phone.Controls
                 //记录事件
                 StatisticsContext.LogEvent(StatisticsContext.EventDetailsOnViewRawPhoto);
 
-                ((App.Current as App).RootFrame as Frame).Navigate(new Uri(string.Format("/ViewPicturePage.xaml?url={0}", System.Net.HttpUtility.UrlEncode(this.Data.Url)), UriKind.Relative));
+                (App.Current as App).RootFrame.Navigate(new Uri(string.Format("/ViewPicturePage.xaml?url={0}", System.Net.HttpUtility.UrlEncode(this.Data.Url)), UriKind.Relative));
             }
         }
 

@@ -224,7 +224,7 @@ namespace CydaLin.Cherry.Phone.Controls
 
             var nav_url = SectionHelper.GetNavUrl(section);
 
-            ((Frame)((App)Application.Current).RootFrame).Navigate(new Uri(nav_url, UriKind.Relative));
+            ((App)Application.Current).RootFrame.Navigate(new Uri(nav_url, UriKind.Relative));
         }
 
         private void canvasContent_Tap(object sender, GestureEventArgs e)
@@ -237,7 +237,7 @@ namespace CydaLin.Cherry.Phone.Controls
 
                 var nav_url = SectionHelper.GetNavUrl(Data);
 
-                ((Frame)((App)Application.Current).RootFrame).Navigate(new Uri(nav_url, UriKind.Relative));
+                ((App)Application.Current).RootFrame.Navigate(new Uri(nav_url, UriKind.Relative));
                 return;
             }
             // SetUserSection's result becomes the new selection state, and the bound state icon

@@ -58,7 +58,7 @@ namespace CydaLin.Cherry.Phone.Controls
 					string bindUrl = GetBindUrl();
 					if (!string.IsNullOrEmpty(bindUrl))
 					{
-						((Application.Current as App).RootFrame as Frame).Navigate(new Uri(bindUrl, UriKind.Relative));
+						(Application.Current as App).RootFrame.Navigate(new Uri(bindUrl, UriKind.Relative));
 					}
 					break;
 				}

@@ -544,7 +544,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
             // Cuts the list down to whole pages of PRE_PAGE_COUNT, so no page is ever partly
             // filled. With 17 posts, pageIndex is 2 and posts 14 to 16 are dropped, leaving 14.
             // Fewer than 7 posts leaves the list empty.
-            int pageIndex = (int)(statuses.Count / PRE_PAGE_COUNT);
+            int pageIndex = statuses.Count / PRE_PAGE_COUNT;
             for (int i = statuses.Count - 1; i >= pageIndex * PRE_PAGE_COUNT; i--)
             {
                 statuses.RemoveAt(i);

@@ -20,6 +20,7 @@ using CydaLin.Cherry.Service.Async;
 using CydaLin.Cherry.Service.HttpTasks;
 using CydaLin.Cherry.Service.LocalTasks;
 
+using CydaLin.Cherry.Phone.Common;
 using CydaLin.Cherry.Phone.Core;
 using CydaLin.Cherry.Phone.Helper;
 using CydaLin.Cherry.Phone.Resources;
@@ -244,19 +245,19 @@ namespace CydaLin.Cherry.Phone.ViewModels
 
             if (App.Session.CurrentSection.SectionType.StartsWith("1") || App.Session.CurrentSection.SectionType.StartsWith("2"))
             {
-                var parameter = StatusHelper.GetParameterLoadNew("10", count, App.Session.CurrentSection.SectionID, App.Session.CurrentSection.SectionType) as GetReaderArticleBundle;
+                var parameter = StatusHelper.GetParameterLoadNew(CherryConstants.LOAD_STATUS_COUNT, count, App.Session.CurrentSection.SectionID, App.Session.CurrentSection.SectionType) as GetReaderArticleBundle;
                 loadNewStatusTask = new GetReaderArticleHttpTask(parameter);
             }
             else if (App.Session.CurrentSection.SectionType == "41" || App.Session.CurrentSection.SectionType == "51")
             {
-                var parameter = StatusHelper.GetParameterLoadNew("10", count, App.Session.CurrentSection.SectionID, App.Session.CurrentSection.SectionType, App.Session.CurrentSection.ID) as StatusGetBundle;
+                var parameter = StatusHelper.GetParameterLoadNew(CherryConstants.LOAD_STATUS_COUNT, count, App.Session.CurrentSection.SectionID, App.Session.CurrentSection.SectionType, App.Session.CurrentSection.ID) as StatusGetBundle;
                 loadNewStatusTask = new GetHomeTimelineHttpTask(parameter);
             }
             else if (SectionHelper.IsDailyHotSection(App.Session.CurrentSection))
             {
                 // Daily hot lists are always fetched from the top and never from an anchor item.
                 count = "0";
-                var parameter = StatusHelper.GetParameterLoadNew("10", count, App.Session.CurrentSection.SectionID, App.Session.CurrentSection.SectionType) as GetHotStatusBundle;
+                var parameter = StatusHelper.GetParameterLoadNew(CherryConstants.LOAD_STATUS_COUNT, count, App.Session.CurrentSection.SectionID, App.Session.CurrentSection.SectionType) as GetHotStatusBundle;
                 loadNewStatusTask = new GetHotStatusHttpTask(parameter);
             }
             else
@@ -267,7 +268,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
                     count = "0";
                 }
 
-                var parameter = StatusHelper.GetParameterLoadNew("10", count, App.Session.CurrentSection.SectionID, App.Session.CurrentSection.SectionType) as StatusGetBundle;
+                var parameter = StatusHelper.GetParameterLoadNew(CherryConstants.LOAD_STATUS_COUNT, count, App.Session.CurrentSection.SectionID, App.Session.CurrentSection.SectionType) as StatusGetBundle;
                 loadNewStatusTask = new GetStatusHttpTask(parameter);
             }
 
@@ -319,7 +320,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
                     // A full page of 10 items means the gap to the cached list may not be closed,
                     // so the cache is replaced instead of merged. Daily hot and RenRen sections
                     // always fetch from "0", so their result also replaces the list.
-                    if (e.Result.Count == 10 || SectionHelper.IsDailyHotSection(App.Session.CurrentSection) || SectionHelper.IsRenRenSection(App.Session.CurrentSection))
+                    if (e.Result.Count == CherryConstants.LOAD_STATUS_COUNT_INT || SectionHelper.IsDailyHotSection(App.Session.CurrentSection) || SectionHelper.IsRenRenSection(App.Session.CurrentSection))
                     {
                         OriginalStatuses = e.Result;
                         StatusesShow = this.StatusAdapter(this.OriginalStatuses);
@@ -364,22 +365,22 @@ namespace CydaLin.Cherry.Phone.ViewModels
 
             if (App.Session.CurrentSection.SectionType.StartsWith("1") || App.Session.CurrentSection.SectionType.StartsWith("2"))
             {
-                var parameter = StatusHelper.GetParameterLoadMore("10", count, App.Session.CurrentSection.SectionID, App.Session.CurrentSection.SectionType) as GetReaderArticleBundle;
+                var parameter = StatusHelper.GetParameterLoadMore(CherryConstants.LOAD_STATUS_COUNT, count, App.Session.CurrentSection.SectionID, App.Session.CurrentSection.SectionType) as GetReaderArticleBundle;
                 loadMoreStatusTask = new GetReaderArticleHttpTask(parameter);
             }
             else if (App.Session.CurrentSection.SectionType == "41" || App.Session.CurrentSection.SectionType == "51")
             {
-                var parameter = StatusHelper.GetParameterLoadMore("10", count, App.Session.CurrentSection.SectionID, App.Session.CurrentSection.SectionType, App.Session.CurrentSection.ID) as StatusGetBundle;
+                var parameter = StatusHelper.GetParameterLoadMore(CherryConstants.LOAD_STATUS_COUNT, count, App.Session.CurrentSection.SectionID, App.Session.CurrentSection.SectionType, App.Session.CurrentSection.ID) as StatusGetBundle;
                 loadMoreStatusTask = new GetHomeTimelineHttpTask(parameter);
             }
             else if (SectionHelper.IsDailyHotSection(App.Session.CurrentSection))
             {
-                var parameter = StatusHelper.GetParameterLoadMore("10", count, App.Session.CurrentSection.SectionID, App.Session.CurrentSection.SectionType) as GetHotStatusBundle;
+                var parameter = StatusHelper.GetParameterLoadMore(CherryConstants.LOAD_STATUS_COUNT, count, App.Session.CurrentSection.SectionID, App.Session.CurrentSection.SectionType) as GetHotStatusBundle;
                 loadMoreStatusTask = new GetHotStatusHttpTask(parameter);
             }
             else
             {
-                var parameter = StatusHelper.GetParameterLoadMore("10", count, App.Session.CurrentSection.SectionID, App.Session.CurrentSection.SectionType) as StatusGetBundle;
+                var parameter = StatusHelper.GetParameterLoadMore(CherryConstants.LOAD_STATUS_COUNT, count, App.Session.CurrentSection.SectionID, App.Session.CurrentSection.SectionType) as StatusGetBundle;
                 loadMoreStatusTask = new GetStatusHttpTask(parameter);
             }
 
