@@ -49,13 +49,7 @@ namespace CydaLin.Cherry.Service.Async
                 }
                 else if (e.Error != null)
                 {
-                    this.isFaulted = true;
-                    Deployment.Current.Dispatcher.BeginInvoke(() =>
-                    {
-                        if (this.IsLongRunning)
-                            GlobalIndicator.Instance.StopBusy();
-                        this.OnFault(new FaultEventArgs(e.Error));
-                    });
+                    this.Fault(e.Error);
                 }
                 else
                 {
@@ -69,13 +63,7 @@ namespace CydaLin.Cherry.Service.Async
                             }
                             catch (Exception ex)
                             {
-                                this.isFaulted = true;
-                                Deployment.Current.Dispatcher.BeginInvoke(() =>
-                                {
-                                    if (this.IsLongRunning)
-                                        GlobalIndicator.Instance.StopBusy();
-                                    this.OnFault(new FaultEventArgs(ex));
-                                });
+                                this.Fault(ex);
                                 return;
                             }
                             Deployment.Current.Dispatcher.BeginInvoke(() =>
@@ -87,6 +75,41 @@ namespace CydaLin.Cherry.Service.Async
                         });
                 }
             };
+        }
+
+        /// <summary>
+        /// Stops the busy indicator and raises Faulted, on the UI thread.
+        /// </summary>
+        private void Fault(Exception error)
+        {
+            this.isFaulted = true;
+            Deployment.Current.Dispatcher.BeginInvoke(() =>
+            {
+                if (this.IsLongRunning)
+                    GlobalIndicator.Instance.StopBusy();
+                this.OnFault(new FaultEventArgs(error));
+            });
+        }
+
+        /// <summary>
+        /// For tasks that handle their own reply on the UI thread: the parsed reply goes to
+        /// Completed, and a reply that does not parse goes to Faulted.
+        /// </summary>
+        protected void CompleteWith(string value)
+        {
+            TResult result;
+            try
+            {
+                result = this.GetResult(value);
+            }
+            catch (Exception ex)
+            {
+                this.isFaulted = true;
+                this.OnFault(new FaultEventArgs(ex));
+                return;
+            }
+            this.isCompleted = true;
+            this.OnCompleted(new CompleteEventArgs<TResult>(result));
         }
 
         public override void Cancel()

@@ -56,19 +56,7 @@ namespace CydaLin.Cherry.Service.HttpTasks
                 }               
                 else
                 {
-                    Result result;
-                    try
-                    {
-                        result = this.GetResult(e.Result);
-                    }
-                    catch (Exception ex)
-                    {
-                        this.isFaulted = true;
-                        this.OnFault(new Async.FaultEventArgs(ex));
-                        return;
-                    }
-                    this.isCompleted = true;
-                    this.OnCompleted(new CompleteEventArgs<Result>(result));
+                    this.CompleteWith(e.Result);
                 }
             };
 
