@@ -227,7 +227,6 @@ namespace CydaLin.Cherry.Phone.Core
 		/// </summary>
 		public void Cancel()
 		{
-			this.ClearTransferRequest();
 			this.SaveCache(this.currentSectionID, this.currentSectionType, this.currentSectionStatus);
 			this.sections.Clear();
 			this.status = DownloadStatus.Canceled;
