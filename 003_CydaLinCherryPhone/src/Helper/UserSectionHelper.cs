@@ -334,12 +334,13 @@ namespace CydaLin.Cherry.Phone.Helper
             }
             else
             {
-                // The cache write runs on a pool thread and shares the live collection, which can
-                // change while it is being written.
+                // The cache write runs on a pool thread, so it writes a copy of the list taken here:
+                // the live collection can change while it is being written.
+                ObservableCollection<Section> userSections = new ObservableCollection<Section>(this.UserSections);
                 ThreadPool.QueueUserWorkItem((obj) =>
                 {
                     ICache cache = Cache.GetCache(CachePolicy.File);
-                    cache.Add(Constants.Path_User_Section, this.UserSections);
+                    cache.Add(Constants.Path_User_Section, userSections);
                 });
             }
         }
