@@ -6,6 +6,7 @@ using CydaLin.Cherry.Framework.Utils;
 using CydaLin.Cherry.Service;
 using CydaLin.Cherry.Service.Async;
 using CydaLin.Cherry.Service.HttpTasks;
+using CydaLin.Cherry.Service.LocalTasks;
 using CydaLin.Cherry.Service.Models;
 using CydaLin.Cherry.Service.Params;
 using Xunit;
@@ -59,6 +60,20 @@ namespace CydaLin.Cherry.Tests
             Assert.Equal("国内新闻", synced.Data[0].SectionTitle);
 
             Assert.Empty(Run(new SyncSectionHttpTask(new SyncSectionBundle { SectionVersion = synced.SectionVersion, CydaLinAccount = account.ID })).Data);
+        }
+
+        [Fact]
+        public void ALocalTaskCancelledWhileItRuns_RaisesCanceledAndNothingMore()
+        {
+            var phone = TestPhone.Start();
+            var events = new List<string>();
+            var task = new GetUserSectionLocalTask();
+            task.Completed += (s, e) => events.Add("Completed");
+            task.Faulted += (s, e) => events.Add("Faulted");
+            task.Canceled += (s, e) => events.Add("Canceled");
+            // the worker's end is counted as pending, so the run waits for it
+            phone.Run(() => { task.Execute(); task.Cancel(); });
+            Assert.Equal(new[] { "Canceled" }, events);
         }
     }
 }

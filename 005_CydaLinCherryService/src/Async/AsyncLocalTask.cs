@@ -34,8 +34,9 @@ namespace CydaLin.Cherry.Service.Async
             {
                 if (this.IsLongRunning)
                     GlobalIndicator.Instance.StopBusy();
+                // Cancel has raised Canceled already, so a cancelled run ends here.
                 if (this.isCanceled)
-                    this.OnFault(new FaultEventArgs(new Exception()));
+                    return;
                 else
                 {
                     this.isCompleted = true;
