@@ -182,6 +182,15 @@ namespace CydaLin.Cherry.Tests
             Assert.Equal(new[] {
                 "SpeechSynthesizer zh-CN: 交通部门提醒，雪天路滑，请驾驶员减速慢行，保持车距。 [mark TextPlayComplate]",
                 "SpeechSynthesizer zh-CN: 当前文章播放完毕 [mark AllPlayComplate]" }, Heard().Skip(1));
+            Assert.Equal(IdleDetectionMode.Enabled, PhoneApplicationService.Current.UserIdleDetectionMode);
+
+            // reading keeps the screen on; the end, or a swipe that stops it, lets the phone lock again
+            Deployment.Current.Dispatcher.BeginInvoke(() => timeLine.RaiseTap(new Point(420, 10)));
+            Assert.True(phone.WaitFor(() => Heard().Count == 4));
+            Assert.Equal(IdleDetectionMode.Disabled, PhoneApplicationService.Current.UserIdleDetectionMode);
+            phone.Swipe("contentView", true);
+            Assert.Equal(4, Heard().Count);
+            Assert.Equal(IdleDetectionMode.Enabled, PhoneApplicationService.Current.UserIdleDetectionMode);
         }
 
         [Fact]

@@ -171,8 +171,8 @@ namespace CydaLin.Cherry.Phone.ViewModels
         void ttsPlayer_allStatusPlayComplated(object sender, PlayComplateEventArgs e)
         {
             // The idle timeout comes back unless a lock-screen download is enabled and the
-            // download has finished. In that one case, idle detection stays off.
-            if (App.Downloader.status != Core.DownloadStatus.Finished ||
+            // download is running. In that one case, idle detection stays off.
+            if (App.Downloader.status != Core.DownloadStatus.Runing ||
                 !App.Settings.Download.IsLockScreenDownLoad)
             {
                 AppIdleDetectionHelper.ChangeIdleDetection(true);
@@ -199,10 +199,14 @@ namespace CydaLin.Cherry.Phone.ViewModels
         }
         public void StopTTSPlayer()
         {
-            // StopTTSPlayer does not turn idle detection back on. Only a finished playback does
-            // that.
+            // A stopped playback turns idle detection back on as a finished one does.
             if (ttsPlayer != null)
             {
+                if (App.Downloader.status != Core.DownloadStatus.Runing ||
+                    !App.Settings.Download.IsLockScreenDownLoad)
+                {
+                    AppIdleDetectionHelper.ChangeIdleDetection(true);
+                }
                 ttsPlayer.Stop();
                 ttsPlayer.ttsPlayStateChanged -= ttsPlayer_ttsPlayStateChanged;
                 ttsPlayer.allStatusPlayComplated -= ttsPlayer_allStatusPlayComplated;
