@@ -170,13 +170,7 @@ namespace CydaLin.Cherry.Phone.ViewModels
 
         void ttsPlayer_allStatusPlayComplated(object sender, PlayComplateEventArgs e)
         {
-            // The idle timeout comes back unless a lock-screen download is enabled and the
-            // download is running. In that one case, idle detection stays off.
-            if (App.Downloader.status != Core.DownloadStatus.Runing ||
-                !App.Settings.Download.IsLockScreenDownLoad)
-            {
-                AppIdleDetectionHelper.ChangeIdleDetection(true);
-            }
+            RestoreIdleDetection();
             ttsPlayer.ttsPlayStateChanged -= ttsPlayer_ttsPlayStateChanged;
             ttsPlayer.allStatusPlayComplated -= ttsPlayer_allStatusPlayComplated;
             switch (e.State)
@@ -197,16 +191,24 @@ namespace CydaLin.Cherry.Phone.ViewModels
             // cannot raise further events here.
             ttsPlayer = null;
         }
+        /// <summary>
+        /// The idle timeout comes back unless a lock-screen download is enabled and the download is
+        /// running. In that one case, idle detection stays off.
+        /// </summary>
+        private void RestoreIdleDetection()
+        {
+            if (App.Downloader.status != Core.DownloadStatus.Runing ||
+                !App.Settings.Download.IsLockScreenDownLoad)
+            {
+                AppIdleDetectionHelper.ChangeIdleDetection(true);
+            }
+        }
         public void StopTTSPlayer()
         {
             // A stopped playback turns idle detection back on as a finished one does.
             if (ttsPlayer != null)
             {
-                if (App.Downloader.status != Core.DownloadStatus.Runing ||
-                    !App.Settings.Download.IsLockScreenDownLoad)
-                {
-                    AppIdleDetectionHelper.ChangeIdleDetection(true);
-                }
+                RestoreIdleDetection();
                 ttsPlayer.Stop();
                 ttsPlayer.ttsPlayStateChanged -= ttsPlayer_ttsPlayStateChanged;
                 ttsPlayer.allStatusPlayComplated -= ttsPlayer_allStatusPlayComplated;
